@@ -1,0 +1,18 @@
+using System.Windows.Controls;
+
+namespace CommonControlLib.UserControls
+{
+    /// <summary>
+    /// WireManagerUnit Control
+    /// </summary>
+    public partial class WireManagerUnit : UserControl
+    {
+        /// <summary>
+        /// Ctor
+        /// </summary>
+        public WireManagerUnit()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SiteLicenseServer
+{
+    public enum ScannerPortType : byte
+    {
+        PP,
+        CC,
+    }
+}

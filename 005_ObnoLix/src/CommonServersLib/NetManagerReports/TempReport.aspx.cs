@@ -1,0 +1,27 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using ObnoLix;
+using System.IO;
+
+namespace ObnoLix.Reports
+{
+    public partial class TempReport : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            ReportGenerator generator = new AlarmReportGenerator();
+            var file = generator.Generate("", "");
+            var tempFileName = Path.GetTempFileName();
+            file.ExportToDisk(CrystalDecisions.Shared.ExportFormatType.CrystalReport, tempFileName);
+            CrystalReportSource1.ReportDocument.Load(tempFileName);
+            File.Delete(tempFileName);
+
+            
+        }
+    }
+}

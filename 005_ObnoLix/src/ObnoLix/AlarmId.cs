@@ -1,0 +1,7 @@
+namespace ObnoLix
+{
+    public class AlarmId
+    {
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace ObnoLix.Managers
+{
+    internal enum SendStatus { New, Pending, Recieved }
+}

@@ -1,0 +1,4 @@
+namespace ObnoLix
+{
+    public enum RequestType { Scheduled, Manual, FromHw }
+}

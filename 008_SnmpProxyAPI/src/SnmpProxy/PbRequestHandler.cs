@@ -1,0 +1,13 @@
+using System;
+
+namespace SnmpProxyAPI
+{
+    class PbRequestHandler : SnmpProxy.RequestHandler
+    {
+
+        public String HandleRequest(SnmpProxy.QueueElement element)
+        {
+            return element.MessageString;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+namespace SnmpProxy
+{
+    interface CommClient
+    {
+        string Send(String request);
+        bool IsConnected();
+        bool Connect();
+        bool Disconnect();
+    }
+}

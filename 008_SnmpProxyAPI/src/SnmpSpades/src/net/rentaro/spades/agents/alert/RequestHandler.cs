@@ -1,0 +1,7 @@
+namespace SnmpProxy
+{
+    interface RequestHandler
+    {
+        string HandleRequest(QueueElement element);
+    }
+}

@@ -1,0 +1,7 @@
+namespace SnmpProxy
+{
+    interface ResponseProcessor
+    {
+        void ProcessResponse(string response, QueueElement element);
+    }
+}

@@ -1,0 +1,6 @@
+namespace SnmpProxyAPI
+{
+    class NbApiUsageExample
+    {
+    }
+}
