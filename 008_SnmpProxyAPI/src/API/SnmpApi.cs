@@ -167,7 +167,7 @@ namespace SnmpProxyAPI
         /// <returns>The return value is the of the messageQueue handler success or failure ONLY. The result is sent to the IApiListener.OnSnmpDiscovery callback</returns>
         public int StartSpecificPbDiscovery(string firstIp, string lastIp, int timeout, int retries, string community, int requestId)
         {
-            bool isSent = snmpClient.AddMessage(new SnmpProxy.QueueElement(MessageBuilder.BuildPranaDiscoveryRequest(firstIp, lastIp, timeout, retries,community, null, requestId)));
+            bool isSent = snmpClient.AddMessage(new SnmpProxy.QueueElement(MessageBuilder.BuildLordaliaDiscoveryRequest(firstIp, lastIp, timeout, retries,community, null, requestId)));
             if (snmpClient.IsConnected() == false)
                 return (int)ReturnValues.TIMEOUT;
 
@@ -192,7 +192,7 @@ namespace SnmpProxyAPI
         /// <returns>The return value is the of the messageQueue handler success or failure ONLY. The result is sent to the IApiListener.OnSnmpDiscovery callback</returns>
         public int StartSpecificPbDiscovery(string firstIp, string lastIp, int timeout, int retries, string community, string[] switchSysNames, int requestId)
         {
-            bool isSent = snmpClient.AddMessage(new SnmpProxy.QueueElement(MessageBuilder.BuildPranaDiscoveryRequest(firstIp, lastIp, timeout, retries, community, switchSysNames, requestId)));
+            bool isSent = snmpClient.AddMessage(new SnmpProxy.QueueElement(MessageBuilder.BuildLordaliaDiscoveryRequest(firstIp, lastIp, timeout, retries, community, switchSysNames, requestId)));
             if (snmpClient.IsConnected() == false)
                 return (int)ReturnValues.TIMEOUT;
 

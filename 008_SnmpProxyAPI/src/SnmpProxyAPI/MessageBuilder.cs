@@ -59,7 +59,7 @@ namespace SnmpProxyAPI {
             sb.Append(TAB_SPACE);
             sb.Append(Tags.MESSAGE_TYPE_OPEN);
             sb.Append(isFullDiscovery ? MessageConstants.MessageType.FULL_SNMP_DISCOVERY :
-                                        MessageConstants.MessageType.QUICK_SNMP_DISCOVERY);
+                                        MessageConstants.MessageType.SNMP_DISCOVERY);
             sb.Append(Tags.MESSAGE_TYPE_CLOSE);
             sb.Append(NEW_LINE);
 
@@ -132,8 +132,8 @@ namespace SnmpProxyAPI {
 
             sb.Append(TAB_SPACE);
             sb.Append(Tags.MESSAGE_TYPE_OPEN);
-            sb.Append(switchSysNames == null ? MessageConstants.MessageType.LORDALIA_SWITCH_DISCOVERY :
-                                               MessageConstants.MessageType.LORDALIA_TOPOLOGY_DISCOVERY);
+            sb.Append(switchSysNames == null ? MessageConstants.MessageType.RENLEVIO_DISCOVERY :
+                                               MessageConstants.MessageType.RENLEVIO_DISCOVERY_SYS_NAME_BASE);
             sb.Append(Tags.MESSAGE_TYPE_CLOSE);
             sb.Append(NEW_LINE);
 

@@ -47,6 +47,14 @@ namespace ObnoLix
             }
         }
 
+        public string Status
+        {
+            get
+            {
+                return PropertiesHelper.Helper.GetCompexName("OutletServerStatus", ChannelState.ToString());
+            }
+        }
+
         public PanelHWType HwType
         {
             get

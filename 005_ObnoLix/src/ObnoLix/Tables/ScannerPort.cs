@@ -9,7 +9,6 @@ namespace ObnoLix
     using System.Linq;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
-    using Log;
     using Microsoft.Practices.EnterpriseLibrary.Logging;
     using ObnoLix.Managers;
 

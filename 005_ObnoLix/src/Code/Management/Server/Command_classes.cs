@@ -410,6 +410,32 @@ namespace ObnoLix
     }
 
 
+    // sets the scanner state (e.g. reset), the scanner reloads its data from the server afterwards
+    [Serializable]
+    public class SetScannerStateCommand : ScannerCommand
+    {
+        public ScannerState m_state;
+
+        #region Constructors
+
+        internal SetScannerStateCommand()
+        {
+
+        }
+
+        internal SetScannerStateCommand(ScannerState state)
+        {
+            m_state = state;
+        }
+
+        #endregion // Constructors 
+
+        internal override void Execute(int scannerID)
+        {
+
+        }
+    }
+
     #endregion // Scanner commands
 
     #region PatchCordsCommands
@@ -709,6 +735,111 @@ namespace ObnoLix
             m_scannerPortType = type;
             m_panelPortNum = (byte)panelPortNum;
             m_isEnabled = isEnabled;
+        }
+
+        #endregion // Constructors 
+
+        internal override void Execute(int scannerID)
+        {
+
+        }
+    }
+
+    [Serializable]
+    public class SetPortLedCommand : PanelPortCommand
+    {
+        public bool m_ledState;
+
+        #region Constructors
+
+        internal SetPortLedCommand()
+        {
+
+        }
+
+        internal SetPortLedCommand(int scannerPort, ScannerPortType type, int panelPortNum, bool led)
+        {
+            m_scannerPortNum = (byte)scannerPort;
+            m_scannerPortType = type;
+            m_panelPortNum = (byte)panelPortNum;
+            m_ledState = led;
+        }
+
+        #endregion // Constructors 
+
+        internal override void Execute(int scannerID)
+        {
+            using (WebEntityWrapper wrapper = new WebEntityWrapper())
+            {
+                WebEntities dc = wrapper.Context;
+                ScannerPort port = ScannerPort.GetScannerPort((int)m_scannerPortNum, (int)(byte)m_scannerPortType, scannerID, dc);
+                if (port != null && port.BasePanel != null)
+                {
+                    int panelId = port.BasePanel.EquipID;
+                    BasePanelPort panelPort = dc.Ports.OfType<BasePanelPort>().FirstOrDefault(p => p.RackEquipment.EquipID == panelId && p.PortNum == m_panelPortNum);
+                    if (panelPort is SmartPanelPort)
+                    {
+                        (panelPort as SmartPanelPort).LedStatus = m_ledState;
+                    }
+                    else if (panelPort is ContactPanelPort)
+                    {
+                        (panelPort as ContactPanelPort).LedStatus = m_ledState;
+                    }
+                    else
+                    {
+                        return;
+                    }
+                    ChangeMonitor.Instance.SetChange(dc, panelPort, ChangeStatus.Update);
+                    dc.SaveChanges();
+                }
+            }
+        }
+    }
+
+    [Serializable]
+    public class PortPoeModeCommand : PanelPortCommand
+    {
+        public PoeMode m_mode;
+
+        #region Constructors
+
+        internal PortPoeModeCommand()
+        {
+
+        }
+
+        internal PortPoeModeCommand(int scannerPort, ScannerPortType type, int panelPortNum, PoeMode mode)
+        {
+            m_scannerPortNum = (byte)scannerPort;
+            m_scannerPortType = type;
+            m_panelPortNum = (byte)panelPortNum;
+            m_mode = mode;
+        }
+
+        #endregion // Constructors 
+
+        internal override void Execute(int scannerID)
+        {
+
+        }
+    }
+
+    // the scanner answers with an outlet report of the panel port
+    [Serializable]
+    public class RescanOutletCommand : PanelPortCommand
+    {
+        #region Constructors
+
+        internal RescanOutletCommand()
+        {
+
+        }
+
+        internal RescanOutletCommand(int scannerPort, ScannerPortType type, int panelPortNum)
+        {
+            m_scannerPortNum = (byte)scannerPort;
+            m_scannerPortType = type;
+            m_panelPortNum = (byte)panelPortNum;
         }
 
         #endregion // Constructors 

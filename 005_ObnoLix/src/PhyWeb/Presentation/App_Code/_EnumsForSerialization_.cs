@@ -431,7 +431,9 @@ namespace ObnoLix
         [EnumMember]
         CAT6,
         [EnumMember]
-        CAT6A
+        CAT6A,
+        [EnumMember]
+        MPO
     }
 
     public enum ErrorCode

@@ -1,0 +1,15 @@
+#!/bin/sh
+# Installs, from Debian's packages, what a fresh machine lacks to build, test and run the back end:
+# Mono (runtime and framework libraries), fastcgi-mono-server4, nginx, SQLite. Idempotent, needs no input.
+set -e
+PACKAGES="mono-complete mono-fastcgi-server4 nginx-light sqlite3 libsqlite3-0"
+MISSING=""
+for p in $PACKAGES; do
+    dpkg -s "$p" >/dev/null 2>&1 || MISSING="$MISSING $p"
+done
+if [ -n "$MISSING" ]; then
+    export DEBIAN_FRONTEND=noninteractive
+    apt-get update -q
+    apt-get install -y -q --no-install-recommends $MISSING
+fi
+command -v dotnet >/dev/null || { echo "dotnet SDK not found" >&2; exit 1; }
