@@ -1,6 +1,8 @@
 #!/bin/sh
-# Builds every part and runs the tests (xunit on net48, run through Mono by dotnet test).
+# Builds every part, starts the program (scripts/start.sh), runs the tests (xunit on net48, run through Mono by
+# dotnet test) and stops the program again.
 set -e
 cd "$(dirname "$0")/.."
-dotnet build Backend.sln -nologo -v q
+sh scripts/start.sh
+trap 'sh scripts/stop.sh' EXIT
 dotnet test Backend.sln --no-build -nologo

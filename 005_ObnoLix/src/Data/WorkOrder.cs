@@ -431,7 +431,7 @@ namespace ObnoLix
 
                 var portWorkOrders = WorkOrdersManager.Instance.GetPortWorkOrders(port.PortId, context);
 
-                workOrder = portWorkOrders.FirstOrDefault(wo=>(wo.Status==(int)WoStatus.Current || wo.Status==(int)WoStatus.Prospective || wo.Status == (int)WoStatus.PendingApproval) 
+                workOrder = portWorkOrders.FirstOrDefault(wo=>(wo.Status==(int)WoStatus.Current || wo.Status==(int)WoStatus.Prospective || wo.Status == (int)WoStatus.PastDue) 
                     && wo.GetType() == type && wo.IsConnect == isConnect);
 
                 if (workOrder != null)
@@ -455,7 +455,7 @@ namespace ObnoLix
                 return false;
             if (this.PortConnection == null)
                 PortConnectionReference.Load();
-            if (this.Status != (int)WoStatus.PendingApproval && this.Status != (int)WoStatus.Prospective && this.Status != (int)WoStatus.Current)
+            if (this.Status != (int)WoStatus.PastDue && this.Status != (int)WoStatus.Prospective && this.Status != (int)WoStatus.Current)
                 return false;
 
             if(this.PortConnection.Port1.GetActiveWorkOrders().FirstOrDefault(wo=>wo.WoID!=this.WoID && wo.GetType()==this.GetType())!=null)
@@ -578,30 +578,30 @@ namespace ObnoLix
             {
                 case WoStatus.Prospective:
                     if(isMixed)
-                        PortConnection.Status = ((bool) IsConnect) ? (int) OutletServerStatus.ProspectiveConnect : (int) OutletServerStatus.ProspectiveDisconnect;
+                        PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.ProspectiveConnect : (int) PortConnection.ConnectionStatus.ProspectiveDisconnect;
                     break;
                 case WoStatus.Current:
                     if (!isMixed)
-                        PortConnection.Status = ((bool)IsConnect) ? (int)OutletServerStatus.Connect : (int)OutletServerStatus.Disconnect;
+                        PortConnection.Status = ((bool)IsConnect) ? (int)PortConnection.ConnectionStatus.AttachedWO : (int)PortConnection.ConnectionStatus.DetachedWO;
                     break;
                 case WoStatus.Done:
-                    if (PortConnection.Status != (int) OutletServerStatus.Connect &&
-                        PortConnection.Status != (int) OutletServerStatus.Disconnect)
-                        PortConnection.Status = ((bool) IsConnect) ? (int) OutletServerStatus.Connect : (int) OutletServerStatus.Disconnect;
+                    if (PortConnection.Status != (int) PortConnection.ConnectionStatus.AttachedWO &&
+                        PortConnection.Status != (int) PortConnection.ConnectionStatus.DetachedWO)
+                        PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.AttachedWO : (int) PortConnection.ConnectionStatus.DetachedWO;
                     break;
                 case WoStatus.Cancelled: //leave status if it's connect or disconnect
-                    if (PortConnection.Status != (int)OutletServerStatus.Connect && PortConnection.Status != (int)OutletServerStatus.Disconnect)
+                    if (PortConnection.Status != (int)PortConnection.ConnectionStatus.AttachedWO && PortConnection.Status != (int)PortConnection.ConnectionStatus.DetachedWO)
                     {
                         if (isMixed)
-                            PortConnection.Status = ((bool) IsConnect) ? (int) OutletServerStatus.Disconnect : (int) OutletServerStatus.Connect;
+                            PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.DetachedWO : (int) PortConnection.ConnectionStatus.AttachedWO;
                         else
-                            PortConnection.Status = ((bool) IsConnect) ? (int) OutletServerStatus.Connect : (int) OutletServerStatus.Disconnect;
+                            PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.AttachedWO : (int) PortConnection.ConnectionStatus.DetachedWO;
                     }
                     break;
 
             }
 
-            PortConnection.IsWoPastDue = (Status == (int)WoStatus.PendingApproval);
+            PortConnection.IsWoPastDue = (Status == (int)WoStatus.PastDue);
             if (oldPortStatus != PortConnection.Status)
             {
                 PortConnection.LoadPorts();
@@ -700,8 +700,8 @@ namespace ObnoLix
             WebEntities.LoadReference(outletPort.LocationReference);
             if (panelPort.RackEquipment == null || outletPort.Outlet == null)
                 throw new InvalidOperationException(ExceptionsResources.WO_OutletPort_CannotCreate);
-            if (panelPort is SmartPanelPort && panelPort.Panel.PanelType == (int)PanelType.Full &&
-                panelPort.Architecture.Value == (int)PortArchitectureType.Cross)
+            if (panelPort is SmartPanelPort && panelPort.Panel.PanelType == (int)ScannerPortType.CC &&
+                panelPort.Architecture.Value == (int)ConnectType.CrossConnect)
                 throw new InvalidOperationException(ExceptionsResources.WO_Outlet_CrossConnectCC);
 
             Scanner scanner=null;
@@ -726,7 +726,7 @@ namespace ObnoLix
         internal override void MakeDone(WebEntities context, bool isNew)
         {
             SetStatus(WoStatus.Done);
-            StatusInScanner = (int)WoScannerStatus.Done;
+            StatusInScanner = (int)WoInScanner.NotInScanner;
             CompletionDate = DateTime.Now;
             if (!isNew) 
                 SetChanges(context, ChangeStatus.Update);

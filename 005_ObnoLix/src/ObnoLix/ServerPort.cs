@@ -152,7 +152,7 @@ namespace ObnoLix
                 existing.HwType = this.HwType;
                 if (this.HwType == (byte)PanelHWType.Copper)
                 {
-                    existing.ConnectorType = (int)PanelPortConnectorType.Universal; // This is not relevant for CU, so force Universal
+                    existing.ConnectorType = (int)ConnectorType.Default; // This is not relevant for CU, so force Universal
                 }
                 else
                 {
@@ -208,7 +208,7 @@ namespace ObnoLix
                 throw new InvalidOperationException(ExceptionsResources.ServerPort_CannotAttach);
             PortConnectionManager.AttachPorts(this, Port.Side.Front, panelPort, panelPortSide, isWo, false);
 
-            if (isWo && panelPortSide == Port.Side.Rear)
+            if (isWo && panelPortSide == Port.Side.Back)
             {
                 // No need to set data, because this will be done on back ports
                 return;
@@ -232,7 +232,7 @@ namespace ObnoLix
             // If this is WO - check that the port is SmartPanel Front Port
             if (isWo)
             {
-                if (!(panelPort is BasePanelPort) || (panelPort as BasePanelPort).Architecture != (int)AppConstants.Architecture.Front)
+                if (!(panelPort is BasePanelPort) || (panelPort as BasePanelPort).Architecture != (int)ConnectType.InterConnect)
                     // Don't need to do anything - will be done on the other side
                     return;
             }

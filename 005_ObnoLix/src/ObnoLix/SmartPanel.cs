@@ -80,8 +80,8 @@ namespace ObnoLix
                 if (HwType == (byte)PropertiesHelper.PanelHWType.Fiber)
                 {
                     port = new FiberPort();
-                    (port as FiberScannedPort).IsConnected = false;
-                    (port as FiberScannedPort).EnablePortUse = true;
+                    (port as FiberPort).IsConnected = false;
+                    (port as FiberPort).EnablePortUse = true;
                 }
                 else if (this.PanelVersion.Value == (byte)PropertiesHelper.PanelVersions.V2) // G2 Smart panel
                 {

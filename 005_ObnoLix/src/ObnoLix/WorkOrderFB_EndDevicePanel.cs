@@ -119,7 +119,7 @@ namespace ObnoLix
             {
                 if ((endDevicePort is SwitchPort) && (panelPort is SmartPanelPort))
                 {
-                    if ((panelPort.Panel.PanelType == (byte)PanelCommunicationsType.SmartPatch) && ((byte)panelPort.Architecture == 0))
+                    if ((panelPort.Panel.PanelType == (byte)ScannerPortType.PP) && ((byte)panelPort.Architecture == 0))
                     {
                         // cross connect Endport and SmartPatch not allowed
                         throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.WO_SwitchPort_CrossConnectPP);
@@ -164,12 +164,12 @@ namespace ObnoLix
                 WebEntities context = entityWrapper.Context;
                 if (port is SmartPanelPort)
                 {
-                    if (((SmartPanelPort)port).Architecture == (byte)PatchPanelPortConnectivity.CrossConnect)
+                    if (((SmartPanelPort)port).Architecture == (byte)ConnectType.CrossConnect)
                     {
                         // WoFB EndDevice/PP in case WoLog connects PatchPanelPort on SmartPatch in crossConnect mode
                         // WoEDP must become completed when patchcord is connected to the EndDevicePort
                         // find a patch cord for further operations
-                        if (((SmartPanelPort)port).SmartPanel.PanelType == (byte)PanelCommunicationsType.SmartPatch)
+                        if (((SmartPanelPort)port).SmartPanel.PanelType == (byte)ScannerPortType.PP)
                         {
                             port = ((SmartPanelPort)port).GetConnectedPatchCordPort(isPreloaded);
                             if (port == null)

@@ -36,9 +36,9 @@ namespace ObnoLix
             {
                 WebEntities entities = context.Context;
                 ScannerPort scannerPpPortEntity = ScannerPort.GetScannerPort(
-                        scannerPpPort, (int)ScannerPort.ScannerPortType.PP, scannerEquipID, entities);
+                        scannerPpPort, (int)ScannerPortType.PP, scannerEquipID, entities);
                 ScannerPort scannerCcPortEntity = ScannerPort.GetScannerPort(
-                        scannerCcPort, (int)ScannerPort.ScannerPortType.CC, scannerEquipID, entities);
+                        scannerCcPort, (int)ScannerPortType.CC, scannerEquipID, entities);
 
                 if (scannerPpPortEntity == null || scannerCcPortEntity == null)
                 {
@@ -54,9 +54,9 @@ namespace ObnoLix
                 }
 
                 SmartPanelPort panelPpPortEntity = SmartPanelPort.GetPanelPort(
-                      scannerPpPortEntity.BasePanel.EquipID, panelPpPort, (int)SmartPanelPort.PanelPortType.PP, entities);
+                      scannerPpPortEntity.BasePanel.EquipID, panelPpPort, (int)ScannerPortType.PP, entities);
                 SmartPanelPort panelCcPortEntity = SmartPanelPort.GetPanelPort(
-                        scannerCcPortEntity.BasePanel.EquipID, panelCcPort, (int)SmartPanelPort.PanelPortType.CC, entities);
+                        scannerCcPortEntity.BasePanel.EquipID, panelCcPort, (int)ScannerPortType.CC, entities);
             
                 #endregion
 

@@ -47,11 +47,11 @@ namespace ObnoLix
                         WebEntities.LoadReference(PortConnection.Port1Reference);
                         WebEntities.LoadReference(PortConnection.Port2Reference);
                     }
-                    if ((PortConnection.Port1 is SmartPanelPort) && ((PortConnection.Port1 as SmartPanelPort).SmartPanel.PanelType == (byte)PanelType.PatchPanel))
+                    if ((PortConnection.Port1 is SmartPanelPort) && ((PortConnection.Port1 as SmartPanelPort).SmartPanel.PanelType == (byte)ScannerPortType.PP))
                     {
                         return PortConnection.Port1 as SmartPanelPort;
                     }
-                    if ((PortConnection.Port2 is SmartPanelPort) && ((PortConnection.Port2 as SmartPanelPort).SmartPanel.PanelType == (byte)PanelType.PatchPanel))
+                    if ((PortConnection.Port2 is SmartPanelPort) && ((PortConnection.Port2 as SmartPanelPort).SmartPanel.PanelType == (byte)ScannerPortType.PP))
                     {
                         return PortConnection.Port2 as SmartPanelPort;
                     }
@@ -79,11 +79,11 @@ namespace ObnoLix
                         WebEntities.LoadReference(PortConnection.Port1Reference);
                         WebEntities.LoadReference(PortConnection.Port2Reference);
                     }
-                    if ((PortConnection.Port1 is SmartPanelPort) && ((PortConnection.Port1 as SmartPanelPort).SmartPanel.PanelType == (byte)PanelType.CrossConnectPanel))
+                    if ((PortConnection.Port1 is SmartPanelPort) && ((PortConnection.Port1 as SmartPanelPort).SmartPanel.PanelType == (byte)ScannerPortType.CC))
                     {
                         return PortConnection.Port1 as SmartPanelPort;
                     }
-                    if ((PortConnection.Port2 is SmartPanelPort) && ((PortConnection.Port2 as SmartPanelPort).SmartPanel.PanelType == (byte)PanelType.CrossConnectPanel))
+                    if ((PortConnection.Port2 is SmartPanelPort) && ((PortConnection.Port2 as SmartPanelPort).SmartPanel.PanelType == (byte)ScannerPortType.CC))
                     {
                         return PortConnection.Port2 as SmartPanelPort;
                     }
@@ -117,7 +117,7 @@ namespace ObnoLix
             {
                 throw new ArgumentNullException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.WO_PatchCord_NoPanelPorts);
             }
-            if ((SmartPanelArchitecture)PPPort.Architecture == SmartPanelArchitecture.Internal || (SmartPanelArchitecture)CCPort.Architecture == SmartPanelArchitecture.Internal)
+            if ((ConnectType)PPPort.Architecture == ConnectType.InterConnect || (ConnectType)CCPort.Architecture == ConnectType.InterConnect)
             {
                 throw new InvalidOperationException( PropertiesHelper.Resources.Exceptions.ExceptionsResources.WO_PatchCord_CannotCreateWithInter);
             }
@@ -129,7 +129,7 @@ namespace ObnoLix
                 Scanner = null_scanner;
             }
            
-            StatusInScanner = (int)StatusInScannerType.WaitingToAssign;
+            StatusInScanner = (int)WoInScanner.NotInScanner;
 
             SetStatus(WoStatus.Prospective);
         }
@@ -185,7 +185,7 @@ namespace ObnoLix
             }
             if (LicensingManager.Instance.IsServerOnlineMode())
             {
-                if (StatusInScanner == (int)StatusInScannerType.WaitingForCOM)
+                if (StatusInScanner == (int)WoInScanner.InScanner)
                 {
                     WebEntities.LoadReference(PPPort.RackEquipmentReference);
                     WebEntities.LoadReference(CCPort.RackEquipmentReference);
@@ -301,7 +301,7 @@ namespace ObnoLix
             }
             // Change status
             var old_status = SetStatus(WoStatus.Done);
-            StatusInScanner = (int)StatusInScannerType.WaitingToAssign;
+            StatusInScanner = (int)WoInScanner.NotInScanner;
             // Set completion date
             CompletionDate = DateTime.Now;
 
@@ -391,7 +391,7 @@ namespace ObnoLix
                                                                                 PPPort.PortNum, CCPort.PortNum,
                                                                                 IsConnect.Value, FullDisconnect.Value);
                                 ScannerManager.Instance.AddCommand(addCommand, Scanner.EquipID);
-                                StatusInScanner = (int)StatusInScannerType.WaitingForCOM;
+                                StatusInScanner = (int)WoInScanner.InScanner;
                             }
                         }
 
@@ -430,7 +430,7 @@ namespace ObnoLix
             if (LicensingManager.Instance.IsServerOnlineMode())
             {
                 WebEntities.LoadReference(ScannerReference);
-                if (StatusInScanner == (int)StatusInScannerType.WaitingForCOM)
+                if (StatusInScanner == (int)WoInScanner.InScanner)
                 {
                     var removeCommand = new RemovePatchCordWorkOrderCommand(WoID);
                     ScannerManager.Instance.AddCommand(removeCommand, Scanner.EquipID);

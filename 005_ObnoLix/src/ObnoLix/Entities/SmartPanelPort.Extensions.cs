@@ -57,7 +57,7 @@ namespace ObnoLix
         {
             _frontState = FrontState.Unused;
 
-            if (Architecture == (int)SmartPanel.TypeArchitecture.Interconnect) // for IC 
+            if (Architecture == (int)ConnectType.InterConnect) // for IC 
                 SetFrontForInterconnect(context, cachedFrontConns, isPreloaded);
             else // for CC
                 SetFrontForCrossconnect(context, cachedFrontConns, isPreloaded);
@@ -69,7 +69,7 @@ namespace ObnoLix
         private void SetFrontForInterconnect(WebEntities context,
             List<PortConnection> cachedFrontConns = null, bool isPreloaded = false)
         {
-            if (Architecture == (int)SmartPanel.TypeArchitecture.Interconnect)
+            if (Architecture == (int)ConnectType.InterConnect)
             {
                 _frontState = FrontState.Unused;
 
@@ -100,7 +100,7 @@ namespace ObnoLix
                         _frontState = FrontState.Connected;
                     }
 
-                    if (conn.Status == (int)PortConnection.PortStatus.WO_connect)
+                    if (conn.Status == (int)PortConnection.ConnectionStatus.AttachedWO)
                     {
                         _frontState = FrontState.WoConnect;
 
@@ -108,7 +108,7 @@ namespace ObnoLix
                             _frontState = FrontState.WoConnectPastDue;
                     }
 
-                    if (conn.Status == (int)PortConnection.PortStatus.WO_disconnect)
+                    if (conn.Status == (int)PortConnection.ConnectionStatus.DetachedWO)
                     {
                         _frontState = FrontState.WoDisconnect;
 
@@ -165,14 +165,14 @@ namespace ObnoLix
                     else if (!pc.IsConnected && pc.IsDesigned)
                         _frontState = FrontState.Missing;
 
-                    if (pc.Status == (int)PortConnection.PortStatus.WO_connect)
+                    if (pc.Status == (int)PortConnection.ConnectionStatus.AttachedWO)
                     {
                         _frontState = FrontState.WoConnect;
 
                         if (pc.IsWoPastDue == true)
                             _frontState = FrontState.WoConnectPastDue;
                     }
-                    else if (pc.Status == (int)PortConnection.PortStatus.WO_disconnect)
+                    else if (pc.Status == (int)PortConnection.ConnectionStatus.DetachedWO)
                     {
                         _frontState = FrontState.WoDisconnect;
 
@@ -262,7 +262,7 @@ namespace ObnoLix
         {
             get
             {
-                return (Architecture == (int)SmartPanel.TypeArchitecture.Interconnect);
+                return (Architecture == (int)ConnectType.InterConnect);
             }
         }
 
@@ -460,7 +460,7 @@ namespace ObnoLix
 
         internal SmartPanelPort GetConnectedPatchCordPort(bool isPreloaded = false)
         {
-            if (Architecture == (int)SmartPanel.TypeArchitecture.Interconnect) // for IC 
+            if (Architecture == (int)ConnectType.InterConnect) // for IC 
                 return null;
 
             Port cpp = GetAttachedPort(Port.Side.Front, isPreloaded);
@@ -476,7 +476,7 @@ namespace ObnoLix
             if (LicensingManager.Instance.IsServerOnlineMode())
                 return null;
 
-            if (Architecture == (int)SmartPanel.TypeArchitecture.Interconnect) // for IC 
+            if (Architecture == (int)ConnectType.InterConnect) // for IC 
                 return null;
 
             WebEntities.LoadReference(RackEquipmentReference);
@@ -556,7 +556,7 @@ namespace ObnoLix
         {
             if (LicensingManager.Instance.IsServerOnlineMode() && !isWo)
             {
-                if (SmartPanel.Architecture == (int)SmartPanel.TypeArchitecture.Crossconnect)
+                if (SmartPanel.Architecture == (int)ConnectType.CrossConnect)
                     throw new InvalidOperationException(ExceptionsResources.PC_CreateFailed_AttachWhenOnline);
             }
 
@@ -572,13 +572,13 @@ namespace ObnoLix
                 }
 
                 //make sure new port is letgal
-                if (currentFrontPatchCord != null && currentFrontPatchCord.Status != (int)PortConnection.PortStatus.UnConnected)
+                if (currentFrontPatchCord != null && currentFrontPatchCord.Status != (int)PortConnection.ConnectionStatus.Detached)
                 {
                     throw new ArgumentNullException(string.Format(ExceptionsResources.Port_AttachedAlready, port.PortId));
                 }
 
                 //make sure current port is letgal
-                if (patchCordBack != null && patchCordBack.Status != (int)PortConnection.PortStatus.UnConnected)
+                if (patchCordBack != null && patchCordBack.Status != (int)PortConnection.ConnectionStatus.Detached)
                 {
                     throw new ArgumentNullException(string.Format(ExceptionsResources.Port_AttachedAlready, PortId));
                 }
@@ -592,7 +592,7 @@ namespace ObnoLix
             }
             else
             {
-                if (Architecture == (int)SmartPanel.TypeArchitecture.Interconnect) // for IC 
+                if (Architecture == (int)ConnectType.InterConnect) // for IC 
                 {
                     base.AttachFrontPort(port, portSide, context, isWo, isPreloaded);
                 }

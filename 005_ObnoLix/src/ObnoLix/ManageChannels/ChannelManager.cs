@@ -2435,7 +2435,7 @@ namespace ObnoLix
         {
             foreach (var channelPort in channel.Ports)
             {
-                if (channelPort.Error == ErrorCode.NoProblem &&
+                if (channelPort.Error == ErrorCode.OK &&
                     channelPort.Port.PortId != 0 &&
                     //scanner skip ports that aren't fed ot the scanner - scanner virtual port doens't represent the whole channel
                     !(channelPort.Port is BasePanelPort && ((channelPort.Port as BasePanelPort).Panel == null || (channelPort.Port as BasePanelPort).Panel.ScannerPortReference.EntityKey == null)))

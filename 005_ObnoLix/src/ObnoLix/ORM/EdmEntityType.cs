@@ -28,11 +28,11 @@ namespace ObnoLix
                         WebEntities.LoadReference(PortConnection.Port1Reference);
                         WebEntities.LoadReference(PortConnection.Port2Reference);
                     }
-                    if ((PortConnection.Port1 is BasePanelPort) && (PortConnection.Port1 as BasePanelPort).Panel.PanelType == (int)Panel.PanelTypes.Patch)
+                    if ((PortConnection.Port1 is BasePanelPort) && (PortConnection.Port1 as BasePanelPort).Panel.PanelType == (int)ScannerPortType.PP)
                     {
                         return PortConnection.Port1 as BasePanelPort;
                     }
-                    if ((PortConnection.Port2 is BasePanelPort) && (PortConnection.Port2 as BasePanelPort).Panel.PanelType == (int)Panel.PanelTypes.Patch)
+                    if ((PortConnection.Port2 is BasePanelPort) && (PortConnection.Port2 as BasePanelPort).Panel.PanelType == (int)ScannerPortType.PP)
                     {
                         return PortConnection.Port2 as BasePanelPort;
                     }
@@ -57,11 +57,11 @@ namespace ObnoLix
                         WebEntities.LoadReference(PortConnection.Port1Reference);
                         WebEntities.LoadReference(PortConnection.Port2Reference);
                     }
-                    if ((PortConnection.Port1 is BasePanelPort) && (PortConnection.Port1 as BasePanelPort).Panel.PanelType == (int)Panel.PanelTypes.Contact)
+                    if ((PortConnection.Port1 is BasePanelPort) && (PortConnection.Port1 as BasePanelPort).Panel.PanelType == (int)ScannerPortType.CC)
                     {
                         return PortConnection.Port1 as BasePanelPort;
                     }
-                    if ((PortConnection.Port2 is BasePanelPort) && (PortConnection.Port2 as BasePanelPort).Panel.PanelType == (int)Panel.PanelTypes.Contact)
+                    if ((PortConnection.Port2 is BasePanelPort) && (PortConnection.Port2 as BasePanelPort).Panel.PanelType == (int)ScannerPortType.CC)
                     {
                         return PortConnection.Port2 as BasePanelPort;
                     }
@@ -113,7 +113,7 @@ namespace ObnoLix
             if (ppPort is SmartPanelPort || ccPort is SmartPanelPort)
                 throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.PortConnections_InvalidPortAttachment);
                 
-            if ((OutletArchitectures)PPPort.Architecture == OutletArchitectures.InterBuilding || (OutletArchitectures)CCPort.Architecture == OutletArchitectures.InterBuilding)
+            if ((ConnectType)PPPort.Architecture == ConnectType.InterConnect || (ConnectType)CCPort.Architecture == ConnectType.InterConnect)
                 throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.WO_PatchCord_CannotCreateWithInter);
             SetStatus(WoStatus.Prospective);
         }
@@ -125,12 +125,12 @@ namespace ObnoLix
 
         internal override void MakeCancel(WebEntities context, bool cancelMixed = false)
         {
-            if (StatusInScanner == (int)LedDisplayStatus.LedSent && SiteLicenseService.LicensingManager.Instance.IsServerOnlineMode())
+            if (StatusInScanner == (int)WoInScanner.InScanner && SiteLicenseService.LicensingManager.Instance.IsServerOnlineMode())
             {
                 if (PPPort is ContactPanelPort) (PPPort as ContactPanelPort).SendLedCommand(false, true);
                 if (CCPort is ContactPanelPort) (CCPort as ContactPanelPort).SendLedCommand(false, true);
             }
-            StatusInScanner = (int)LedDisplayStatus.NotSent;
+            StatusInScanner = (int)WoInScanner.NotInScanner;
             SetStatus(WoStatus.Cancelled);
             CompletionDate = null;
             SetChanges(context, ChangeStatus.Update);
@@ -190,7 +190,7 @@ namespace ObnoLix
             }
               bool stateChanged = SetStatus(WoStatus.Done);
             CompletionDate = DateTime.Now;
-            StatusInScanner = (int) LedDisplayStatus.NotSent;
+            StatusInScanner = (int) WoInScanner.NotInScanner;
             if (stateChanged)
             {
                 int? scannerID = null;
@@ -220,7 +220,7 @@ namespace ObnoLix
                         ContactPanelPort cPort = PPPort as ContactPanelPort;
                         WebEntities.LoadReference(cPort.RackEquipmentReference);
                         if (cPort.SendLedCommand(true, true))
-                            StatusInScanner = (int) LedDisplayStatus.LedSent;
+                            StatusInScanner = (int) WoInScanner.InScanner;
                     }
                 }
                 if (CCPort != null)
@@ -230,7 +230,7 @@ namespace ObnoLix
                         ContactPanelPort cPort = CCPort as ContactPanelPort;
                         WebEntities.LoadReference(cPort.RackEquipmentReference);
                         if (cPort.SendLedCommand(true, true))
-                            StatusInScanner = (int) LedDisplayStatus.LedSent;
+                            StatusInScanner = (int) WoInScanner.InScanner;
                     }
                 }
             }
@@ -258,7 +258,7 @@ namespace ObnoLix
             {
                 if (SiteLicenseService.LicensingManager.Instance.IsServerOnlineMode())
                 {
-                    if (StatusInScanner == (int) LedDisplayStatus.LedSent)
+                    if (StatusInScanner == (int) WoInScanner.InScanner)
                     {
                         if (PPPort is ContactPanelPort)
                             (PPPort as ContactPanelPort).SendLedCommand(false, true);
@@ -266,7 +266,7 @@ namespace ObnoLix
                             (CCPort as ContactPanelPort).SendLedCommand(false, true);
                     }
                     SetStatus(WoStatus.PastDue);
-                    StatusInScanner = (int) LedDisplayStatus.NotSent;
+                    StatusInScanner = (int) WoInScanner.NotInScanner;
                     int? scannerID = ScannerReference.EntityKey == null ? (int?) null : int.Parse(ScannerReference.EntityKey.EntityKeyValues[0].Value.ToString());
                     NotifyManager.Instance.RaiseWoAlarm(scannerID, this, context);
                 }
@@ -276,7 +276,7 @@ namespace ObnoLix
             else
             {
                 SetStatus(WoStatus.PastDue);
-                StatusInScanner = (int) LedDisplayStatus.NotSent;
+                StatusInScanner = (int) WoInScanner.NotInScanner;
                 int? scannerID = ScannerReference.EntityKey == null ? (int?) null : int.Parse(ScannerReference.EntityKey.EntityKeyValues[0].Value.ToString());
                 NotifyManager.Instance.RaiseWoAlarm(scannerID, this, context);
             }
@@ -431,7 +431,7 @@ namespace ObnoLix
 
         internal override void MakeCancel(WebEntities context, bool cancelMixed = false)
         {
-            StatusInScanner = (int)LedDisplayStatus.NotSent;
+            StatusInScanner = (int)WoInScanner.NotInScanner;
             SetStatus(WoStatus.Cancelled);
             CompletionDate = null;
             SetChanges(context, ChangeStatus.Update);
@@ -469,7 +469,7 @@ namespace ObnoLix
         {
             bool stateChanged = SetStatus(WoStatus.Done);
             CompletionDate = DateTime.Now;
-            StatusInScanner = (int)LedDisplayStatus.NotSent;
+            StatusInScanner = (int)WoInScanner.NotInScanner;
             if (stateChanged)
             {
                 int? scannerID = ScannerReference.EntityKey == null ? (int?) null : int.Parse(ScannerReference.EntityKey.EntityKeyValues[0].Value.ToString());

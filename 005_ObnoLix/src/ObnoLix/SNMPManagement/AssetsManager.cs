@@ -83,7 +83,7 @@ namespace ObnoLix
                 new AssetPort(EquipmentType.Switch, null, null, Port.Side.Front),
                 new AssetPort(EquipmentType.Scanner, null, null, Port.Side.Front)
             };
-            _supportedAssetsConnections[new AssetPort(EquipmentType.PassivePanel, PanelHWType.RJ45, ConnectType.InterConnect, Port.Side.Back)] = new List<AssetPort>()
+            _supportedAssetsConnections[new AssetPort(EquipmentType.PassivePanel, PanelHWType.Copper, ConnectType.InterConnect, Port.Side.Back)] = new List<AssetPort>()
             {
                 new AssetPort(LocationType.Outlet, Port.Side.Back)
             };
@@ -101,7 +101,7 @@ namespace ObnoLix
                 new AssetPort(EquipmentType.Switch, null, null, Port.Side.Front),
                 new AssetPort(EquipmentType.Scanner, null, null, Port.Side.Front)
             };
-            _supportedAssetsConnections[new AssetPort(EquipmentType.PassivePanel, PanelHWType.RJ45, ConnectType.CrossConnect, Port.Side.Back)] = new List<AssetPort>()
+            _supportedAssetsConnections[new AssetPort(EquipmentType.PassivePanel, PanelHWType.Copper, ConnectType.CrossConnect, Port.Side.Back)] = new List<AssetPort>()
             {
                 new AssetPort(LocationType.Outlet, Port.Side.Back)
             };
@@ -122,7 +122,7 @@ namespace ObnoLix
                 new AssetPort(EquipmentType.Server, null, null, Port.Side.Front),
                 new AssetPort(EquipmentType.Scanner, null, null, Port.Side.Front)
             };
-            _supportedAssetsConnections[new AssetPort(EquipmentType.ContactPanel, PanelHWType.RJ45, ConnectType.InterConnect, Port.Side.Back)] = new List<AssetPort>()
+            _supportedAssetsConnections[new AssetPort(EquipmentType.ContactPanel, PanelHWType.Copper, ConnectType.InterConnect, Port.Side.Back)] = new List<AssetPort>()
             {
                 new AssetPort(LocationType.Outlet, Port.Side.Back)
             };
@@ -140,7 +140,7 @@ namespace ObnoLix
                 new AssetPort(EquipmentType.Server, null, null, Port.Side.Front),
                 new AssetPort(EquipmentType.Scanner, null, null, Port.Side.Front)
             };
-            _supportedAssetsConnections[new AssetPort(EquipmentType.ContactPanel, PanelHWType.RJ45, ConnectType.CrossConnect, Port.Side.Back)] = new List<AssetPort>()
+            _supportedAssetsConnections[new AssetPort(EquipmentType.ContactPanel, PanelHWType.Copper, ConnectType.CrossConnect, Port.Side.Back)] = new List<AssetPort>()
             {
                 new AssetPort(LocationType.Outlet, Port.Side.Back)
             };
@@ -158,7 +158,7 @@ namespace ObnoLix
                 new AssetPort(EquipmentType.Server, null, null, Port.Side.Front),
                 new AssetPort(EquipmentType.Scanner, null, null, Port.Side.Front)
             };
-            _supportedAssetsConnections[new AssetPort(EquipmentType.SmartPanel, PanelHWType.RJ45, ConnectType.CrossConnect, Port.Side.Back)] = new List<AssetPort>()
+            _supportedAssetsConnections[new AssetPort(EquipmentType.SmartPanel, PanelHWType.Copper, ConnectType.CrossConnect, Port.Side.Back)] = new List<AssetPort>()
             {
                 new AssetPort(LocationType.Outlet, Port.Side.Back)
             };
@@ -174,7 +174,7 @@ namespace ObnoLix
                 new AssetPort(EquipmentType.ContactPanel, null, null, Port.Side.Back),
                 new AssetPort(EquipmentType.Server, null, null, Port.Side.Front)
             };
-            _supportedAssetsConnections[new AssetPort(EquipmentType.SmartPanel, PanelHWType.RJ45, ConnectType.InterConnect, Port.Side.Back)] = new List<AssetPort>()
+            _supportedAssetsConnections[new AssetPort(EquipmentType.SmartPanel, PanelHWType.Copper, ConnectType.InterConnect, Port.Side.Back)] = new List<AssetPort>()
             {
                 new AssetPort(LocationType.Outlet, Port.Side.Back)
             };
@@ -219,9 +219,9 @@ namespace ObnoLix
             };
             _supportedAssetsConnections[new AssetPort(LocationType.Outlet, Port.Side.Back)] = new List<AssetPort>()
             {
-                new AssetPort(EquipmentType.SmartPanel, PanelHWType.RJ45, null, Port.Side.Back),
-                new AssetPort(EquipmentType.PassivePanel, PanelHWType.RJ45, null, Port.Side.Back),
-                new AssetPort(EquipmentType.ContactPanel, PanelHWType.RJ45, null, Port.Side.Back)
+                new AssetPort(EquipmentType.SmartPanel, PanelHWType.Copper, null, Port.Side.Back),
+                new AssetPort(EquipmentType.PassivePanel, PanelHWType.Copper, null, Port.Side.Back),
+                new AssetPort(EquipmentType.ContactPanel, PanelHWType.Copper, null, Port.Side.Back)
             };
 
             //Device

@@ -618,7 +618,7 @@ namespace ObnoLix
                 panel.Architecture.Value == (int)ConnectType.Disable)
                 throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.Panel_CannotAttachCrossToInter);
             if (this.Scanner.Architecture == (byte)ConnectType.Disable &&
-                panel.Architecture.Value == (int)ConnectType.CrossConnect && panel.PanelType == (int)ScannerPortType.Copper)
+                panel.Architecture.Value == (int)ConnectType.CrossConnect && panel.PanelType == (int)ScannerPortType.CC)
                 throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.Panel_CannotAttachInterCCtoCross);
             if (!isWorkOrder)
             {
@@ -639,7 +639,7 @@ namespace ObnoLix
             ChangeMonitor.Instance.SetChange(context, this, ChangeStatus.Update);
             ChangeMonitor.Instance.SetChange(context, panel, ChangeStatus.Update);
             context.SaveChanges();
-            if (panel.PanelVersion.Value == (int)ObnoLix.PanelVersion.Version2)
+            if (panel.PanelVersion.Value == (int)ObnoLix.PanelVersion.G2Smart)
                 if (panel.Architecture.Value == (byte)ConnectType.CrossConnect)
                     context.UpdatePanelSwitchPortsChanges(panel.EquipID);
             if (!isWorkOrder)
@@ -997,7 +997,7 @@ namespace ObnoLix
                 }
                 else
                 {
-                    BoxType = (int)ObnoLix.BoxType.Registered_undefined;
+                    BoxType = (int)ObnoLix.BoxType.Undefined;
                 }
             }
             else if (PanelHWType != panel.HwType)

@@ -758,7 +758,7 @@ namespace ObnoLix
                                     case PanelHWType.Copper:
                                         filter.IsCopperEnabled = true;
                                         break;
-                                    case PanelHWType.Fiber:
+                                    case PanelHWType.FiberOptics:
                                     default:
                                         filter.IsFiberEnabled = true;
                                         break;
@@ -855,7 +855,7 @@ namespace ObnoLix
                                     case PanelHWType.Copper:
                                         filter.IsCopperEnabled = true;
                                         break;
-                                    case PanelHWType.Fiber:
+                                    case PanelHWType.FiberOptics:
                                     default:
                                         filter.IsFiberEnabled = true;
                                         break;
@@ -919,7 +919,7 @@ namespace ObnoLix
                                             case PanelHWType.Copper:
                                                 filter.IsCopperEnabled = true;
                                                 break;
-                                            case PanelHWType.Fiber:
+                                            case PanelHWType.FiberOptics:
                                             default:
                                                 filter.IsFiberEnabled = true;
                                                 break;

@@ -65,39 +65,39 @@ namespace ObnoLix
         {
             Alarm alarm = new Alarm { Port = port,
                 Scanner = context.RackEquipment.OfType<Scanner>().FirstOrDefault(s => s.EquipID == scannerId),
-                CategoryID = (int)AlarmCategoryValues.Port
+                CategoryID = (int)AlarmsCategory.SmartPanelPort
             };
 
             if (null == port) return;
             string panelName = port.SmartPanel.EquipName;
             switch (port.ScannerStatus)
             {
-                case (int)ScannerPortStateValues.ScannerPortStateOpen:
+                case (int)OutletStatus.Open:
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_OpenStateSmartPort, panelName, port.PortNum);
                         alarm.ResourceID = "Alarm_OpenStateSmartPort";
                         break;
                     }
-                case (int)ScannerPortStateValues.ScannerPortStateOutlet:
+                case (int)OutletStatus.Outlet:
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_OutletStatePort, panelName, port.PortNum);
                         alarm.ResourceID = "Alarm_OutletStatePort";
                         break;
                     }
-                case (int)ScannerPortStateValues.ScannerPortStatePartial:
+                case (int)OutletStatus.DeviceOrSwitch:
                     {
 
                         alarm.Message = String.Format(AlarmsResources.Alarm_PartialStatePort, panelName, port.PortNum);
                         alarm.ResourceID = "Alarm_PartialStatePort";
                         break;
                     }
-                case (int)ScannerPortStateValues.ScannerPortStateFull:
+                case (int)OutletStatus.DeviceAndSwitch:
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_FullStatePort, panelName, port.PortNum);
                         alarm.ResourceID = "Alarm_FullStatePort";
                         break;
                     }
-                case (int)ScannerPortStateValues.ScannerPortStateUnstable:
+                case (int)OutletStatus.Unstable:
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_UnstableStatePort, panelName, port.PortNum);
                         alarm.ResourceID = "Alarm_UnstableStatePort";
@@ -120,7 +120,7 @@ namespace ObnoLix
             Alarm alarm = new Alarm
             {
                 Scanner = context.RackEquipment.OfType<Scanner>().FirstOrDefault(s => s.EquipID == scannerId),
-                CategoryID = (int)AlarmCategoryValues.PC,
+                CategoryID = (int)AlarmsCategory.PatchCord,
                 PortConnection = patchCord
             };
 
@@ -128,7 +128,7 @@ namespace ObnoLix
             {
                 if (patchCord.IsConnected == true)
                 {
-                    if (patchCordType == PanelHWType.phwtCu)
+                    if (patchCordType == PanelHWType.Copper)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_DesignedCopperPcConnected, ppPort.SmartPanel.EquipName, ppPort.PortNum, ccPort.SmartPanel.EquipName, ccPort.PortNum);
                         alarm.ResourceID = "Alarm_DesignedCopperPcConnected";
@@ -143,7 +143,7 @@ namespace ObnoLix
                 }
                 else
                 {
-                    if (patchCordType == PanelHWType.phwtCu)
+                    if (patchCordType == PanelHWType.Copper)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_DesignedCopperPcDisconnected, ppPort.SmartPanel.EquipName, ppPort.PortNum, ccPort.SmartPanel.EquipName, ccPort.PortNum);
                         alarm.ResourceID = "Alarm_DesignedCopperPcDisconnected";
@@ -161,7 +161,7 @@ namespace ObnoLix
             {
                 if (patchCord.IsConnected == true)
                 {
-                    if (patchCordType == PanelHWType.phwtCu)
+                    if (patchCordType == PanelHWType.Copper)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_UnknownCopperPcConnected, ppPort.SmartPanel.EquipName, ppPort.PortNum, ccPort.SmartPanel.EquipName, ccPort.PortNum);
                         alarm.ResourceID = "Alarm_UnknownCopperPcConnected";
@@ -176,7 +176,7 @@ namespace ObnoLix
                 }
                 else
                 {
-                    if (patchCordType == PanelHWType.phwtCu)
+                    if (patchCordType == PanelHWType.Copper)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_UnknownCopperPcDisconnected, ppPort.SmartPanel.EquipName, ppPort.PortNum, ccPort.SmartPanel.EquipName, ccPort.PortNum);
                         alarm.ResourceID = "Alarm_UnknownCopperPcDisconnected";
@@ -197,7 +197,7 @@ namespace ObnoLix
         {
             if (null == patchCord) return;
             if (patchCord is PatchCord || patchCord.Port1.RackEquipmentReference.EntityKey == null || patchCord.Port2.RackEquipmentReference.EntityKey == null) return;
-            if (patchCord.Status == (int)WO_StateValues.wosComplete || patchCord.Status == (int)WO_StateValues.wosFail) return;
+            if (patchCord.Status == (int)PortConnection.ConnectionStatus.AttachedWO || patchCord.Status == (int)PortConnection.ConnectionStatus.DetachedWO) return;
             BasePanelPort p = null;
             Port x = null;
             if (patchCord.Port1 is BasePanelPort)
@@ -230,16 +230,16 @@ namespace ObnoLix
                 if (scanner != null) alarm.Scanner = scanner;
             }
 
-            alarm.CategoryID = (int)AlarmCategoryValues.PC;
+            alarm.CategoryID = (int)AlarmsCategory.PatchCord;
             alarm.PortConnection = patchCord;
 
             PanelHWType hwType = (PanelHWType)p.HwType;
 
-            if (hwType == PanelHWType.phwtCu)
+            if (hwType == PanelHWType.Copper)
             {
                 if (x is BasePanelPort)
                 {
-                    if (p.Panel.PanelType == (byte)PanelTypeValues.ptPatch)
+                    if (p.Panel.PanelType == (byte)ScannerPortType.PP)
                     {
 
                         alarm.Message = String.Format(AlarmsResources.Alarm_CopperPcConnected, p.RackEquipment.EquipName, p.PortNum, x.RackEquipment.EquipName, x.PortNum);
@@ -264,7 +264,7 @@ namespace ObnoLix
             {
                 if (x is BasePanelPort)
                 {
-                    if (p.Panel.PanelType == (byte)PanelTypeValues.ptPatch)
+                    if (p.Panel.PanelType == (byte)ScannerPortType.PP)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_FiberPcConnected, p.RackEquipment.EquipName, p.PortNum, x.RackEquipment.EquipName, x.PortNum);
                         alarm.ResourceID = "Alarm_FiberPcConnected";
@@ -316,7 +316,7 @@ namespace ObnoLix
                 if (patchCord is PatchCord) return;
                 if (port1.RackEquipmentReference.EntityKey == null || port2.RackEquipmentReference.EntityKey == null) return;
 
-                if (patchCord.Status == (int)WO_StateValues.wosComplete || patchCord.Status == (int)WO_StateValues.wosFail) return;
+                if (patchCord.Status == (int)PortConnection.ConnectionStatus.AttachedWO || patchCord.Status == (int)PortConnection.ConnectionStatus.DetachedWO) return;
                 if (!((port1IsConnected == false && (port2IsConnected == true || port2IsConnected == null)) || (port2IsConnected == false && (port1IsConnected == true || port1IsConnected == null)))) return;
             }
             else if (!isWo)
@@ -335,16 +335,16 @@ namespace ObnoLix
                 if (scanner != null) alarm.Scanner = scanner;
             }
 
-            alarm.CategoryID = (int)AlarmCategoryValues.PC;
+            alarm.CategoryID = (int)AlarmsCategory.PatchCord;
             alarm.Port = p;
 
             PanelHWType hwType = (PanelHWType)p.HwType;
 
-            if (hwType == PanelHWType.phwtCu)
+            if (hwType == PanelHWType.Copper)
             {
                 if (x is BasePanelPort)
                 {
-                    if (p.Panel.PanelType == (byte)PanelTypeValues.ptPatch)
+                    if (p.Panel.PanelType == (byte)ScannerPortType.PP)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_CopperPcDisconnected, p.RackEquipment.EquipName, p.PortNum, x.RackEquipment.EquipName, x.PortNum);
                         alarm.ResourceID = "Alarm_CopperPcDisconnected";
@@ -368,7 +368,7 @@ namespace ObnoLix
             {
                 if (x is BasePanelPort)
                 {
-                    if (p.Panel.PanelType == (byte)PanelTypeValues.ptPatch)
+                    if (p.Panel.PanelType == (byte)ScannerPortType.PP)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_FiberPcDisconnected, p.RackEquipment.EquipName, p.PortNum, x.RackEquipment.EquipName, x.PortNum);
                         alarm.ResourceID = "Alarm_FiberPcDisconnected";
@@ -420,13 +420,13 @@ namespace ObnoLix
             {
                 WebEntities context = webEntities.Context;
                 Alarm alarm = new Alarm { Scanner = context.RackEquipment.OfType<Scanner>().FirstOrDefault(s => s.EquipID == scannerId),
-                    CategoryID = (int)AlarmCategoryValues.Scanner
+                    CategoryID = (int)AlarmsCategory.Scanner
                 };
                 alarm.Parameters = (alarm.Scanner.EquipName);
 
                 if (state == ScannerState.Off)
                 {
-                    if (alarm.Scanner.Architecture == (int)ScannerArchitectureValues.sarmIntra)
+                    if (alarm.Scanner.Architecture == (int)ConnectType.CrossConnect)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_ScannerFault, alarm.Scanner.EquipName);
                         alarm.ResourceID = "Alarm_ScannerFault";
@@ -439,7 +439,7 @@ namespace ObnoLix
                 }
                 else
                 {
-                    if (alarm.Scanner.Architecture == (int)ScannerArchitectureValues.sarmIntra)
+                    if (alarm.Scanner.Architecture == (int)ConnectType.CrossConnect)
                     {
                         alarm.Message = String.Format(AlarmsResources.Alarm_ScannerRestored, alarm.Scanner.EquipName);
                         alarm.ResourceID = "Alarm_ScannerRestored";
@@ -478,10 +478,10 @@ namespace ObnoLix
                     return;
                 }
                 
-                alarm = new Alarm { Scanner = scanner, CategoryID = (int)AlarmCategoryValues.Scanner };
+                alarm = new Alarm { Scanner = scanner, CategoryID = (int)AlarmsCategory.Scanner };
                 alarm.Parameters = (alarm.Scanner.EquipName);
 
-                if (alarm.Scanner.Architecture == (int)ScannerArchitectureValues.sarmIntra)
+                if (alarm.Scanner.Architecture == (int)ConnectType.CrossConnect)
                 {
                     alarm.Message = crossScannerMessage;
                     alarm.ResourceID = "Alarm_ScannerConnectType";
@@ -504,11 +504,11 @@ namespace ObnoLix
                 WebEntities context = webEntities.Context;
                 Alarm alarm = new Alarm { Scanner = context.RackEquipment.OfType<Scanner>().FirstOrDefault(s => s.EquipID == scannerEquipId),
                     Details = message,
-                    CategoryID = (int)AlarmCategoryValues.Scanner
+                    CategoryID = (int)AlarmsCategory.Scanner
                 };
                 alarm.Parameters = (alarm.Scanner.EquipName);
 
-                if (alarm.Scanner.Architecture == (int)ScannerArchitectureValues.sarmIntra)
+                if (alarm.Scanner.Architecture == (int)ConnectType.CrossConnect)
                 {
                     alarm.Message = String.Format(AlarmsResources.Alarm_ScannerOperationFailed, alarm.Scanner.EquipName);
                     alarm.ResourceID = "Alarm_ScannerOperationFailed";
@@ -530,7 +530,7 @@ namespace ObnoLix
                 WebEntities context = webEntities.Context;
                 Alarm alarm = new Alarm();
                 alarm.RackEquipment = sw;
-                alarm.CategoryID = (int)AlarmCategoryValues.Discovery;
+                alarm.CategoryID = (int)AlarmsCategory.Discovery;
 
                 if (isIpChanged)
                 {
@@ -569,7 +569,7 @@ namespace ObnoLix
                     alarm.Location = termPort.Location;
                 }
                 else alarm.Port = termPort;
-                alarm.CategoryID = (int)AlarmCategoryValues.Discovery;
+                alarm.CategoryID = (int)AlarmsCategory.Discovery;
 
                 System.Resources.ResourceManager rm = AlarmsResources.ResourceManager;
                 String msg = rm.GetString(alarmType);
@@ -593,7 +593,7 @@ namespace ObnoLix
             {
                 WebEntities context = webEntities.Context;
                 Alarm alarm = new Alarm();
-                alarm.CategoryID = (int)AlarmCategoryValues.Discovery;
+                alarm.CategoryID = (int)AlarmsCategory.Discovery;
                 alarm.Message = message;
                 AddAlarm(alarm, context);
             }
@@ -620,7 +620,7 @@ namespace ObnoLix
                 }
 
                 Alarm alarm = new Alarm();
-                alarm.CategoryID = (int)AlarmCategoryValues.License;
+                alarm.CategoryID = (int)AlarmsCategory.Licensing;
                 alarm.Message = message;
                 AddAlarm(alarm, context);
             }
@@ -667,7 +667,7 @@ namespace ObnoLix
             {
                 WebEntities context = webEntities.Context;
                 Alarm alarm = new Alarm();
-                alarm.CategoryID = (int)AlarmCategoryValues.General;
+                alarm.CategoryID = (int)AlarmsCategory.General;
                 alarm.Message = message;
 
                 if (message == AlarmsResources.Alarm_ServerDown)
@@ -703,7 +703,7 @@ namespace ObnoLix
             {
                 WebEntities context = webEntities.Context;
                 Alarm alarm = new Alarm();
-                alarm.CategoryID = (int)AlarmCategoryValues.System;
+                alarm.CategoryID = (int)AlarmsCategory.ActiveDirectory;
                 alarm.Message = message;
                 alarm.ResourceID = "Alarm_ADSyncFailed";
                 alarm.Details = details;
@@ -746,7 +746,7 @@ namespace ObnoLix
                 existingAlarm.Status = alarm.Status;
                 existingAlarm.ResourceID = alarm.ResourceID;
 
-                if (alarm.Status == (byte)AlarmStatusValues.asAcknowledged)
+                if (alarm.Status == (byte)AlarmStatus.Closed)
                 {
                     if (!existingAlarm.CompletionDate.HasValue)
                     {
@@ -754,7 +754,7 @@ namespace ObnoLix
                         TrapsManager.Instance.SendTrap(existingAlarm);
                     }
                 }
-                if (alarm.Status == (byte)AlarmStatusValues.asUnacknowledged || alarm.Status == (byte)AlarmStatusValues.asNew)
+                if (alarm.Status == (byte)AlarmStatus.Open || alarm.Status == (byte)AlarmStatus.New)
                 {
                     existingAlarm.CompletionDate = null;
                 }

@@ -110,7 +110,7 @@ namespace ObnoLix
                     _frontState = FrontState.Connected;
                 }
 
-                if (frontConn.Status == (byte)ConnStatus.WoConnect)
+                if (frontConn.Status == (byte)PortConnection.ConnectionStatus.AttachedWO)
                 {
                     _frontState = FrontState.WoConnect;
 
@@ -120,7 +120,7 @@ namespace ObnoLix
                     }
                 }
 
-                if (frontConn.Status == (byte)ConnStatus.WoDisconnect)
+                if (frontConn.Status == (byte)PortConnection.ConnectionStatus.DetachedWO)
                 {
                     _frontState = FrontState.WoDisconnect;
 

@@ -10,5 +10,26 @@ namespace ObnoLix
     [DataContract(IsReference = true)]
     public class Outlet : Location
     {
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            if (LocationID == 0)
+            {
+                this.Type = (int)LocationType.Outlet;
+            }
+        }
+
+        public OutletPort Port
+        {
+            get
+            {
+                return this.Ports.FirstOrDefault() as OutletPort;
+            }
+        }
+
+        internal string GetOutletTrapDetails()
+        {
+            return Name;
+        }
     }
 }

@@ -235,12 +235,12 @@ using System.Xml.Serialization;
 
         public static bool IsPortUseSupported(PanelVersion panelVersion, PanelHWType panelHwType)
         {
-            return !(panelVersion == ObnoLix.PanelVersion.Generation1 && panelHwType != PanelHWType.FiberOptics);
+            return !(panelVersion == ObnoLix.PanelVersion.G1Smart && panelHwType != PanelHWType.FiberOptics);
         }
 
         public static bool IsPatchCordSupported(PanelVersion panelVersion, PanelHWType panelHwType)
         {
-            if ((panelVersion == ObnoLix.PanelVersion.Generation1) || 
+            if ((panelVersion == ObnoLix.PanelVersion.G1Smart) || 
                 (panelVersion == ObnoLix.PanelVersion.G2Smart))
             {
                 return true;
@@ -250,7 +250,7 @@ using System.Xml.Serialization;
 
         public static bool IsOutletScanSupported(PanelVersion panelVersion, PanelHWType panelHwType)
         {
-            return (panelVersion == ObnoLix.PanelVersion.Generation1 || panelVersion == ObnoLix.PanelVersion.G2Smart) &&
+            return (panelVersion == ObnoLix.PanelVersion.G1Smart || panelVersion == ObnoLix.PanelVersion.G2Smart) &&
                    panelHwType == PanelHWType.Copper;
         }
 
@@ -316,7 +316,7 @@ using System.Xml.Serialization;
         {
             if (Architecture != newValue)
             {
-                if (Architecture == (byte)Architecture2Connect.TIA)
+                if (Architecture == (byte)ConnectType.CrossConnect)
                 {
                     List<Port> allAttachedPorts = Ports.CreateSourceQuery().ToList();
                     bool bFrontAttached = ArePortsAttached(Port.Side.Front);
@@ -325,14 +325,14 @@ using System.Xml.Serialization;
                     {
                         throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.Panel_UpdateFailed_DetachPorts);
                     }
-                    if (PanelType == (byte)ObnoLix.PanelType.Front)
+                    if (PanelType == (byte)ObnoLix.ScannerPortType.CC)
                     {
                         if (bBackAttached)
                         {
                             throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.Panel_UpdateFailed_DetachPorts);
                         }
                     }
-                    if (PanelType == (byte)ObnoLix.PanelType.Back)
+                    if (PanelType == (byte)ObnoLix.ScannerPortType.PP)
                     {
                         if (bFrontAttached)
                         {

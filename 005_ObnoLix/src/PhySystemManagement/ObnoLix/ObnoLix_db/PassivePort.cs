@@ -68,7 +68,7 @@ namespace ObnoLix
 
                 if (attachedPort is BasePanelPort)
                 {
-                    hasAttachedScanner = (attachedPort as BasePanelPort).GetOrTestAttachedScanner(out attachedScanner, false);
+                    hasAttachedScanner = (attachedPort as BasePanelPort).GetOrTestAttachedScanner(ref attachedScanner, false);
                 }
 
                 // is this a scanned port and does it have a connection?

@@ -147,12 +147,12 @@ namespace ObnoLix
 
 				SmartPanelPort portPP = Port1 as SmartPanelPort;
 
-				if (portPP.SmartPanel.PanelType == (int)PanelType.PatchPanel)
+				if (portPP.SmartPanel.PanelType == (int)ScannerPortType.PP)
 					return portPP;
 
 				portPP = Port2 as SmartPanelPort;
 
-				if (portPP.SmartPanel.PanelType == (int)PanelType.PatchPanel)
+				if (portPP.SmartPanel.PanelType == (int)ScannerPortType.PP)
 					return portPP;
 
 				return null;
@@ -175,12 +175,12 @@ namespace ObnoLix
 
 				SmartPanelPort portCC = Port1 as SmartPanelPort;
 
-				if (portCC.SmartPanel.PanelType == (int)PanelType.CommutationPanel)
+				if (portCC.SmartPanel.PanelType == (int)ScannerPortType.CC)
 					return portCC;
 
 				portCC = Port2 as SmartPanelPort;
 
-				if (portCC.SmartPanel.PanelType == (int)PanelType.CommutationPanel)
+				if (portCC.SmartPanel.PanelType == (int)ScannerPortType.CC)
 					return portCC;
 
 				return null;

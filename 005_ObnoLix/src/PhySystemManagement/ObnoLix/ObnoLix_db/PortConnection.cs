@@ -389,7 +389,7 @@ namespace ObnoLix
 			if (Port1 is BasePanelPort && !(Port1 is SmartPanelPort))
 			{
 				Port1.LoadParent();
-				if ((Port1 as BasePanelPort).Panel.PanelType == (int)PanelType.CommutationPanel)
+				if ((Port1 as BasePanelPort).Panel.PanelType == (int)ScannerPortType.CC)
 				{
 					ccPort = Port1 as BasePanelPort;
 				}
@@ -402,7 +402,7 @@ namespace ObnoLix
 			if (Port2 is BasePanelPort && !(Port2 is SmartPanelPort))
 			{
 				Port2.LoadParent();
-				if ((Port2 as BasePanelPort).Panel.PanelType == (int)PanelType.CommutationPanel)
+				if ((Port2 as BasePanelPort).Panel.PanelType == (int)ScannerPortType.CC)
 				{
 					ccPort = Port2 as BasePanelPort;
 				}

@@ -99,7 +99,11 @@ namespace ObnoLix
         [EnumMember(Value = "Cross Connect")]
         CrossConnect,
         [EnumMember(Value = "Inter Connect")]
-        InterConnect 
+        InterConnect,
+        // channel templates (ChannelPortType) and scanner checks name the same two architectures by their port sides
+        FrontToBack = CrossConnect,
+        FrontToFront = InterConnect,
+        Disable = InterConnect
     }
 
     [DataContract]

@@ -518,7 +518,7 @@ namespace ObnoLix
             {
                 _frontState = FrontState.Connected;
 
-                if (frontCon.Status == (byte)PortConnection.ConnectionStatus.InstallWo)
+                if (frontCon.Status == (byte)PortConnection.ConnectionStatus.AttachedWO)
                 {
                     _frontState = FrontState.WoConnect;
 
@@ -526,7 +526,7 @@ namespace ObnoLix
                         _frontState = FrontState.WoConnectPastDue;
                 }
 
-                if (frontCon.Status == (byte)PortConnection.ConnectionStatus.UninstallWo)
+                if (frontCon.Status == (byte)PortConnection.ConnectionStatus.DetachedWO)
                 {
                     _frontState = FrontState.WoDisconnect;
 
@@ -555,7 +555,7 @@ namespace ObnoLix
 
             if (backCon != null)
             {
-                if (backCon.Status == (byte)PortConnection.ConnectionStatus.Connected || backCon.Status == (byte)PortConnection.ConnectionStatus.InstallWo)
+                if (backCon.Status == (byte)PortConnection.ConnectionStatus.Attached || backCon.Status == (byte)PortConnection.ConnectionStatus.AttachedWO)
                 {
                     _backState = BackState.Connected;
                 }
@@ -632,7 +632,7 @@ namespace ObnoLix
             {
                 WebEntities context = wrapper.Context;
 
-                return context.WorkOrders.Where(wo => wo.Status != (int)WorkOrder.WorkOrderStatus.Completed && wo.Status != (int)WorkOrder.WorkOrderStatus.Canceled &&
+                return context.WorkOrders.Where(wo => wo.Status != (int)WoStatus.Done && wo.Status != (int)WoStatus.Cancelled &&
                     (wo.PortConnection.Port1.PortId == this.PortId || wo.PortConnection.Port2.PortId == this.PortId)).ToList();
             }
         }
@@ -687,7 +687,7 @@ namespace ObnoLix
                 return pc;
             }
 
-            pc = GetPortConnections(Port.Side.Front, isPreloaded).OfType<PatchCord>().FirstOrDefault(pcf => pcf.Status == (byte)PortConnection.ConnectionStatus.Connected || pcf.Status == (byte)PortConnection.ConnectionStatus.UninstallWo);
+            pc = GetPortConnections(Port.Side.Front, isPreloaded).OfType<PatchCord>().FirstOrDefault(pcf => pcf.Status == (byte)PortConnection.ConnectionStatus.Attached || pcf.Status == (byte)PortConnection.ConnectionStatus.DetachedWO);
 
             return pc;
         }
@@ -696,10 +696,10 @@ namespace ObnoLix
         {
             List<PortConnection> cons = this.PortConnections1.Where(con => (((con.Port1.PortId == otherPortId && con.Port1Side == (byte)side) ||
                 (con.Port2.PortId == otherPortId && con.Port2Side == (byte)side)) &&
-                !(con.Status == (byte)PortConnection.ConnectionStatus.Deleted))).ToList();
+                !(con.Status == (byte)PortConnection.ConnectionStatus.Detached))).ToList();
             cons.AddRange(this.PortConnections2.Where(con => (((con.Port1.PortId == otherPortId && con.Port1Side == (byte)side) ||
                 (con.Port2.PortId == otherPortId && con.Port2Side == (byte)side)) &&
-                !(con.Status == (byte)PortConnection.ConnectionStatus.Deleted))).ToList());
+                !(con.Status == (byte)PortConnection.ConnectionStatus.Detached))).ToList());
 
             return (cons.Count > 0);
         }
@@ -719,11 +719,11 @@ namespace ObnoLix
                     List<PortConnection> portCons = this.PortConnections1.Where(con => (
                         con.Port1.PortId == this.PortId && con.Port1Side == (byte)side ||
                         con.Port2.PortId == this.PortId && con.Port2Side == (byte)side) &&
-                      !(con.Status == (byte)PortConnection.ConnectionStatus.Deleted)).ToList();
+                      !(con.Status == (byte)PortConnection.ConnectionStatus.Detached)).ToList();
                     portCons.AddRange(this.PortConnections2.Where(con => (
                     con.Port1.PortId == this.PortId && con.Port1Side == (byte)side ||
                     con.Port2.PortId == this.PortId && con.Port2Side == (byte)side) &&
-                  !(con.Status == (byte)PortConnection.ConnectionStatus.Deleted)).ToList());
+                  !(con.Status == (byte)PortConnection.ConnectionStatus.Detached)).ToList());
 
 
                     return portCons;
@@ -733,7 +733,7 @@ namespace ObnoLix
                     List<PortConnection> portCons = context.PortConnections.Where(con => ((
                    con.Port1.PortId == this.PortId && con.Port1Side == (byte)side ||
                    con.Port2.PortId == this.PortId && con.Port2Side == (byte)side) &&
-                 !(con.Status == (byte)PortConnection.ConnectionStatus.Deleted))).ToList();
+                 !(con.Status == (byte)PortConnection.ConnectionStatus.Detached))).ToList();
 
                     return portCons;
                 }
@@ -780,8 +780,8 @@ namespace ObnoLix
             if (frontPort != null && frontPort is SmartPanelPort)
             {
                 SmartPanel sm = (frontPort as SmartPanelPort).SmartPanel;
-                if (sm.PanelType == (byte)SmartPanel.PanelTypeEnum.EndPanel &&
-                    sm.Architecture == (int)RackEquipment.ArchitectureEnum.Maple3000)
+                if (sm.PanelType == (byte)ScannerPortType.PP &&
+                    sm.Architecture == (int)ConnectType.CrossConnect)
                 {
                     return frontPort.GetAttachedChannelScannedPort();
                 }
@@ -810,8 +810,8 @@ namespace ObnoLix
                 if (port != null && port is SmartPanelPort)
                 {
                     SmartPanel sm = (port as SmartPanelPort).SmartPanel;
-                    if (sm.PanelType == (byte)SmartPanel.PanelTypeEnum.EndPanel &&
-                        sm.Architecture == (int)RackEquipment.ArchitectureEnum.Maple3000)
+                    if (sm.PanelType == (byte)ScannerPortType.PP &&
+                        sm.Architecture == (int)ConnectType.CrossConnect)
                     {
                         return port.GetAttachedChannelScannedPort();
                     }
@@ -837,7 +837,7 @@ namespace ObnoLix
                 if (sportTs.Count == 1)
                     return sportTs.First();
                 else
-                    return sportTs.FirstOrDefault(p => p.SmartPanel.PanelType == (byte)SmartPanel.PanelTypeEnum.MidPanel);
+                    return sportTs.FirstOrDefault(p => p.SmartPanel.PanelType == (byte)ScannerPortType.CC);
             }
         }
 

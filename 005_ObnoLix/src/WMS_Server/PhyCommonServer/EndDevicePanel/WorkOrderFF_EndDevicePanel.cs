@@ -217,7 +217,7 @@ namespace ObnoLix {
 
         public void Execute(WebEntities context) {
             switch (this.Status) {
-                case (int)WoStatus.Pending:
+                case (int)WoStatus.Prospective:
                     this.MakeCurrent(context);
                     break;
                 case (int)WoStatus.Current:

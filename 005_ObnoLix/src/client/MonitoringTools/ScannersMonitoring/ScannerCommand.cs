@@ -58,9 +58,9 @@ namespace ObnoLix
 	                    oldPort.PanelFW = 0;
 	                    oldPort.PanelHW = 0;
 	                    oldPort.PanelHWType = (int) PanelHWType.None;
-	                    oldPort.PanelVersion = (int) PanelVersion.NoVersion;
+	                    oldPort.PanelVersion = (int) PanelVersion.Undefined;
 	                    oldPort.PanelNumOfPort = 0;
-	                    oldPort.BoxType = (byte) BoxType.Empty;
+	                    oldPort.BoxType = (byte) BoxType.Undefined;
 
 	                    if (panel != null)
 	                    {

@@ -99,9 +99,9 @@ namespace ObnoLix
                             port.PanelFW = 0;
                             port.PanelHW = 0;
                             port.PanelHWType = (byte)PanelHWType.None;
-                            port.PanelVersion = (byte)PanelVersion.NoVersion;
+                            port.PanelVersion = (byte)PanelVersion.Undefined;
                             port.PanelNumOfPort = 0;
-                            port.BoxType = (byte)BoxType.Empty;
+                            port.BoxType = (byte)BoxType.Undefined;
                             port.IsModule = false;  
 
                         }
@@ -141,6 +141,278 @@ namespace ObnoLix
 
         internal override void SyncToScanner(System.Data.DataSet ds, WebEntities context)
         {
+        }
+    }
+
+    // report about a panel port of a scanner port: kept as a temporary report until a panel is attached to the scanner port
+    [Serializable]
+    public abstract class PanelPortReport : ScannerReport
+    {
+        public ScannerPortType m_scannerPortType;
+        public byte m_scannerPortNum;
+        public byte m_panelPortNum;
+
+        protected BasePanelPort GetPanelPort(Scanner scanner, WebEntities context)
+        {
+            ScannerPort port = ScannerPort.GetScannerPort(m_scannerPortNum, (int)m_scannerPortType, scanner.EquipID, context);
+            if (port == null)
+            {
+                LogManager.AddLog(Category.General, LogCategory.ScannerPort, "Scanner port is not found", null, TraceEventType.Warning);
+                return null;
+            }
+            if (port.BasePanel == null)
+            {
+                port.TempReports.Add(new TempReport { Report = TempReport.SerializeReport(this) });
+                context.SaveChanges();
+                return null;
+            }
+            int panelId = port.BasePanel.EquipID;
+            return context.Ports.OfType<BasePanelPort>().Include("RackEquipment").FirstOrDefault(p => p.RackEquipment.EquipID == panelId && p.PortNum == m_panelPortNum);
+        }
+
+        internal override void SyncToScanner(DataSet ds, WebEntities context)
+        {
+        }
+    }
+
+    // the scanner found a patch cord connected or disconnected between a PP and a CC panel port
+    [Serializable]
+    public class PatchcordReport : ScannerReport
+    {
+        public byte m_scannerPpPort;
+        public byte m_panelPpPort;
+        public byte m_scannerCcPort;
+        public byte m_panelCcPort;
+        public bool m_isConnected;
+        public int m_woId;
+        public PanelHWType m_type;
+
+        internal override void Execute(Scanner scanner)
+        {
+            int pcId;
+            using (WebEntityWrapper wew = new WebEntityWrapper())
+            {
+                WebEntities context = wew.Context;
+                ScannerPort ppPort = ScannerPort.GetScannerPort(m_scannerPpPort, (int)ScannerPortType.PP, scanner.EquipID, context);
+                ScannerPort ccPort = ScannerPort.GetScannerPort(m_scannerCcPort, (int)ScannerPortType.CC, scanner.EquipID, context);
+                if (ppPort == null || ccPort == null || !(ppPort.BasePanel is SmartPanel) || !(ccPort.BasePanel is SmartPanel))
+                {
+                    LogManager.AddLog(Category.General, LogCategory.ScannerPort, "Patch cord report: panel ports are not found", null, TraceEventType.Warning);
+                    return;
+                }
+                PatchCord pc = m_isConnected
+                    ? PortConnectionManager.GetPatchCord(PortConnectionManager.AddPatchCordByScannerReport(scanner.EquipID, m_scannerPpPort, m_panelPpPort, m_scannerCcPort, m_panelCcPort).Id, context)
+                    : PortConnectionManager.GetPatchCord(ppPort.BasePanel.EquipID, ccPort.BasePanel.EquipID, m_panelPpPort, m_panelCcPort, context);
+                if (pc == null)
+                {
+                    return;
+                }
+                pc.IsConnected = m_isConnected;
+                ChangeMonitor.Instance.SetChange(context, pc, ChangeStatus.Update);
+                context.SaveChanges();
+                NotifyManager.Instance.RaiseSmartPcAlarm(scanner.EquipID, pc,
+                    SmartPanelPort.GetPanelPort(ppPort.BasePanel.EquipID, m_panelPpPort, (int)ScannerPortType.PP, context),
+                    SmartPanelPort.GetPanelPort(ccPort.BasePanel.EquipID, m_panelCcPort, (int)ScannerPortType.CC, context),
+                    context, m_type);
+                pcId = pc.Id;
+            }
+            WorkOrderFF_SmartPatchCord.FindToComplete(pcId, m_woId);
+            using (WebEntityWrapper wew = new WebEntityWrapper())
+            {
+                WebEntities context = wew.Context;
+                PatchCord pc = PortConnectionManager.GetPatchCord(pcId, context);
+                if (pc != null && !pc.IsConnected && !pc.IsDesigned)
+                {
+                    PortConnectionManager.DetachPorts(pc, context, false);
+                }
+            }
+        }
+
+        internal override void SyncToScanner(DataSet ds, WebEntities context)
+        {
+            int scannerId = (int)ds.Tables["Scanner"].Rows[0]["EquipID"];
+            DataTable table = ds.Tables.Add("Patchcord");
+            table.Columns.Add("ScannerPpPort", typeof(byte));
+            table.Columns.Add("PanelPpPort", typeof(byte));
+            table.Columns.Add("ScannerCcPort", typeof(byte));
+            table.Columns.Add("PanelCcPort", typeof(byte));
+            table.Columns.Add("IsConnected", typeof(bool));
+            table.Columns.Add("IsDesigned", typeof(bool));
+            foreach (PatchCord pc in PortConnectionManager.GetScannerPatchCords(scannerId, context).Where(p => p.IsConnected || p.IsDesigned))
+            {
+                pc.LoadPorts();
+                SmartPanelPort pp = pc.PortPP;
+                SmartPanelPort cc = pc.PortCC;
+                WebEntities.LoadReference(pp.SmartPanel.ScannerPortReference);
+                WebEntities.LoadReference(cc.SmartPanel.ScannerPortReference);
+                if (pp.SmartPanel.ScannerPort != null && cc.SmartPanel.ScannerPort != null)
+                {
+                    table.Rows.Add((byte)pp.SmartPanel.ScannerPort.PortNum, (byte)pp.PortNum, (byte)cc.SmartPanel.ScannerPort.PortNum, (byte)cc.PortNum, pc.IsConnected, pc.IsDesigned);
+                }
+            }
+        }
+    }
+
+    // the outlet state the scanner sensed on a copper panel port
+    [Serializable]
+    public class OutletReport : PanelPortReport
+    {
+        public OutletStatus m_status;
+
+        internal override void Execute(Scanner scanner)
+        {
+            CopperPort port;
+            using (WebEntityWrapper wew = new WebEntityWrapper())
+            {
+                WebEntities context = wew.Context;
+                port = GetPanelPort(scanner, context) as CopperPort;
+                if (port == null || port.ScannerStatus == (int)m_status)
+                {
+                    return;
+                }
+                port.ScannerStatus = (int)m_status;
+                ChangeMonitor.Instance.SetChange(context, port, ChangeStatus.Update);
+                context.SaveChanges();
+                NotifyManager.Instance.RaisePortScannerStateAlarm(scanner.EquipID, port, context);
+                ChannelManager.Instance.SetOutletServerStatus(false, port);
+                context.SaveChanges();
+            }
+            WorkOrdersManager.Instance.FindWorkOrdersToComplete(port, m_status != OutletStatus.Open, m_status, false);
+        }
+
+        internal override void SyncToScanner(DataSet ds, WebEntities context)
+        {
+            int scannerId = (int)ds.Tables["Scanner"].Rows[0]["EquipID"];
+            DataTable table = ds.Tables.Add("Outlet");
+            table.Columns.Add("ScannerPortType", typeof(byte));
+            table.Columns.Add("ScannerPortNum", typeof(byte));
+            table.Columns.Add("PanelPortNum", typeof(byte));
+            table.Columns.Add("IsEnabled", typeof(bool));
+            foreach (ScannerPort sp in context.ScannerPorts.Include("BasePanel.Ports").Where(p => p.Scanner.EquipID == scannerId && p.BasePanel != null).ToList())
+            {
+                foreach (CopperPort port in sp.BasePanel.Ports.OfType<CopperPort>())
+                {
+                    table.Rows.Add((byte)sp.Type, (byte)sp.PortNum, (byte)port.PortNum, port.EnableChannelScan);
+                }
+            }
+        }
+    }
+
+    // LED state of a panel port as the scanner shows it
+    [Serializable]
+    public class LedStateReport : PanelPortReport
+    {
+        public bool m_ledState;
+
+        internal override void Execute(Scanner scanner)
+        {
+            using (WebEntityWrapper wew = new WebEntityWrapper())
+            {
+                WebEntities context = wew.Context;
+                BasePanelPort port = GetPanelPort(scanner, context);
+                if (port is SmartPanelPort)
+                {
+                    (port as SmartPanelPort).LedStatus = m_ledState;
+                }
+                else if (port is ContactPanelPort)
+                {
+                    (port as ContactPanelPort).LedStatus = m_ledState;
+                }
+                else
+                {
+                    return;
+                }
+                ChangeMonitor.Instance.SetChange(context, port, ChangeStatus.Update);
+                context.SaveChanges();
+            }
+        }
+
+        internal override void SyncToScanner(DataSet ds, WebEntities context)
+        {
+            int scannerId = (int)ds.Tables["Scanner"].Rows[0]["EquipID"];
+            DataTable table = ds.Tables.Add("LedState");
+            table.Columns.Add("ScannerPortType", typeof(byte));
+            table.Columns.Add("ScannerPortNum", typeof(byte));
+            table.Columns.Add("PanelPortNum", typeof(byte));
+            foreach (ScannerPort sp in context.ScannerPorts.Include("BasePanel.Ports").Where(p => p.Scanner.EquipID == scannerId && p.BasePanel != null).ToList())
+            {
+                foreach (BasePanelPort port in sp.BasePanel.Ports.OfType<BasePanelPort>())
+                {
+                    if ((port is SmartPanelPort && (port as SmartPanelPort).LedStatus == true) || (port is ContactPanelPort && (port as ContactPanelPort).LedStatus))
+                    {
+                        table.Rows.Add((byte)sp.Type, (byte)sp.PortNum, (byte)port.PortNum);
+                    }
+                }
+            }
+        }
+    }
+
+    // a contact panel port sensed a plug connected or removed
+    [Serializable]
+    public class PortConnectionReport : PanelPortReport
+    {
+        public bool m_isConnected;
+
+        internal override void Execute(Scanner scanner)
+        {
+            ContactPanelPort port;
+            using (WebEntityWrapper wew = new WebEntityWrapper())
+            {
+                WebEntities context = wew.Context;
+                port = GetPanelPort(scanner, context) as ContactPanelPort;
+                if (port == null)
+                {
+                    return;
+                }
+                port.IsConnected = m_isConnected;
+                ChangeMonitor.Instance.SetChange(context, port, ChangeStatus.Update);
+                context.SaveChanges();
+            }
+            if (m_isConnected)
+            {
+                AutoDetectionManager.Instance.AddPort(port, scanner.EquipID);
+            }
+            else
+            {
+                AutoDetectionManager.Instance.RemovePort(port, scanner.EquipID);
+            }
+            WorkOrdersManager.Instance.FindWorkOrdersToComplete(port, m_isConnected, null, false);
+        }
+    }
+
+    // LED state of a scanner port as the scanner shows it
+    [Serializable]
+    public class LedScannerPortReport : ScannerReport
+    {
+        public ScannerPortType m_type;
+        public byte m_number;
+        public bool m_ledState;
+
+        internal override void Execute(Scanner scanner)
+        {
+            using (WebEntityWrapper wew = new WebEntityWrapper())
+            {
+                WebEntities context = wew.Context;
+                ScannerPort port = ScannerPort.GetScannerPort(m_number, (int)m_type, scanner.EquipID, context);
+                if (port != null)
+                {
+                    port.LedStatus = m_ledState;
+                    ChangeMonitor.Instance.SetChange(context, port, ChangeStatus.Update);
+                    context.SaveChanges();
+                }
+            }
+        }
+
+        internal override void SyncToScanner(DataSet ds, WebEntities context)
+        {
+            int scannerId = (int)ds.Tables["Scanner"].Rows[0]["EquipID"];
+            DataTable table = ds.Tables.Add("LedScannerPort");
+            table.Columns.Add("Type", typeof(byte));
+            table.Columns.Add("Number", typeof(byte));
+            foreach (ScannerPort sp in context.ScannerPorts.Where(p => p.Scanner.EquipID == scannerId && p.LedStatus == true).ToList())
+            {
+                table.Rows.Add((byte)sp.Type, (byte)sp.PortNum);
+            }
         }
     }
 

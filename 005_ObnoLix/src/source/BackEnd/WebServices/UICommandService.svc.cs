@@ -2413,7 +2413,7 @@ namespace ObnoLix.WebServices
         {
             Authentication.CheckUserAuthentication();
 
-            SchedulingType type = isEnabled ? SchedulingType.Hour : SchedulingType.Never;
+            SchedulingType type = isEnabled ? SchedulingType.Hourly : SchedulingType.Nothing;
 
             HistoryCollector.Instance.UpdateSchedulingTime(type, HistoryCollector.DEFAULT_FREQUENCY, 0,
                     DayOfWeek.Sunday, 0, 0);

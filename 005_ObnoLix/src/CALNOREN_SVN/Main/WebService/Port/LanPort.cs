@@ -106,7 +106,7 @@ namespace ObnoLix
             
             var panelPort = (pc.Port1.PortId == PortId) ? pc.Port2 : pc.Port1;
             
-            if(isWo && panelPort != null && panelPort is BasePanelPort && (panelPort as BasePanelPort).Architecture == (int)ArchitectureSupport.Architectures.AutoDiscovery)
+            if(isWo && panelPort != null && panelPort is BasePanelPort && (panelPort as BasePanelPort).Architecture == (int)ConnectType.CrossConnect)
             {
                 return;
             }

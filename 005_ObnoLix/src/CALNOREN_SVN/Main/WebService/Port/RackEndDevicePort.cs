@@ -134,7 +134,7 @@ namespace ObnoLix
 
                 if (LicensingManager.Instance.IsServerOnlineMode() && panelPort is IScannedPort)
                 {
-                    if (result && (panelPort as BasePanelPort).Architecture == (int)ArchitectureSupport.Architectures.Http && (panelPort as IScannedPort).IsConnected != true)
+                    if (result && (panelPort as BasePanelPort).Architecture == (int)ConnectType.InterConnect && (panelPort as IScannedPort).IsConnected != true)
                     {
                         _frontState = FrontState.Missing;
                     }
@@ -148,7 +148,7 @@ namespace ObnoLix
                     _frontState = FrontState.Connected;
                 }
 
-                if (cond.Status == (int)ConnectionMigrationStatus.WoConnect)
+                if (cond.Status == (int)PortConnection.ConnectionStatus.AttachedWO)
                 {
                     _frontState = FrontState.WoConnect;
                     if (cond.IsWoPastDue == true)
@@ -157,7 +157,7 @@ namespace ObnoLix
                     }
                 }
 
-                if (cond.Status == (int)ConnectionMigrationStatus.WoDisconnect)
+                if (cond.Status == (int)PortConnection.ConnectionStatus.DetachedWO)
                 {
                     _frontState = FrontState.WoDisconnect;
                     if (cond.IsWoPastDue == true)

@@ -165,7 +165,7 @@ namespace ObnoLix
                         {
                             List<WorkOrder> sortCurr =
                                 groupByScanner[scannerId].OrderBy(wo => wo.StartDate).ThenBy(wo => wo.WoID).ToList();
-                            if (sortCurr.Where(wo => wo is IExecutableWo && wo.StatusInScanner == (int)eWorkOrderStatusInScanner.Completed).Count() == 0)
+                            if (sortCurr.Where(wo => wo is IExecutableWo && wo.StatusInScanner == (int)WoInScanner.InScanner).Count() == 0)
                             {
                                 sortCurr = sortCurr.Where(wo => wo.Status == (int)WoStatus.Current).ToList();
                                 IExecutableWo wo = sortCurr.OrderBy(wo1 => wo1.StartDate).ThenBy(wo1 => wo1.WoID).Where(wo1 => wo1 is IExecutableWo && (wo1 as IExecutableWo).CanExecute()).FirstOrDefault() as IExecutableWo;
@@ -177,7 +177,7 @@ namespace ObnoLix
                             }
 
                             List<ScannerPortPanelWorkOrder> scannerPortsWo = groupByScanner[scannerId].OfType<ScannerPortPanelWorkOrder>().ToList();
-                            if (scannerPortsWo.Where(wo => wo.StatusInScanner == (int)eWorkOrderStatusInScanner.Completed).Count() == 0)
+                            if (scannerPortsWo.Where(wo => wo.StatusInScanner == (int)WoInScanner.InScanner).Count() == 0)
                             {
                                 scannerPortsWo = scannerPortsWo.Where(wo => wo.Status == (int)WoStatus.Current).ToList();
                                 ScannerPortPanelWorkOrder wo = scannerPortsWo.OrderBy(wo1 => wo1.StartDate).ThenBy(wo1 => wo1.WoID).FirstOrDefault();
@@ -386,7 +386,7 @@ namespace ObnoLix
                 // Avoid deleting duplicate WOs
                 if (wos.FirstOrDefault(id => id.Id == wo.WoID) == null)
                 {
-                    if (wo.Status != (int)WoStatus.Done && wo.Status != (int)WoStatus.Canceled)
+                    if (wo.Status != (int)WoStatus.Done && wo.Status != (int)WoStatus.Cancelled)
                     {
                         if (wo is WorkOrderFF_SmartPatchCord 
                             || wo is WorkOrderFF_PanelPanel
@@ -503,7 +503,7 @@ namespace ObnoLix
                 WorkOrder workOrder = WorkOrder.GetWorkOrder(id, context);
                 if (workOrder != null)
                 {
-                    if (workOrder.CanBeUpdated(context) && workOrder.Status == (int)WoStatus.Expired)
+                    if (workOrder.CanBeUpdated(context) && workOrder.Status == (int)WoStatus.PastDue)
                     {
                         workOrder.DueDate = DateTime.Now.AddHours(1);
                         workOrder.StartDate = DateTime.Now;
@@ -638,49 +638,49 @@ namespace ObnoLix
             if (source is BasePanelPort && target is BasePanelPort && sourcePortSide == Port.Side.Back)
             {
                 // Panel - Panel
-                WorkOrderBB_PanelPanel.ValidateScannerConnection(source as BasePanelPort, target as BasePanelPort, out scanner, false);
+                WorkOrderBB_PanelPanel.ValidateScannerConnection(source as BasePanelPort, target as BasePanelPort, ref scanner, false);
                 return;
             }
 
             if (source is BasePanelPort && target is OutletPort)
             {
                 // Panel - Outlet
-                WorkOrderBB_PanelOutlet.ValidateScannerConnection(source as BasePanelPort, target as OutletPort, out scanner, false);
+                WorkOrderBB_PanelOutlet.ValidateScannerConnection(source as BasePanelPort, target as OutletPort, ref scanner, false);
                 return;
             }
 
             if (target is BasePanelPort && source is OutletPort)
             {
                 // Panel - Outlet
-                WorkOrderBB_PanelOutlet.ValidateScannerConnection(target as BasePanelPort, source as OutletPort, out scanner, false);
+                WorkOrderBB_PanelOutlet.ValidateScannerConnection(target as BasePanelPort, source as OutletPort, ref scanner, false);
                 return;
             }
 
             if (source is RackEndDevicePort && target is BasePanelPort && targetPortSide == Port.Side.Front)
             {
                  // Panel - EndDevice
-                WorkOrderFF_EndDevicePanel.ValidateScannerConnection(target as BasePanelPort, source as RackEndDevicePort, out scanner, false);
+                WorkOrderFF_EndDevicePanel.ValidateScannerConnection(target as BasePanelPort, source as RackEndDevicePort, ref scanner, false);
                 return;
             }
 
             if (target is RackEndDevicePort && source is BasePanelPort && sourcePortSide == Port.Side.Front)
             {
                 // Panel - EndDevice
-                WorkOrderFF_EndDevicePanel.ValidateScannerConnection(source as BasePanelPort, target as RackEndDevicePort, out scanner, false);
+                WorkOrderFF_EndDevicePanel.ValidateScannerConnection(source as BasePanelPort, target as RackEndDevicePort, ref scanner, false);
                 return;
             }
 
             if (source is OutletPort && target is DevicePort)
             {
                 // Outlet - Device
-                WorkOrderFF_OutletDevice.ValidateScannerConnection(source as OutletPort, target as DevicePort, out scanner, false);
+                WorkOrderFF_OutletDevice.ValidateScannerConnection(source as OutletPort, target as DevicePort, ref scanner, false);
                 return;
             }
 
             if (target is OutletPort && source is DevicePort)
             {
                 // Outlet - Device
-                WorkOrderFF_OutletDevice.ValidateScannerConnection(target as OutletPort, source as DevicePort, out scanner, false);
+                WorkOrderFF_OutletDevice.ValidateScannerConnection(target as OutletPort, source as DevicePort, ref scanner, false);
                 return;
             }
 
@@ -689,21 +689,21 @@ namespace ObnoLix
             if (source is RackEndDevicePort && target is BasePanelPort && targetPortSide == Port.Side.Back)
             {
                 // Panel - EndDevice
-                WorkOrderFB_EndDevicePanel.ValidateScannerConnection(target as BasePanelPort, source as RackEndDevicePort, out scanner, false);
+                WorkOrderFB_EndDevicePanel.ValidateScannerConnection(target as BasePanelPort, source as RackEndDevicePort, ref scanner, false);
                 return;
             }
 
             if (target is RackEndDevicePort && source is BasePanelPort && sourcePortSide == Port.Side.Back)
             {
                 // Panel - EndDevice
-                WorkOrderFB_EndDevicePanel.ValidateScannerConnection(source as BasePanelPort, target as RackEndDevicePort, out scanner, false);
+                WorkOrderFB_EndDevicePanel.ValidateScannerConnection(source as BasePanelPort, target as RackEndDevicePort, ref scanner, false);
                 return;
             }
 
             if (source is BasePanelPort && target is BasePanelPort && targetPortSide == Port.Side.Front)
             {
                 // Panel - Panel
-                WorkOrderFF_PanelPanel.ValidateScannerConnection(target as BasePanelPort, source as BasePanelPort, out scanner, false);
+                WorkOrderFF_PanelPanel.ValidateScannerConnection(target as BasePanelPort, source as BasePanelPort, ref scanner, false);
             }
         }
 
@@ -799,10 +799,10 @@ namespace ObnoLix
                 {
                     throw new InvalidCastException();
                 }
-                if ((sourcePort as BasePanelPort).Panel.PanelType == (int)PanelImplementationType.Physical)
+                if ((sourcePort as BasePanelPort).Panel.PanelType == (int)ScannerPortType.PP)
                 {
                     panelA = sourcePort as BasePanelPort;
-                    if ((targetPort as BasePanelPort).Panel.PanelType == (int)PanelImplementationType.Virtual)
+                    if ((targetPort as BasePanelPort).Panel.PanelType == (int)ScannerPortType.CC)
                     {
                         panelB = targetPort as BasePanelPort;
                     }
@@ -810,7 +810,7 @@ namespace ObnoLix
                 else
                 {
                     panelB = sourcePort as BasePanelPort;
-                    if ((targetPort as BasePanelPort).Panel.PanelType == (int)PanelImplementationType.Physical)
+                    if ((targetPort as BasePanelPort).Panel.PanelType == (int)ScannerPortType.PP)
                     {
                         panelA = targetPort as BasePanelPort;
                     }
@@ -1070,7 +1070,7 @@ namespace ObnoLix
                 List<WorkOrder> workOrders = context.WorkOrders.Include("PortConnection").
                         Where(wo => wo.PortConnection.Id == connection.Id && 
                                     wo.Status != (int)WoStatus.Done
-                                    && wo.Status != (int)WoStatus.Canceled).ToList();
+                                    && wo.Status != (int)WoStatus.Cancelled).ToList();
 
                 return workOrders;
             }

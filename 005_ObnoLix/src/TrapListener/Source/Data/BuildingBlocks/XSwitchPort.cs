@@ -397,7 +397,7 @@ namespace ObnoLix
 
             var p = pp.RackEquipmentReference.CreateSourceQuery().Include("Ports").ToList();
 
-            if (pp is SmartPanelPort && pp.Panel.PanelType == (int)SmartPanelType.CrossConnect)
+            if (pp is SmartPanelPort && pp.Panel.PanelType == (int)ScannerPortType.CC)
             {
                 if (pp.Architecture == 0)
                 {

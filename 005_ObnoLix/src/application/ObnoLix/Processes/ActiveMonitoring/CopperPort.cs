@@ -93,7 +93,7 @@ namespace ObnoLix
         public CopperPort()
             : base()
         {
-            this.HwType = (int)Port.HwTypes.Copper;
+            this.HwType = (int)PanelHWType.Copper;
         }
 
         internal void ManageChannelScanning(bool enableChannelScan, WebEntities context)
@@ -214,7 +214,7 @@ namespace ObnoLix
         {
             bool needToEnable = false;
 
-            if (Architecture == (int)Port.ArchitectureTypes.NonChassisByPassOUT && Architecture != null)
+            if (Architecture == (int)ConnectType.InterConnect && Architecture != null)
             {
                 needToEnable = true;
             }
@@ -233,7 +233,7 @@ namespace ObnoLix
         {
             bool needToDisable = false;
 
-            if (Architecture == (int)Port.ArchitectureTypes.NonChassisByPassIN && Architecture != null)
+            if (Architecture == (int)ConnectType.CrossConnect && Architecture != null)
             {
                 if (side == Port.Side.Front)
                     needToDisable = true;

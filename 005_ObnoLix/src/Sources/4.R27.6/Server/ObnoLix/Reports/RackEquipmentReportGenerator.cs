@@ -181,7 +181,7 @@ namespace ObnoLix.Reports
                     if ((item.Key as SmartPanel).Architecture == 1)
                         panels[item.Key.EquipID].UsedFronPortCount = item.Where(port => port.GetAttachedPort(Port.Side.Front, true) != null).Count();
 
-                    if ((item.Key as SmartPanel).PanelType == (int)ScannerPortType.PatchPanel)
+                    if ((item.Key as SmartPanel).PanelType == (int)ScannerPortType.PP)
                     {
                         panels[item.Key.EquipID].UsedFronPortCount = item.Where(port => port.GetPatchCord(true) != null).Count();
                         panels[item.Key.EquipID].UsedBackPortCount = item.Where(port => port.GetAttachedPort(Port.Side.Back, true) != null).Count();

@@ -59,14 +59,14 @@ namespace ObnoLix
                 this.StartDate = DateTime.Now;
                 this.DueDate = DateTime.Now;
                 this.SetStatus(WoStatus.Current);
-                this.StatusInScanner = (int)StatusInScannerTypes.INITIAL_STATUS;
+                this.StatusInScanner = (int)WoInScanner.NotInScanner;
             }
         }
 
         internal override void MakeDone(WebEntities context, bool isNew)
         {
             this.SetStatus(WoStatus.Done);
-            this.StatusInScanner = (int)StatusInScannerTypes.INITIAL_STATUS;
+            this.StatusInScanner = (int)WoInScanner.NotInScanner;
             this.CompletionDate = DateTime.Now;
 
             if (!isNew)
@@ -78,7 +78,7 @@ namespace ObnoLix
         internal override void MakeCancel(WebEntities context, bool cancelMixed = false)
         {
             //If port is updated send remove command to its scanner.
-            if (StatusInScanner == (int)StatusInScannerTypes.UPDATED)
+            if (StatusInScanner == (int)WoInScanner.InScanner)
             {
                 WebEntities.LoadReference(ScannerReference);
                 ScannerManager.Instance.GetScanner(Scanner.EquipID, context);
@@ -121,7 +121,7 @@ namespace ObnoLix
                 return false;
             }
 
-            if (ScannerPort.WorkOrders.FirstOrDefault(wo => wo.WoID != WoID && (wo.Status == (int)WoStatus.Current || wo.Status == (int)WoStatus.Open || wo.Status == (int)WoStatus.Pending)) != null)
+            if (ScannerPort.WorkOrders.FirstOrDefault(wo => wo.WoID != WoID && (wo.Status == (int)WoStatus.Current || wo.Status == (int)WoStatus.PastDue || wo.Status == (int)WoStatus.Prospective)) != null)
             {
                 return false;
             }
@@ -145,7 +145,7 @@ namespace ObnoLix
                 {
                                          ScannerPortScanCommand command = new ScannerPortScanCommand(ScannerPort.PortNum, (ScannerPortType)(byte)ScannerPort.Type, isConnect);
                     ScannerManager.Instance.AddCommand(command, Scanner.EquipID);
-                    StatusInScanner = (int)StatusInScannerTypes.SENT_TO_SCANNER;
+                    StatusInScanner = (int)WoInScanner.InScanner;
                 }
             }
         }
@@ -168,7 +168,7 @@ namespace ObnoLix
                     context.SaveChanges();
                     NotifyManager.Instance.RaiseWoAlarm(port.Scanner.EquipID, wo, context);
 
-                    if (wo.ScannerPort.BasePanel.PanelVersion == (int)PanelVersion.MajorSwitch)
+                    if (wo.ScannerPort.BasePanel.PanelVersion == (int)PanelVersion.G2Smart)
                     {
                         context.UpdatePanelSwitchPortsChanges(wo.ScannerPort.BasePanel.EquipID);
                     }

@@ -1,0 +1,13 @@
+using System.Runtime.Serialization;
+
+namespace SiteLicenseServer
+{
+    [DataContract]
+    public enum Architecture : byte
+    {
+        [EnumMember]
+        CrossConnect,
+        [EnumMember]
+        InterConnect,
+    }
+}
