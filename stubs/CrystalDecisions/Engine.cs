@@ -1,6 +1,6 @@
 // Stand-in for CrystalDecisions.CrystalReports.Engine (SAP Crystal Reports for .NET).
 // A report file (.rpt) is here a small XML file: <Report> with <Section Name=".." [Suppress] [NewPageBefore]
-// [Fields="a,b"] [Chart="a"]> elements holding <Text Name=".." [Kind="FieldHeadingObject"]>..</Text> and nested
+// [Fields="a,b"] [Chart="a[,b]"]> elements holding <Text Name=".." [Kind="FieldHeadingObject"]>..</Text> and nested
 // <Report> subreports; a report exported as CrystalReport also holds its data as <Row field=".."/> elements.
 using System;
 using System.Collections;
@@ -42,7 +42,7 @@ namespace CrystalDecisions.CrystalReports.Engine
         public void SetDataSource(object dataSource)
         {
             Rows.Clear();
-            var fields = m_definition.Sections.SelectMany(s => s.Fields.Concat(new[] { s.Chart })).Where(f => f != null).Distinct().ToList();
+            var fields = m_definition.Sections.SelectMany(s => s.Fields.Concat(s.Chart != null ? s.Chart.Split(',') : new string[0])).Distinct().ToList();
             foreach (object item in (IEnumerable)dataSource)
             {
                 var row = new Dictionary<string, string>();

@@ -1,5 +1,5 @@
 // Stand-in for the Crystal Reports export and viewer rendering: writes the visible sections of a report
-// (text objects, field headings, data rows, chart sections as counts per value, subreports) as plain documents.
+// (text objects, field headings, data rows, chart sections as counts per value of their fields, subreports) as plain documents.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,7 +81,9 @@ namespace CrystalDecisions.CrystalReports.Engine
                 lines.AddRange(report.Rows.Select(r => section.Fields.Select(f => r.ContainsKey(f) ? r[f] : "").ToArray()).Where(l => l.Length > 0));
                 if (section.Chart != null)
                 {
-                    lines.AddRange(report.Rows.GroupBy(r => r.ContainsKey(section.Chart) ? r[section.Chart] : "").Select(g => new[] { g.Key, g.Count().ToString() }));
+                    string[] chartFields = section.Chart.Split(',');
+                    lines.AddRange(report.Rows.GroupBy(r => string.Join(" / ", chartFields.Select(f => r.ContainsKey(f) ? r[f] : "")))
+                        .Select(g => new[] { g.Key, g.Count().ToString() }));
                 }
                 foreach (ReportDocument subreport in section.Subreports)
                 {

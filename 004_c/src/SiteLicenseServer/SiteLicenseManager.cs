@@ -562,6 +562,68 @@ namespace SiteLicenseServer
         }
 
 
+        public ServerLicense UpdateOfflinePanel(string serverName, string serverVersion, AuthorizedPanel panel)
+        {
+            ServerLicense license = GetServerLicense(serverName, serverVersion, null);
+            if (license.Result != LicenseResponseResult.Ack)
+            {
+                return license;
+            }
+            using (DataContext dbc = new DataContext())
+            {
+                var data = dbc.DataSet;
+                SiteLicenseDataSet.AuthorizedPanelRow row = data.AuthorizedPanel.FirstOrDefault(p => p.Id == panel.Id);
+                int channels = data.ScannerPort.Count * CHANNELS_IN_PANEL + data.AuthorizedPanel.Sum(p => p.NumOfPorts)
+                    - (row == null ? 0 : row.NumOfPorts) + panel.NumOfPorts;
+                if (channels > data.SiteLicense.FirstOrDefault().MaxChannelsCount)
+                {
+                    license = new ServerLicense(LicenseResponseResult.NAckChannelLimit);
+                    license.Sign(serverName, serverVersion);
+                    return license;
+                }
+                bool isNew = (row == null);
+                if (isNew)
+                {
+                    row = data.AuthorizedPanel.NewAuthorizedPanelRow();
+                    row.ServerId = data.Server.First(s => s.ServerName == serverName.ToLower()).Id;
+                }
+                row.PanelType = (byte)panel.PanelType;
+                row.Architecture = (byte)panel.Architecture;
+                row.NumOfPorts = panel.NumOfPorts;
+                if (isNew)
+                {
+                    data.AuthorizedPanel.AddAuthorizedPanelRow(row);
+                }
+                license.PanelId = row.Id;
+                return license;
+            }
+        }
+        public void RemoveOfflinePanel(int panelId)
+        {
+            using (DataContext dbc = new DataContext())
+            {
+                var panel = dbc.DataSet.AuthorizedPanel.FirstOrDefault(p => p.Id == panelId);
+                if (panel != null)
+                {
+                    dbc.DataSet.AuthorizedPanel.RemoveAuthorizedPanelRow(panel);
+                }
+            }
+        }
+        public void RemoveOfflinePanelsOfServer(string serverName)
+        {
+            using (DataContext dbc = new DataContext())
+            {
+                var server = dbc.DataSet.Server.FirstOrDefault(s => s.ServerName == serverName.ToLower());
+                if (server != null)
+                {
+                    foreach (var panel in dbc.DataSet.AuthorizedPanel.Where(p => p.ServerId == server.Id).ToList())
+                    {
+                        dbc.DataSet.AuthorizedPanel.RemoveAuthorizedPanelRow(panel);
+                    }
+                }
+            }
+        }
+
         #region aux
         public bool BrandIsZenmezo()
         {
@@ -723,6 +785,19 @@ namespace SiteLicenseServer
         }
         #endregion
 
+
+        [DataContract]
+        public class AuthorizedPanel
+        {
+            [DataMember]
+            public int Id;
+            [DataMember]
+            public ScannerPortType PanelType;
+            [DataMember]
+            public Architecture Architecture;
+            [DataMember]
+            public int NumOfPorts;
+        }
 
         [DataContract]
         public class Port

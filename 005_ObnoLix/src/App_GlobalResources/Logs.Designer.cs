@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace Resources {
+namespace ObnoLix.Resources {
     
     
     /// <summary>
@@ -30,7 +30,7 @@ namespace Resources {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Resources.LogsResources", global::System.Reflection.Assembly.Load("App_GlobalResources"));
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Resources.LogsResources", typeof(LogsResources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

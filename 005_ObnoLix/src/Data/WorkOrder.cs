@@ -6,20 +6,14 @@ using System.Runtime.Serialization;
 using System.Web.Configuration;
 using System.Web.SessionState;
 using System.Xml.Serialization;
-using GemBox.Spreadsheet;
-using ObnoLix.Adapters;
-using ObnoLix.Api.Messages;
-using ObnoLix.Messaging;
 using ObnoLix.SiteLicenseService;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using ObnoLix.BackEndAPI;
 using ObnoLix.Security;
 using System.Data;
 using System.Data.EntityClient;
 using System.Data.Objects;
 using System.Data.Objects.DataClasses;
 using PropertiesHelper.Resources.Exceptions;
-using ObnoLix.EventsProxy;
 
 namespace ObnoLix
 {
@@ -552,6 +546,11 @@ namespace ObnoLix
         public void MakeCurrent(WebEntities context)
         {
             SetStatus(WoStatus.Current);
+        }
+
+        internal string GetWoTrapDetails()
+        {
+            return GetWoTypeName() + " " + WoID;
         }
 
         internal string GetWoTypeName()

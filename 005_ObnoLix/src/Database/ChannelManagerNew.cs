@@ -8,9 +8,9 @@ namespace ObnoLix
     {
         private static ChannelNew m_channel;
         public ChannelManagerNew() { }
-        internal static Channel GetChannel(ChannelType type, int id)
+        internal static ChannelNew GetChannel(ChannelType type, int id)
         {
-            Channel channel = new Channel();
+            ChannelNew channel = new ChannelNew();
            
             switch (type)
             {

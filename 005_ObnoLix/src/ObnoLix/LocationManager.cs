@@ -3,18 +3,15 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
-using ObnoLix.PropertiesHelper.Resources.Core;
 using System.Linq;
 using System.Data.Entity;
 using System.Data;
-using ObnoLix.PropertiesHelper.Resources.Configuration;
 using System.Data.EntityClient;
 using System.Data.Objects;
 using System.Linq.Expressions;
-using ObnoLix.PropertiesHelper.Resources.Exceptions;
+using PropertiesHelper.Resources.Exceptions;
 using System.Runtime.Serialization;
 using System.Threading;
-using ObnoLix.PropertiesHelper.Resources.Entities;
 using System.Data.Objects.DataClasses;
 #endregion
 
@@ -107,7 +104,7 @@ namespace ObnoLix
                     {
                         location.RefreshPortsStates(context, true);
                     }
-                    WebEntities.LoadReference<Address>(location.AddressReference);
+                    WebEntities.LoadReference(location.AddressReference);
                 }
                 return topLevelLocations;
             }
@@ -168,6 +165,79 @@ namespace ObnoLix
                     command.ExecuteNonQuery();
                 }
             }            
+        }
+
+        internal Location AddLocation(Location location)
+        {
+            using (new Locker(m_locker, LockerType.Write))
+            using (var dbservice = new WebEntityWrapper())
+            {
+                WebEntities context = dbservice.Context;
+                Location parent = location.ParentID.HasValue ? Location.GetLocationById(location.ParentID.Value, context) : null;
+                location.SetSequentialNum(context);
+                context.AddToLocations(location);
+                context.SaveChanges();
+                ChangeMonitor.Instance.SetChange(context, location, ChangeStatus.Insert);
+                context.SaveChanges();
+                LogManager.AddLog(Category.User, LogCategory.Location, String.Format(Resources.LogsResources.Log_LocationAdded,
+                    location.LocationID, location.Name, parent == null ? "" : parent.Name, parent == null ? "" : ((LocationType)parent.Type).ToString()),
+                    UserManager.GetCurrentUser(), System.Diagnostics.TraceEventType.Information);
+                return location;
+            }
+        }
+
+        internal Location UpdateLocation(Location location)
+        {
+            using (new Locker(m_locker, LockerType.Write))
+            using (var dbservice = new WebEntityWrapper())
+            {
+                WebEntities context = dbservice.Context;
+                Location attachedLocation = Location.GetLocationById(location.LocationID, context);
+                string oldName = attachedLocation.Name;
+                UpdateLocationAsRack(context, location, attachedLocation);
+                context.ApplyCurrentValues<Location>("Locations", location);
+                ChangeMonitor.Instance.SetChange(context, attachedLocation, ChangeStatus.Update);
+                context.SaveChanges();
+                Location parent = attachedLocation.ParentID.HasValue ? Location.GetLocationById(attachedLocation.ParentID.Value, context) : null;
+                LogManager.AddLog(Category.User, LogCategory.Location, String.Format(Resources.LogsResources.Log_LocationUpdated,
+                    oldName, oldName, attachedLocation.LocationID, attachedLocation.Name, parent == null ? "" : parent.Name, parent == null ? "" : ((LocationType)parent.Type).ToString()),
+                    UserManager.GetCurrentUser(), System.Diagnostics.TraceEventType.Information);
+                return attachedLocation;
+            }
+        }
+
+        internal void DeleteLocation(int locationId)
+        {
+            using (new Locker(m_locker, LockerType.Write))
+            using (var dbservice = new WebEntityWrapper())
+            {
+                WebEntities context = dbservice.Context;
+                Location location = Location.GetLocationById(locationId, context);
+                foreach (Location child in context.Locations.Where(l => l.ParentID == locationId).ToList())
+                {
+                    DeleteLocation(child.LocationID);
+                }
+                Dictionary<int, Location> locationDict = new Dictionary<int, Location> { { locationId, location } };
+                ReplaceLocationClasses(context, locationDict, false);
+                location = locationDict[locationId];
+                WebEntities.LoadReference(location.AddressReference);
+                location.Ports.Load();
+                CleanupIfOutlet(location, context);
+                CleanupIfDevice(location, context);
+                CleanupIfRack(location);
+                NotifyManager.DeleteLocationAlarms(new int[] { locationId });
+                Location parent = location.ParentID.HasValue ? Location.GetLocationById(location.ParentID.Value, context) : null;
+                string message = String.Format(Resources.LogsResources.Log_LocationDeleted,
+                    location.LocationID, location.Name, parent == null ? "" : parent.Name, parent == null ? "" : ((LocationType)parent.Type).ToString());
+                ChangeMonitor.Instance.SetChange(context, location, ChangeStatus.Delete);
+                if (location.Address != null)
+                {
+                    context.DeleteObject(location.Address);
+                }
+                context.DeleteObject(location);
+                context.SaveChanges();
+                LogManager.AddLog(Category.User, LogCategory.Location, message, UserManager.GetCurrentUser(), System.Diagnostics.TraceEventType.Information);
+            }
         }
 
         internal Address AddAddress(Address address)
@@ -376,15 +446,15 @@ namespace ObnoLix
             {
                 switch (location.Type)
                 {
-                    case LocationType.Rack:
+                    case (int)LocationType.Rack:
                         racksList.Add(location.LocationID);
                         context.Detach(location);
                         break;
-                    case LocationType.Outlet:
+                    case (int)LocationType.Outlet:
                         outletsList.Add(location.LocationID);
                         context.Detach(location);
                         break;                    
-                    case LocationType.Device:
+                    case (int)LocationType.Device:
                         deviceList.Add(location.LocationID);
                         context.Detach(location);
                         break;

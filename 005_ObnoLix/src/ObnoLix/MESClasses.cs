@@ -11,7 +11,6 @@ using System.ServiceModel.Security;
 using SnmpProxy;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using CrystalDecisions.CrystalReports.Engine;
-using ObnoLix.Properties;
 
 using CommonServersLib;
 
@@ -30,12 +29,12 @@ namespace ObnoLix
             {
                 WebEntities dc = dataWrapper.Context;
                 ScannerPort scanPort = ScannerPort.GetScannerPort((int)m_scannerPortNum, (int)m_scannerPortType, scannerID, dc);
-                if (null != scanPort && null != scanPort.Panel)
+                if (null != scanPort && null != scanPort.BasePanel)
                 {
-                    FiberPort fP = PanelPort.GetFiberPanelPort(scanPort.Panel.EquipID, dc );
+                    FiberPort fP = SmartPanelPort.GetFiberPanelPort(scanPort.BasePanel.EquipID, dc );
                     if (fP != null)
                     {
-                        fP.IsEnabled = m_isEnabled;
+                        fP.EnablePortUse = m_isEnabled;
                         dc.SaveChanges();
                     }
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SqlTypes;
 using System.Linq;
 using PropertiesHelper.Resources;
+using Exceptions = PropertiesHelper.Resources.Exceptions;
 namespace ObnoLix
 {
     /// <summary>
@@ -222,6 +223,15 @@ namespace ObnoLix
                     throw new InvalidOperationException(Exceptions.ExceptionsResources.Panel_UpdateFailed_DisconnectPatchCords);
                 }
             }
+        }
+
+        /// <summary>
+        /// trap details of the patch cord on the front of the port, or of the port itself
+        /// </summary>
+        internal string GetPcTrapDetails()
+        {
+            PortConnection pc = GetPortConnection(Side.Front);
+            return pc != null ? pc.GetPcTrapDetails() : ParentName + ", " + PortLabel;
         }
 
         /// <summary>

@@ -152,7 +152,7 @@ namespace ObnoLix
                 existing.HwType = this.HwType;
                 if (this.HwType == (byte)PanelHWType.Copper)
                 {
-                    existing.ConnectorType = (int)ConnectorType.Default; // This is not relevant for CU, so force Universal
+                    existing.ConnectorType = (int)ObnoLix.ConnectorType.Default; // This is not relevant for CU, so force Universal
                 }
                 else
                 {

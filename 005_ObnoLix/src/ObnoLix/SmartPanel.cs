@@ -9,7 +9,6 @@ using System.ServiceModel;
 using ObnoLix.Resources;
 
 using PropertiesHelper;
-using PropertiesHelper.Resources.Logging;
 using CommonServersLib;
 
 namespace ObnoLix
@@ -96,7 +95,7 @@ namespace ObnoLix
                 if(port is CopperPort)
                     (port as CopperPort).EnableChannelScan = true;
 
-                port.ChannelState = (int)PanelPortChannelState.NotStart;
+                port.ChannelState = (int)OutletServerStatus.Undefined;
                 context.AddToPorts(port);
                 context.SaveChanges();
             }
@@ -111,7 +110,7 @@ namespace ObnoLix
                 var copperList = context.Ports.OfType<CopperPort>().Include("RackEquipment").Where(WebEntities.BuildContainsExpression<CopperPort, int>(p => p.RackEquipment.EquipID, panelIds));
                 foreach (var copper in copperList)
                 {
-                    copper.ChannelState = (int)PanelPortChannelState.None;
+                    copper.ChannelState = (int)OutletServerStatus.Unused;
                     copper.ScannerStatus = null;
                 }
 

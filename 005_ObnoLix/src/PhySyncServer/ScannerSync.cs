@@ -26,7 +26,7 @@ namespace ObnoLix.ScannerSync
                 portTable.Columns.Add("NumOfPorts", typeof(int));
                 foreach (ScannerPort sp in wrapper.Context.ScannerPorts.Where(p => p.Scanner.EquipID == scannerId).ToList())
                 {
-                    portTable.Rows.Add((byte)sp.Type, (byte)sp.PortNum, sp.IsAttached, sp.IsActive, sp.PanelHWID, sp.PanelNumOfPort);
+                    portTable.Rows.Add((byte)sp.Type, (byte)sp.PortNum, sp.IsAttached ?? false, sp.IsActive ?? false, sp.PanelHWID ?? 0, sp.PanelNumOfPort ?? 0);
                 }
                 foreach (ScannerReport report in reports)
                 {

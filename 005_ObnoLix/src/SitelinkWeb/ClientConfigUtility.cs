@@ -31,6 +31,9 @@ namespace ObnoLix.Utility
         public const string SERVER_IP = "ServerIP";
         public const string SERVER_VERSION = "ServerVersion";
         public const string DB_NAME = "DBName";
+        public const string DB_SERVER = "DBServer";
+        public const string DB_USER = "DBUser";
+        public const string DB_PASSWORD = "DBPassword";
         public const string DEBUG_LOG = "DebugLog";
         public const string ALARMS_COUNT = "AlarmsCount";
         public const string WO_COUNT = "WorkOrdersCount";

@@ -216,8 +216,8 @@ namespace ObnoLix
                     {
                         if (patchCords.Where(pc => pc.Port2.PortId == patchCord.Port2.PortId).Count() == 1)
                         {
-                            int done = (int)WorkOrder.Status.Done;
-                            int cancelled = (int)WorkOrder.Status.Cancelled;
+                            int done = (int)WoStatus.Done;
+                            int cancelled = (int)WoStatus.Cancelled;
 
                             if (patchCord.WorkOrders
                                 .OfType<WorkOrderFF_SmartPatchCord>()

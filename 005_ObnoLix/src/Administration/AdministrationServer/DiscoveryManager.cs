@@ -5,21 +5,10 @@ using SnmpProxyAPI;
 using System.Threading;
 using System.ServiceModel;
 using CommonServersLib;
-using ObnoLix.Entity;
 using System.Diagnostics;
-using PropertiesHelper.Entity;
-using DataController;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using ObnoLix.Utility;
 using System.Data.Objects;
-using ObnoLix.Utility.Log;
-using ObnoLix.Entity.Base;
-using ObnoLix.Entity.Rack_Equipment;
-using ObnoLix.Entity.Configuration;
-using PropertiesHelper.Entity.Alarms;
-using WhatsUpGold.ApiSoap;
-using ObnoLix.Entity.Discovery;
-using ObnoLix.Entity.Alarms;
 using System.Timers;
 
 namespace ObnoLix

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ObnoLix.Security;
-using ObnoLix.Managers.PersistenceManagers;
 using System.Linq;
 using System.Data.Objects.DataClasses;
 

@@ -1280,5 +1280,10 @@ namespace ObnoLix
             if (port != null)
                 port.SendLedCommand(false);
         }
+
+        internal string GetScannerTrapDetails()
+        {
+            return EquipName + ", " + IP;
+        }
     }
 }

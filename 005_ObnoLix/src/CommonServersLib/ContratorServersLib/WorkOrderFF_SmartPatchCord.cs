@@ -100,6 +100,16 @@ namespace ObnoLix
         {
         }
 
+        internal WorkOrderFF_SmartPatchCord(PatchCordWoValue wo, WebEntities context)
+            : base(wo.IsConnect, wo.CreatedUserId, wo.AssignedUserId, wo.Details, context)
+        {
+            StartDate = wo.Start;
+            DueDate = wo.End;
+            FullDisconnect = wo.FullDisconnect;
+            Create(context.Ports.OfType<SmartPanelPort>().FirstOrDefault(p => p.PortId == wo.PpId),
+                   context.Ports.OfType<SmartPanelPort>().FirstOrDefault(p => p.PortId == wo.CcId));
+        }
+
         internal static void ValidateScannerConnection(SmartPanelPort ppPort, SmartPanelPort ccPort, ref Scanner scanner, bool assignScanner)
         {
             if (!ccPort.GetOrTestAttachedScanner(ref scanner, false) || !ppPort.GetOrTestAttachedScanner(ref scanner, assignScanner))
@@ -259,7 +269,7 @@ namespace ObnoLix
                 {
                     if (connection.IsDesigned && wo.IsConnect==false || wo.IsConnect == true)
                     {
-                        connection.Design(connection.IsConnected);
+                        connection.Design(connection.IsConnected, false);
                     }
                 }
                 else
@@ -267,7 +277,7 @@ namespace ObnoLix
                     connection.Design(connection.IsConnected, false);
                 }
 
-                wo.MakeDone(webContext);
+                wo.MakeDone(webContext, false);
                 webContext.SaveChanges();
                 return true;
             }
@@ -293,7 +303,7 @@ namespace ObnoLix
                     }
                     else
                     {
-                        (PortConnection.Port1 as SmartPanelPort).DetachFrontPort(context);
+                        (PortConnection.Port1 as SmartPanelPort).DetachFrontPort(context, false);
                     }
                 }
                

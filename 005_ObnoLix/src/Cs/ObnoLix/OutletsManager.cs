@@ -1,10 +1,5 @@
-using ObnoLix.PhyAddressTableAdapters;
-using ObnoLix.PhyDBTableAdapters;
-using ObnoLix.PhyWebServices;
 using ObnoLix.Reports;
 using ObnoLix.Utility;
-using PropertiesHelper.ConfigurationProperties.TelnetSessionProperties;
-using PropertiesHelper.Enums;
 using System;
 using System.Web.Security;
 

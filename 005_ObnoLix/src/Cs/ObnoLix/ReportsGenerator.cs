@@ -6,13 +6,9 @@ using System.Text;
 using ObnoLix;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
-using PropertiesHelper.ReportHelpers;
-using PropertiesHelper.Enums;
 using ObnoLix.Utility;
-using ObnoLix.PhyWebServices;
 using ObnoLix.SiteLicenseService;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
-using PropertiesHelper.Model;
 using System.Data;
 using System.Web;
 using System.Web.Security;
@@ -27,6 +23,127 @@ namespace ObnoLix.Reports
     {
         public List<int> DescendantIds;
         public List<int> StatusIds;
+    }
+
+    /// <summary>
+    /// Report generator for the Outlet Report
+    /// </summary>
+    public class OutletReportGenerator : ReportGenerator
+    {
+        private OutletReport _outletReportDocument;
+        private Location _ancestor;
+
+        public OutletReportGenerator()
+        {
+            _category = ReportTemplateCategory.OutletsReportTemplate;
+            _outletReportDocument = new OutletReport();
+            _outletReportDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports\\OutletReport.rpt"));
+            _outletReportDocument.ReportDefinition.Sections[_brandHeaderName].SectionFormat.EnableSuppress = false;
+        }
+
+        public override ReportDocument ReportDocument
+        {
+            get { return _outletReportDocument; }
+        }
+
+        protected override ReportDocument Generate(Dictionary<string, string> filters, Dictionary<string, string> charts)
+        {
+            List<OutletReportEntry> outletList;
+            using (var wrapper = new WebEntityWrapper())
+            {
+                var locations = LocationManager.Instance.GetLocations(0, (int)LocationType.Room, false);
+                OutletFilters outletFilters = ParseFilters(filters, locations);
+
+                IQueryable<Outlet> query = wrapper.Context.Locations.OfType<Outlet>().Include("Ports");
+                query = outletFilters == null ? query.Where(o => o.LocationID == -1) : QueryBy<Outlet>(query, outletFilters.DescendantIds, o => o.LocationID);
+                outletList = EvaluateQuery(query, locations, outletFilters);
+
+                StringBuilder filterText = new StringBuilder();
+                CreateFilterTextLocation(filterText, _ancestor);
+                if (outletFilters != null)
+                    CreateFilterTextEnum(filterText, PropertiesHelper.Resources.Captions.CaptionsResources.OUTLETSTATUS, outletFilters.StatusIds, typeof(OutletServerStatus));
+                ShowFilterText(filterText.ToString(), _outletReportDocument.Header);
+            }
+            ShowHideCharts(charts, outletList);
+
+            _outletReportDocument.SetDataSource(outletList);
+            LocalizeCaptions();
+            return _outletReportDocument;
+        }
+
+        private OutletFilters ParseFilters(Dictionary<string, string> filters, List<Location> locations)
+        {
+            if (filters.Keys.Any(key => key != "Ancestor" && key != "Status"))
+                return null;
+
+            _ancestor = ParseLocation(filters, locations, "Ancestor");
+            return new OutletFilters() { DescendantIds = GetDescendants(_ancestor), StatusIds = ParseIntList(filters, "Status") };
+        }
+
+        /// <summary>
+        /// Runs the query and builds the report entries; the status (the channel state of the outlet) is filtered here.
+        /// </summary>
+        private List<OutletReportEntry> EvaluateQuery(IQueryable<Outlet> query, List<Location> locations, OutletFilters outletFilters)
+        {
+            List<OutletReportEntry> outletList = new List<OutletReportEntry>();
+            foreach (Outlet outlet in query.ToList())
+            {
+                SmartPanelPort smartPort = outlet.Port != null ? outlet.Port.GetAttachedSmartPort() : null;
+                int status = smartPort != null ? smartPort.ChannelState : (int)OutletServerStatus.Unused;
+                if (outletFilters.StatusIds != null && !outletFilters.StatusIds.Contains(status))
+                    continue;
+
+                OutletReportEntry outletEntry = new OutletReportEntry() { Name = outlet.Name, Status = GetEnumName(typeof(OutletServerStatus), status) };
+                Location room = locations.FirstOrDefault(l => l.LocationID == outlet.ParentID);
+                if (room != null)
+                {
+                    outletEntry.RoomName = room.Name;
+                    outletEntry.FloorName = room.Parent != null ? room.Parent.Name : "";
+                    outletEntry.BuildingName = room.Parent != null && room.Parent.Parent != null ? room.Parent.Parent.Name : "";
+                    outletEntry.SiteName = room.Parent != null && room.Parent.Parent != null && room.Parent.Parent.Parent != null ? room.Parent.Parent.Parent.Name : "";
+                }
+                outletList.Add(outletEntry);
+            }
+            return outletList;
+        }
+
+        private void ShowHideCharts(Dictionary<string, string> charts, List<OutletReportEntry> outletList)
+        {
+            var sections = new[]
+            {
+                new[] { _outletReportDocument.SectionOutletByStatusesAndSitesRelative, _outletReportDocument.SectionOutletByStatusesAndSitesAbsolute },
+                new[] { _outletReportDocument.SectionOutletByStatusesAndBuildingsRelative, _outletReportDocument.SectionOutletByStatusesAndBuildingsAbsolute },
+                new[] { _outletReportDocument.SectionOutletByStatusesAndFloorsRelative, _outletReportDocument.SectionOutletByStatusesAndFloorsAbsolute },
+                new[] { _outletReportDocument.SectionOutletByStatusesAndRoomsRelative, _outletReportDocument.SectionOutletByStatusesAndRoomsAbsolute },
+                new[] { _outletReportDocument.SectionOutletByStatusesRelative, _outletReportDocument.SectionOutletByStatusesAbsolute }
+            };
+            foreach (Section section in sections.SelectMany(s => s))
+                section.SectionFormat.EnableSuppress = true;
+
+            // the chart groups by the level under the ancestor: sites under the company ... rooms under a floor
+            string chartType = charts.ContainsKey("ChartType") && outletList.Count > 0 ? charts["ChartType"] : null;
+            int level = Math.Min((_ancestor != null ? _ancestor.Type : (int)LocationType.Company) - (int)LocationType.Company, 4);
+            if (chartType == "Relative" || chartType == "Absolute")
+            {
+                sections[level][chartType == "Relative" ? 0 : 1].SectionFormat.EnableSuppress = false;
+                _areGraphsShown = true;
+            }
+
+            if (_areGraphsShown)
+                _outletReportDocument.ReportHeaderEntriesSection.SectionFormat.EnableNewPageBefore = true;
+            else
+                _outletReportDocument.ReportHeaderStatisticsSection.SectionFormat.EnableSuppress = true;
+        }
+    }
+
+    public class OutletReportEntry
+    {
+        public string Name;
+        public string Status;
+        public string SiteName;
+        public string BuildingName;
+        public string FloorName;
+        public string RoomName;
     }
     #endregion
     #region ChannelsReport

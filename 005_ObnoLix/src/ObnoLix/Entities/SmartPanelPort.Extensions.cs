@@ -125,7 +125,7 @@ namespace ObnoLix
                         Port attachedPort = GetAttachedPort(Port.Side.Back, isPreloaded);
                         if (attachedPort != null && attachedPort is CopperPort)
                         {
-                            if ((attachedPort as CopperPort).ScannerStatus == (int) CopperPort.PortStatusReal.Used)
+                            if ((attachedPort as CopperPort).ScannerStatus == (int) OutletStatus.DeviceAndSwitch)
                             {
                                 _frontState = FrontState.Used;
                             }
@@ -184,7 +184,7 @@ namespace ObnoLix
                 {
                     if (this as IScannedPort != null && (this as IScannedPort).IsConnected == true)
                         _frontState = FrontState.Used;
-                    else if (this as CopperPort != null && (this as CopperPort).ScannerStatus == (int)CopperPort.PortStatusReal.Used)
+                    else if (this as CopperPort != null && (this as CopperPort).ScannerStatus == (int)OutletStatus.DeviceAndSwitch)
                         _frontState = FrontState.Used;
                 }
             }
@@ -456,6 +456,11 @@ namespace ObnoLix
                 }
             }
 
+        }
+
+        internal string GetPanelPortTrapDetails()
+        {
+            return ParentName + ", " + PortLabel;
         }
 
         internal SmartPanelPort GetConnectedPatchCordPort(bool isPreloaded = false)

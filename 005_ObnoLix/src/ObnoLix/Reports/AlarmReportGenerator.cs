@@ -1,4 +1,3 @@
-using ObnoLix.Utils.EntityWrappers;
 using PropertiesHelper.Resources.Captions;
 using PropertiesHelper.Resources.Properties;
 using System;
@@ -253,6 +252,42 @@ namespace ObnoLix.Reports
                 }
 
             return q;
+        }
+
+        /// <summary>
+        /// Runs the query and builds the report entries.
+        /// </summary>
+        /// <param name="query">The alarms query.</param>
+        /// <param name="firstDate">Date of the earliest alarm in the list.</param>
+        /// <param name="lastDate">Date of the latest alarm in the list.</param>
+        /// <returns>The report entries.</returns>
+        private static List<AlarmReportEntry> EvaluateQuery(IQueryable<Alarm> query, ref DateTime firstDate, ref DateTime lastDate)
+        {
+            List<AlarmReportEntry> alarmList = new List<AlarmReportEntry>();
+            foreach (Alarm alarm in query.ToList())
+            {
+                if (alarm.Date < firstDate) firstDate = alarm.Date;
+                if (alarm.Date > lastDate) lastDate = alarm.Date;
+
+                if (alarm.Scanner != null && !alarm.Scanner.ScannerLicenseReference.IsLoaded)
+                    alarm.Scanner.ScannerLicenseReference.Load();
+
+                alarmList.Add(new AlarmReportEntry()
+                {
+                    Id = alarm.AlarmID,
+                    Status = GetEnumName(typeof(AlarmStatus), alarm.Status),
+                    Category = alarm.CategoryID.HasValue ? GetEnumName(typeof(AlarmsCategory), alarm.CategoryID.Value) : string.Empty,
+                    OpenDate = alarm.Date.ToString(),
+                    OpenDateGraphDT = alarm.Date.Date,
+                    OpenDateGraph = alarm.Date.ToString("yyyy-MM-dd HH:00"),
+                    Message = alarm.Message,
+                    ScannerId = alarm.Scanner != null && alarm.Scanner.ScannerLicense != null ? alarm.Scanner.ScannerLicense.ScannerHWID.ToString() : NoneText,
+                    AssignedTo = alarm.User != null ? alarm.User.FirstName + " " + alarm.User.LastName : NoneText,
+                    CompletionDate = alarm.CompletionDate.HasValue ? alarm.CompletionDate.Value.ToString() : string.Empty,
+                    Detatils = alarm.Details
+                });
+            }
+            return alarmList;
         }
 
         /// <summary>

@@ -483,6 +483,11 @@ namespace ObnoLix
             return false;
         }
 
+        internal string GetScannerPortTrapDetails()
+        {
+            return (Scanner != null ? Scanner.EquipName + ", " : "") + "port" + PortNum + (BasePanel != null ? ", " + BasePanel.EquipName : "");
+        }
+
         /// <summary>
         /// Gets the scanner by port num and type.
         /// </summary>
@@ -626,7 +631,7 @@ namespace ObnoLix
                 ScannerPortAttachCommand command = new ScannerPortAttachCommand(this.PortNum, (ScannerPortType)this.Type, true,
                     (ConnectType)panel.Architecture.Value, Scanner, panel.NumOfPorts, 
                     (PanelHWType)_PanelHWType.Value, (BoxType)_BoxType, (PanelVersion)_PanelVersion.Value);
-                if (command.AddToLicenseSite((EquipmentType)panel.EquipType) != LicenseStatus.Success)
+                if (command.AddToLicenseSite((EquipmentType)panel.EquipType) != SiteLicenseService.LicenseResponseResult.Ack)
                     throw new InvalidOperationException(PropertiesHelper.Resources.Alarms.AlarmsResources.Alarm_LicenseError_PanelsLimit);
                 ScannerManager.Instance.AddCommand(command, this.Scanner.EquipID);
             }
@@ -828,7 +833,7 @@ namespace ObnoLix
                 ScannerPortAttachCommand command = new ScannerPortAttachCommand(PortNum, (ScannerPortType)Type, false, type,
                     Scanner, this.BasePanel == null ? 24 : this.BasePanel.NumOfPorts, (PanelHWType)_PanelHWType.Value,
                     (BoxType)_BoxType, (PanelVersion)_PanelVersion.Value);
-                command.AddToLicenseSite((EquipmentType)(this.BasePanel != null ? this.BasePanel.EquipType : (byte)EquipmentType.RackEquipment));
+                command.AddToLicenseSite((EquipmentType)(this.BasePanel != null ? this.BasePanel.EquipType : (byte)EquipmentType.InvalidType));
                 ScannerManager.Instance.AddCommand(command, this.Scanner.EquipID);
             }
         }
@@ -912,7 +917,7 @@ namespace ObnoLix
                             }
                             if (panelPort is CopperPort)
                             {
-                                if (switchPort != null || (panelPort.GetPortConnection() != null && !(panelPort.GetPortConnection() is PatchCord) ||
+                                if (switchPort != null || (panelPort.GetPortConnection(Port.Side.Front) != null && !(panelPort.GetPortConnection(Port.Side.Front) is PatchCord) ||
                                     (panelPort.GetPortConnection(Port.Side.Back, false) != null)))
                                 {
                                     panelPortsTable.Rows[panelPort.PortNum - 1][outletScanCol] = ((CopperPort)panelPort).EnableChannelScan;
@@ -1042,7 +1047,7 @@ namespace ObnoLix
                 }
         }
 
-        private bool IsCopperConnectorType(byte type)
+        private bool IsCopperConnectorType(int type)
         {
             if (type == ((byte)ConnectorType.CAT3) || type == ((byte)ConnectorType.CAT5e) ||
                 (type == ((byte)ConnectorType.CAT6)) || (type == ((byte)ConnectorType.CAT6A)))

@@ -25,7 +25,7 @@ namespace Resources
             {
                 if (ReferenceEquals(resourceMan, null))
                 {
-                    ResourceManager temp = new ResourceManager("Resources.TrapsResources", Assembly.Load("App_GlobalResources"));
+                    ResourceManager temp = new ResourceManager("Resources.TrapsResources", typeof(TrapsResources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

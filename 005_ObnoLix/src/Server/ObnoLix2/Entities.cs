@@ -590,6 +590,11 @@ namespace ObnoLix
                 return context.Alarms.FirstOrDefault(a => a.AlarmID == id);
             }
 
+            internal string GetAlarmTrapDetails()
+            {
+                return Details ?? String.Empty;
+            }
+
             internal string GetAlarmObjectTrapDetails()
             {
                 string trapDetails = String.Empty;

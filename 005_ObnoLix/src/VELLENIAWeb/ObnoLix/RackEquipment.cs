@@ -410,7 +410,7 @@ namespace ObnoLix
                 List<PortConnection> conList = context.PortConnections.Where(con =>
                     (portIds.Contains(con.Port1.PortId) && (con.Port1Side == (int)side) ||
                     portIds.Contains(con.Port2.PortId) && (con.Port2Side == (int)side)) &&
-                    (con.Status != (int)ConnectionStatus.ConnectionError)).ToList();
+                    (con.Status != (int)PortConnection.ConnectionStatus.Detached)).ToList();
                 return conList;
             }
         }
@@ -550,7 +550,7 @@ namespace ObnoLix
                         AssignPortsToMPOFront(cst, context);
                         break;
                     case CassetteType.Default:
-                        if (cst.Orientation == (int)CassetteOrientation.Horizontal)
+                        if (cst.Orientation == (int)CassettePortsOrientation.Horizontal)
                         {
                             for (int i = 0; i < cst.Ports.Count(); )
                             {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Objects.DataClasses;
 using System.Runtime.Serialization;
-using ObnoLix.ServiceInterfaces;
-using ObnoLix.Managers.PersistenceManagers;
 
 namespace ObnoLix
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Objects.DataClasses;
 using System.Runtime.Serialization;
-using ObnoLix.ServiceInterfaces;
-using ObnoLix.Managers.PersistenceManagers;
 using System.Xml.Serialization;
 
 namespace ObnoLix

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Objects;
 using System.Data.Objects.DataClasses;
-using ObnoLix.ServiceInterfaces;
 using System.Runtime.Serialization;
 using ObnoLix.Managers;
 using ObnoLix.Security;
 using System.Diagnostics;
-using ObnoLix.Managers.PersistenceManagers;
 
 namespace ObnoLix
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PropertiesHelper.Resources.Alarms;
 using System.IO;
+using CommonServersLib;
 
 namespace ObnoLix
 {

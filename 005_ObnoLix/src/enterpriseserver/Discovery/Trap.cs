@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using CommonServersLib.Brands;
+using CommonControlLib.Brands;
 using ObnoLix.Utility;
 using PropertiesHelper.Resources.Alarms;
 using SnmpProxyAPI;
-using SnmpProxyAPI.MessageConstants;
+using static SnmpProxyAPI.MessageConstants;
 
 namespace ObnoLix.Discovery
 {
@@ -78,12 +78,12 @@ namespace ObnoLix.Discovery
             }
 
             m_varbinds = new List<SnmpVarBind>(){
-                new SnmpVarBind(BrandConfManager.Instance.Read("ServerNameOID"), SnmpType.OctetString, ConfigWrapper.Instance.Read("ServerName")),
-			    new SnmpVarBind(BrandConfManager.Instance.Read("DateOID"), SnmpType.OctetString, alarm.Date),
-			    new SnmpVarBind(BrandConfManager.Instance.Read("AlarmIdOID"), SnmpType.Integer, alarm.AlarmID),
-                new SnmpVarBind(BrandConfManager.Instance.Read("AlarmDetailsOID"), SnmpType.OctetString, alarm.GetAlarmTrapDetails()),
-                new SnmpVarBind(BrandConfManager.Instance.Read("ObjectDetailsOID"), SnmpType.OctetString, alarm.GetAlarmObjectTrapDetails()),
-                new SnmpVarBind(BrandConfManager.Instance.Read("MessageOID"), SnmpType.OctetString, alarm.Message)
+                new SnmpVarBind(BrandConfManager.Instance.Read("ServerNameOID"), SnmpType.STRING, ConfigWrapper.Instance.Read("ServerName")),
+			    new SnmpVarBind(BrandConfManager.Instance.Read("DateOID"), SnmpType.STRING, alarm.Date),
+			    new SnmpVarBind(BrandConfManager.Instance.Read("AlarmIdOID"), SnmpType.INTEGER, alarm.AlarmID),
+                new SnmpVarBind(BrandConfManager.Instance.Read("AlarmDetailsOID"), SnmpType.STRING, alarm.GetAlarmTrapDetails()),
+                new SnmpVarBind(BrandConfManager.Instance.Read("ObjectDetailsOID"), SnmpType.STRING, alarm.GetAlarmObjectTrapDetails()),
+                new SnmpVarBind(BrandConfManager.Instance.Read("MessageOID"), SnmpType.STRING, alarm.Message)
 		    };
 
             if (alarm.Scanner != null)
@@ -92,7 +92,7 @@ namespace ObnoLix.Discovery
                 {
                     alarm.Scanner.ScannerLicenseReference.Load();
                 }
-                m_varbinds.Add(new SnmpVarBind(BrandConfManager.Instance.Read("ScannerIdOID"), SnmpType.Integer, alarm.Scanner.ScannerLicense.ScannerHWID));
+                m_varbinds.Add(new SnmpVarBind(BrandConfManager.Instance.Read("ScannerIdOID"), SnmpType.INTEGER, alarm.Scanner.ScannerLicense.ScannerHWID));
             }
         }
     }

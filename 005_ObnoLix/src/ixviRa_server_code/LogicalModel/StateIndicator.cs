@@ -1,6 +1,4 @@
 using System;
-using ObnoLix.MapControlService;
-using ObnoLix.MapControlService.DiscoveryService;
 using ObnoLix.SiteLicenseService;
 
 namespace ObnoLix
@@ -41,7 +39,7 @@ namespace ObnoLix
             SwitchPort switchPort = null;
             if (panelPort == null)
             {
-                stateIndicator.Status = (int)OutletServerStatus.Invalid;
+                stateIndicator.Status = (int)OutletServerStatus.Undefined;
             }
             else
             {
@@ -53,19 +51,19 @@ namespace ObnoLix
                     {
                         case OutletStatus.Open:
                             {
-                                stateIndicator.Status = (int)OutletServerStatus.Dark;
+                                stateIndicator.Status = (int)OutletServerStatus.Unused;
                                 SetOutletOpenStatus(switchPort, panelPort, termainalEquip, stateIndicator);
                                 break;
                             }
                         case OutletStatus.Outlet:
                             {
-                                stateIndicator.Status = (int)OutletServerStatus.NoDevice;
+                                stateIndicator.Status = (int)OutletServerStatus.Undetected;
                                 SetOutletOpenStatus(switchPort, panelPort, termainalEquip, stateIndicator);
                                 break;
                             }
                         case OutletStatus.DeviceOrSwitch:
                             {
-                                stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
+                                stateIndicator.Status = (int)OutletServerStatus.Partial;
                                 SetDeviceOrSwitchStatus(switchPort, panelPort, termainalEquip, stateIndicator);
                                 break;
                             }
@@ -86,7 +84,7 @@ namespace ObnoLix
                             }
                         default:
                             {
-                                stateIndicator.Status = (int)OutletServerStatus.Invalid;
+                                stateIndicator.Status = (int)OutletServerStatus.Undefined;
                                 break;
                             }
                     }
@@ -103,15 +101,15 @@ namespace ObnoLix
             {
                 // Do discovery on switch or one mac
                 if ((status != OutletServerStatus.FullChannel && stateIndicator.Status == (int)OutletServerStatus.FullChannel)
-                    || (status != OutletServerStatus.PartialOrFull && stateIndicator.Status == (int)OutletServerStatus.PartialOrFull))
+                    || (status != OutletServerStatus.Detected && stateIndicator.Status == (int)OutletServerStatus.Detected))
                 {
                     DiscoveryManager.Instance.AddSwitchRequest(switchPort.Switch, RequestType.Manual);
                 }
                 else if (status == OutletServerStatus.FullChannel && stateIndicator.Status != (int)OutletServerStatus.FullChannel)
                 {
-                    foreach (MacIp ip in switchPort.MacIp)
+                    foreach (MacIp ip in switchPort.MacIps)
                     {
-                        DiscoveryManager.Instance.StartIcmp(ip.IP, switchPort.SwPortID, false);
+                        DiscoveryManager.Instance.StartIcmp(ip.IP, switchPort.PortId, false);
                     }
                 }
             }
@@ -127,14 +125,14 @@ namespace ObnoLix
                     if (panelPort.IsInterconnect && panelPort.IsNotUsed && LicensingManager.Instance.IsServerOnlineMode()) // When connecting interconnect panel ports doesn't set states
                         return;
 
-                    stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
+                    stateIndicator.Status = (int)OutletServerStatus.Partial;
                 }
             }
             else if (switchPort == null && terminalEquip != null)
             {
                 if (!terminalEquip.IsCompatible || !LicensingManager.Instance.IsServerOnlineMode())
                 {
-                    stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
+                    stateIndicator.Status = (int)OutletServerStatus.Partial;
                 }
             }
             else if (switchPort != null && terminalEquip != null)
@@ -147,17 +145,17 @@ namespace ObnoLix
                     if (panelPort.IsInterconnect && panelPort.IsNotUsed) // When connecting interconnect panel ports doesn't set states
                         return;
 
-                    stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
+                    stateIndicator.Status = (int)OutletServerStatus.Partial;
                 }
                 else if ((bool)switchPort.IsCompatible && !terminalEquip.IsCompatible && LicensingManager.Instance.IsServerOnlineMode())
                 {
-                    stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
+                    stateIndicator.Status = (int)OutletServerStatus.Partial;
                 }
                 else if ((!(bool)switchPort.IsCompatible && !terminalEquip.IsCompatible) || !LicensingManager.Instance.IsServerOnlineMode())
                 {
                     if (panelPort.IsInterconnect && panelPort.IsNotUsed && LicensingManager.Instance.IsServerOnlineMode())
                     {
-                        stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
+                        stateIndicator.Status = (int)OutletServerStatus.Partial;
                         return;
                     }
 
@@ -185,8 +183,8 @@ namespace ObnoLix
             }
             else if (switchPort != null && terminalEquip == null)
             {
-                if (((switchPort.IsCompatible.HasValue ? !switchPort.IsCompatible.Value : !switchPort.Switch.IsCompatible) && (panelPort.IsUnknown && panelPort.IsInterconnect || !panelPort.IsInterconnect)) || !LicensingManager.Instance.IsServerOnlineMode())
-                    stateIndicator.Status = (int)OutletServerStatus.PartialOrFull;
+                if (((((bool?)switchPort.IsCompatible).HasValue ? !switchPort.IsCompatible : !switchPort.Switch.IsCompatible) && (panelPort.IsUnknown && panelPort.IsInterconnect || !panelPort.IsInterconnect)) || !LicensingManager.Instance.IsServerOnlineMode())
+                    stateIndicator.Status = (int)OutletServerStatus.Detected;
             }
         }
     }

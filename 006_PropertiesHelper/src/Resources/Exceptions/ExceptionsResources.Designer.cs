@@ -528,11 +528,29 @@ namespace PropertiesHelper.Resources.Exceptions {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Cannot change panel architecture: detach the outlets from the cross-connect panel ports first..
+        /// </summary>
+        public static string Panel_UpdateFailed_DetachOutletFromCC {
+            get {
+                return ResourceManager.GetString("Panel_UpdateFailed_DetachOutletFromCC", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Cannot detach panel ports since they&apos;re online..
         /// </summary>
         public static string Panel_UpdateFailed_DetachPorts {
             get {
                 return ResourceManager.GetString("Panel_UpdateFailed_DetachPorts", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot change panel architecture: detach the switch ports from the patch panel ports first..
+        /// </summary>
+        public static string Panel_UpdateFailed_DetachSwitchFromPP {
+            get {
+                return ResourceManager.GetString("Panel_UpdateFailed_DetachSwitchFromPP", resourceCulture);
             }
         }
         
@@ -560,6 +578,15 @@ namespace PropertiesHelper.Resources.Exceptions {
         public static string PanelPort_AlreadyHasWO {
             get {
                 return ResourceManager.GetString("PanelPort_AlreadyHasWO", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot complete attachment process: panel port {0} is already attached to another port..
+        /// </summary>
+        public static string PanelPort_AttachedAlready {
+            get {
+                return ResourceManager.GetString("PanelPort_AttachedAlready", resourceCulture);
             }
         }
         
@@ -605,6 +632,15 @@ namespace PropertiesHelper.Resources.Exceptions {
         public static string PanelPort_NotAttached {
             get {
                 return ResourceManager.GetString("PanelPort_NotAttached", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot use the specified panel port ({0}) because it no longer exists. Please refresh the page..
+        /// </summary>
+        public static string PanelPort_NotExists {
+            get {
+                return ResourceManager.GetString("PanelPort_NotExists", resourceCulture);
             }
         }
         
@@ -1086,6 +1122,15 @@ namespace PropertiesHelper.Resources.Exceptions {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Cannot use the specified switch port ({0}) because it no longer exists. Please refresh the page..
+        /// </summary>
+        public static string SwitchPort_NotExists {
+            get {
+                return ResourceManager.GetString("SwitchPort_NotExists", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Cannot change hardware type of a switch that is associated with any equipment..
         /// </summary>
         public static string Swtich_CannotUpdateHwType {
@@ -1284,6 +1329,33 @@ namespace PropertiesHelper.Resources.Exceptions {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Cannot create work order: selected panel and passive ports are not valid (the panel must be attached to a scanner)..
+        /// </summary>
+        public static string WO_PassivePort_CannotCreate {
+            get {
+                return ResourceManager.GetString("WO_PassivePort_CannotCreate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Passive ports&apos; patchcords can&apos;t be CC..
+        /// </summary>
+        public static string WO_PassivePort_CrossConnectCC {
+            get {
+                return ResourceManager.GetString("WO_PassivePort_CrossConnectCC", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot create work order: selected passive and server ports are not valid (the passive port must be attached to a scanned panel)..
+        /// </summary>
+        public static string WO_PassiveServer_CannotCreate {
+            get {
+                return ResourceManager.GetString("WO_PassiveServer_CannotCreate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Cannot create work order: an inter panel port cannot be created with other port type..
         /// </summary>
         public static string WO_PatchCord_CannotCreateWithInter {
@@ -1298,6 +1370,15 @@ namespace PropertiesHelper.Resources.Exceptions {
         public static string WO_PatchCord_NoPanelPorts {
             get {
                 return ResourceManager.GetString("WO_PatchCord_NoPanelPorts", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cannot create work order: selected switch and panel ports are not valid (the panel must be attached to a scanner)..
+        /// </summary>
+        public static string WO_SwitchPort_CannotCreate {
+            get {
+                return ResourceManager.GetString("WO_SwitchPort_CannotCreate", resourceCulture);
             }
         }
         

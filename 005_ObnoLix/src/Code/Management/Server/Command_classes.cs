@@ -254,10 +254,10 @@ namespace ObnoLix
                     WebEntities dc = wrapper.Context;
 
                     var wo = dc.WorkOrders.OfType<ScannerPortPanelWorkOrder>().Include("ScannerPort.BasePanel").FirstOrDefault(
-                         w => w.ScannerPort != null && w.ScannerPort.PortNum == m_number && w.ScannerPort.Type == (int)m_scannerPortType && w.StatusInScanner == WorkOrder.Status.ACTIVE);
+                         w => w.ScannerPort != null && w.ScannerPort.PortNum == m_number && w.ScannerPort.Type == (int)m_scannerPortType && w.StatusInScanner == (int)WoInScanner.InScanner);
                     if(wo != null)
                     {
-                        wo.StatusInScanner = WorkOrder.Status.ERROR;
+                        wo.StatusInScanner = (int)WoInScanner.NotInScanner;
                         wo.SetChanges(dc, ChangeStatus.Update);
                         dc.SaveChanges();
                     }
@@ -533,7 +533,7 @@ namespace ObnoLix
                                 pc.IsDesigned = m_isDesigned;
                                 if (!pc.IsConnected && !pc.IsDesigned)
                                 {
-                                    PortConnectionManager.DetachPorts(pc, dc);
+                                    PortConnectionManager.DetachPorts(pc, dc, false);
                                 }
                                 else
                                 {
@@ -594,7 +594,7 @@ namespace ObnoLix
                 WorkOrder wo = dc.WorkOrders.FirstOrDefault(w => w.WoID == m_id);
                 if (wo != null)
                 {
-                    wo.StatusInScanner = WorkOrder.Status.ACTIVE;
+                    wo.StatusInScanner = (int)WoInScanner.InScanner;
                     dc.SaveChanges();
                 }
             }
@@ -628,7 +628,7 @@ namespace ObnoLix
                 WorkOrder wo = dc.WorkOrders.FirstOrDefault(w => w.WoID == m_id);
                 if (wo != null)
                 {
-                    wo.StatusInScanner = WorkOrder.Status.INACTIVE;
+                    wo.StatusInScanner = (int)WoInScanner.NotInScanner;
                     dc.SaveChanges();
                 }
             }

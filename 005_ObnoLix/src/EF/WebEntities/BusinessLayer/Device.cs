@@ -172,6 +172,11 @@ namespace ObnoLix
             }
         }
 
+        internal string GetDeviceTrapDetails()
+        {
+            return Name;
+        }
+
         public DevicePort Port
         {
             get

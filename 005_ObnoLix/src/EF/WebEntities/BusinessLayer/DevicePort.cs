@@ -4,7 +4,6 @@ using System.Data.Objects.DataClasses;
 using System.Linq;
 using System.Runtime.Serialization;
 using ObnoLix.Security;
-using ObnoLix.ServerCommunications.Server;
 using System.Collections.Generic;
 
 namespace ObnoLix

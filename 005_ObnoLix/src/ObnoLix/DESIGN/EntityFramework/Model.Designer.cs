@@ -316,7 +316,7 @@ using System.Xml.Serialization;
         {
             if (Architecture != newValue)
             {
-                if (Architecture == (byte)ConnectType.CrossConnect)
+                if (Architecture == (byte)ObnoLix.ConnectType.CrossConnect)
                 {
                     List<Port> allAttachedPorts = Ports.CreateSourceQuery().ToList();
                     bool bFrontAttached = ArePortsAttached(Port.Side.Front);

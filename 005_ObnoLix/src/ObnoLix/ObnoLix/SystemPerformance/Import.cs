@@ -1,9 +1,5 @@
-using ObnoLix.MapControlService;
 using System.Data.Objects.SqlClient;
 using System.Data.Linq;
-using GemBox.Spreadsheet;
-using ObnoLix.ExceptionHandling.XLS;
-using ObnoLix.Logger;
 
 namespace ObnoLix.ExportImport
 {

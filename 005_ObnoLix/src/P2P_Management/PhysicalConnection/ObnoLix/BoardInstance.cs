@@ -71,7 +71,7 @@ namespace ObnoLix
         {
             get 
             {
-                string sysDescResourceStr = SYS_DESCRIPTION_PREFIX + CommonServersLib.Brands.BrandConfManager.Instance.Read("BrandName");
+                string sysDescResourceStr = SYS_DESCRIPTION_PREFIX + CommonControlLib.Brands.BrandConfManager.Instance.Read("BrandName");
                 Type msgResourcesType = typeof(MessageResources);
                 string sysDesc = (string)msgResourcesType.GetProperty(sysDescResourceStr).GetValue(new MessageResources(), null);
                 return sysDesc; 
@@ -85,7 +85,7 @@ namespace ObnoLix
         {
             get 
             {
-                string sysObjectIdStr = CommonServersLib.Brands.BrandConfManager.Instance.Read("SnmpOID");
+                string sysObjectIdStr = CommonControlLib.Brands.BrandConfManager.Instance.Read("SnmpOID");
                 return sysObjectIdStr; 
             }
             set { } //not in use
@@ -118,13 +118,13 @@ namespace ObnoLix
             SnmpProxyAPI.SnmpVarBind[] varBinds = 
                 new SnmpProxyAPI.SnmpVarBind[]
                 {
-                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.1.0",SnmpProxyAPI.MessageConstants.SnmpType.OctetString,this.SysDescription),
-                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.2.0",SnmpProxyAPI.MessageConstants.SnmpType.OctetString,this.SysObjectId),
-                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.3.0",SnmpProxyAPI.MessageConstants.SnmpType.TimeTicks,0),
-                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.4.0",SnmpProxyAPI.MessageConstants.SnmpType.OctetString,this.SysContact),
-                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.5.0",SnmpProxyAPI.MessageConstants.SnmpType.OctetString,this.SysName),
-                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.6.0",SnmpProxyAPI.MessageConstants.SnmpType.OctetString,this.SysLocation),
-                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.7.0",SnmpProxyAPI.MessageConstants.SnmpType.TimeTicks,this.SysServices)
+                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.1.0",SnmpProxyAPI.MessageConstants.SnmpType.STRING,this.SysDescription),
+                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.2.0",SnmpProxyAPI.MessageConstants.SnmpType.STRING,this.SysObjectId),
+                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.3.0",SnmpProxyAPI.MessageConstants.SnmpType.LONG,0),
+                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.4.0",SnmpProxyAPI.MessageConstants.SnmpType.STRING,this.SysContact),
+                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.5.0",SnmpProxyAPI.MessageConstants.SnmpType.STRING,this.SysName),
+                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.6.0",SnmpProxyAPI.MessageConstants.SnmpType.STRING,this.SysLocation),
+                    new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.7.0",SnmpProxyAPI.MessageConstants.SnmpType.LONG,this.SysServices)
                 };
 
             return varBinds;

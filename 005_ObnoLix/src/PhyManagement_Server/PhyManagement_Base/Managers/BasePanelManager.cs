@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.Objects;
 
 using CommonServersLib;
-using ObnoLix.Interfaces;
 using ObnoLix.SiteLicenseService;
 
 namespace ObnoLix.Managers
@@ -350,7 +349,7 @@ namespace ObnoLix.Managers
 
         internal string GetLicenseErrorMsg(LicenseResponseResult res)
         {
-            if (res == LicenseResponseResult.Success) return null;
+            if (res == LicenseResponseResult.Ack) return null;
             if (res == LicenseResponseResult.NAckChannelLimit)
                 return PropertiesHelper.Resources.Exceptions.ExceptionsResources.Panel_UpdateFailed_ChannelsLimit;
             return PropertiesHelper.Resources.Exceptions.ExceptionsResources.Panel_UpdateFailed_LicenseError;

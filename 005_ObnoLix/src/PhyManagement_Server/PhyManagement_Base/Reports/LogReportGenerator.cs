@@ -87,6 +87,27 @@ namespace ObnoLix.Reports
             return query;
         }
 
+        private static List<LogReporter> EvaluateQuery(IQueryable<Log> query, ref DateTime firstDate, ref DateTime lastDate)
+        {
+            List<LogReporter> logList = new List<LogReporter>();
+            foreach (Log log in query.OrderByDescending(l => l.Timestamp).ToList())
+            {
+                if (log.Timestamp < firstDate) firstDate = log.Timestamp;
+                if (log.Timestamp > lastDate) lastDate = log.Timestamp;
+
+                logList.Add(new LogReporter()
+                {
+                    Timestamp = log.Timestamp.ToString(),
+                    TimestampGraph = log.Timestamp.ToString("yyyy-MM-dd HH:00"),
+                    TimestampGraphDays = log.Timestamp.ToString("yyyy-MM-dd"),
+                    Category = GetEnumName(typeof(LogCategory), log.Category),
+                    FullName = log.User != null ? log.User.FirstName + " " + log.User.LastName : NoneText,
+                    Message = log.Message
+                });
+            }
+            return logList;
+        }
+
         private static string CreateFilterText(LogFilters logFilters, WebEntities context)
         {
             StringBuilder filter = new StringBuilder();
@@ -219,5 +240,15 @@ namespace ObnoLix.Reports
         public DateTime? StartDate, EndDate;
         public List<int> UserIds;
         public List<int> CategoryIds;
+    }
+
+    public class LogReporter
+    {
+        public string Timestamp;
+        public string TimestampGraph;
+        public string TimestampGraphDays;
+        public string Category;
+        public string FullName;
+        public string Message;
     }
 }

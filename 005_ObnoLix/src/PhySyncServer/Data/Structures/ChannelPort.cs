@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization;
-using ObnoLix.Data.Common.Structures.Messages;
 
 namespace ObnoLix
 {

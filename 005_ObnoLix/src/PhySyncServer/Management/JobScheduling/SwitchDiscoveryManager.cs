@@ -1,5 +1,4 @@
 using System.Linq;
-using ObnoLix.Enums;
 using ObnoLix.Managers;
 
 namespace ObnoLix

@@ -13,9 +13,6 @@ namespace ObnoLix
     public class PassivePanel : BasePanel
     {
         public override int MaxNumOfPorts { get { return (HwType == 0) ? 24 : 48; } }
-        public override int MaxNumOfCassettes { get { return (PanelVersion == (int)ObnoLix.PanelVersion.G3Passive) ? 4 : 0; } }
-        public override bool ManagedInSiteLicense { get { return false; } }
-        public override bool SupportsPatchCords { get { return false; } }
 
         internal override void AddPorts(WebEntities context)
         {

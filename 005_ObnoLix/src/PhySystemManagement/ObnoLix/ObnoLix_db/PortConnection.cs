@@ -4,13 +4,8 @@ using System.Data.Objects.DataClasses;
 using System.Linq;
 using System.ServiceModel;
 using System.Xml.Serialization;
-using ActiveTraceNS;
-using PhyCommunicationLib;
 using PropertiesHelper;
 using PropertiesHelper.Constants;
-using PropertiesHelper.DBhelper;
-using PropertiesHelper.DbUtils;
-using PropertiesHelper.Traps;
 
 namespace ObnoLix
 {
@@ -375,6 +370,33 @@ namespace ObnoLix
 		}
 
 		/// <summary>
+		/// details of a patch cord between two panels: the patch panel port first, then the commutation panel port
+		/// </summary>
+		private string GetPanelPcTrapDetails()
+		{
+			BasePanelPort ccPort, ppPort;
+			GetPanelPatchCordPorts(out ccPort, out ppPort);
+			if (ccPort == null || ppPort == null)
+			{
+				return GetIcPcTrapDetails();
+			}
+			return GetPortTrapDetails(ppPort) + " - " + GetPortTrapDetails(ccPort);
+		}
+
+		/// <summary>
+		/// details of a patch cord from a panel port to another port
+		/// </summary>
+		private string GetIcPcTrapDetails()
+		{
+			return GetPortTrapDetails(Port1) + " - " + GetPortTrapDetails(Port2);
+		}
+
+		private static string GetPortTrapDetails(Port port)
+		{
+			return port.ParentName + ", " + port.PortLabel;
+		}
+
+		/// <summary>
 		/// Tells for a given patchcord connection, which of the two panels is installed on a commutation cabinet, 
 		/// and which one is a patch panel.
 		/// </summary>
@@ -420,7 +442,9 @@ namespace ObnoLix
 			Attached,
 			Detached,
 			AttachedWO,
-			DetachedWO
+			DetachedWO,
+			ProspectiveConnect,
+			ProspectiveDisconnect
 		}
 	}
 }

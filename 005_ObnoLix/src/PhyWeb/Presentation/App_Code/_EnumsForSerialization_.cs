@@ -260,7 +260,8 @@ namespace ObnoLix
         [EnumMember]
         Copper,
         [EnumMember(Value = "Fiber Optics")]
-        FiberOptics
+        FiberOptics,
+        None
     }
 
     [DataContract]

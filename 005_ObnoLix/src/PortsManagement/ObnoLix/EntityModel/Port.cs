@@ -43,7 +43,8 @@ namespace ObnoLix
         public enum Side
         { 
             Back,
-            Front
+            Front,
+            Unknown
         }
 
         #region Declarations

@@ -4,10 +4,7 @@ using System.Data.EntityClient;
 using System.Data;
 using System.IO;
 using System.Configuration;
-using ObnoLix.LostConnection;
 using ObnoLix.Utility;
-using PropertiesHelper.Resources.EmailMessages;
-using ObnoLix.UserManagementService;
 using PropertiesHelper.Resources.Alarms;
 using CommonServersLib;
 

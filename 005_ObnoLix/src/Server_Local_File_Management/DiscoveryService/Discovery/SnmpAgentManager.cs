@@ -1,13 +1,9 @@
 using System.Collections.Generic;
-using ObnoLix.Fault;
 using ObnoLix.Utility;
-using CommonSrvsApi;
 using ObnoLix.Resources;
 using ObnoLix.Security;
 using System.Diagnostics;
-using ObnoLix.Logs;
 using System.Linq;
-using ObnoLix.Performance;
 
 namespace ObnoLix.Discovery
 {
@@ -70,15 +66,15 @@ namespace ObnoLix.Discovery
                 List<SnmpProxyAPI.SnmpVarBind> varBinds = new List<SnmpProxyAPI.SnmpVarBind>();
                 if (m_snmpAgentData.SysName != agent.SysName)
                 {
-                    varBinds.Add(new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.5.0", SnmpProxyAPI.MessageConstants.SnmpType.OctetString, agent.SysName));
+                    varBinds.Add(new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.5.0", SnmpProxyAPI.MessageConstants.SnmpType.STRING, agent.SysName));
                 }
                 if (m_snmpAgentData.SysLocation != agent.SysLocation)
                 {
-                    varBinds.Add(new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.6.0", SnmpProxyAPI.MessageConstants.SnmpType.OctetString, agent.SysLocation));
+                    varBinds.Add(new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.6.0", SnmpProxyAPI.MessageConstants.SnmpType.STRING, agent.SysLocation));
                 }
                 if (m_snmpAgentData.SysContact != agent.SysContact)
                 {
-                    varBinds.Add(new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.4.0", SnmpProxyAPI.MessageConstants.SnmpType.OctetString, agent.SysContact));
+                    varBinds.Add(new SnmpProxyAPI.SnmpVarBind("1.3.6.1.2.1.1.4.0", SnmpProxyAPI.MessageConstants.SnmpType.STRING, agent.SysContact));
                 }
                 DiscoveryManager.Instance.SnmpSet("127.0.0.1", varBinds.ToArray());
             }

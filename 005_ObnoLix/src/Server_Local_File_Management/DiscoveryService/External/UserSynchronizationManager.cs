@@ -273,7 +273,7 @@ namespace ObnoLix
                         try
                         {
                             context.ApplyCurrentValues<User>("Users", user);
-                            ChangeMonitor.Instance.SetChange(context, user, CommonSrvsApi.ChangeStatus.Update);
+                            ChangeMonitor.Instance.SetChange(context, user, ChangeStatus.Update);
                             context.SaveChanges();
                             
                         }

@@ -8,8 +8,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Web;
 using ObnoLix.Discovery;
 using SnmpProxyAPI;
-using SnmpProxyAPI.Enums;
-using CommonServersLib.Logging;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using PropertiesHelper;
 

@@ -10,7 +10,6 @@ using ConfigurationManager = ObnoLix.ConfigurationManager;
 using ObnoLix.Utility;
 using ObnoLix.SiteLicenseService;
 using System.Transactions;
-using ObnoLix.ActiveDirectory;
 using System.Data.SqlClient;
 
 namespace ObnoLix

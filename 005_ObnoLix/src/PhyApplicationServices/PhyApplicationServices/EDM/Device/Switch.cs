@@ -277,6 +277,11 @@ namespace ObnoLix
             }
         }
 
+        internal string GetSwitchTrapDetails()
+        {
+            return EquipName + ", " + IP;
+        }
+
         public override int MaxNumOfCassettes
         {
             get { return 4; }
@@ -394,7 +399,7 @@ namespace ObnoLix
 
                             foreach (CopperPort copperPort in sp.Ports)
                             {
-                                SwitchPort switchPort = copperPort.GetAttachedSwitchPort();
+                                SwitchPort switchPort = copperPort.GetAttachedSwitchPort(true);
                                 // If PoeType is valid - it's ok
                                 if (switchPort != null && switchPort.PoeType == (int)invalidPoE && switchPort.Switch.EquipID != EquipID)
                                     throw new InvalidOperationException(ExceptionsResources.Poe_InvalidType);

@@ -13,7 +13,6 @@ namespace ObnoLix
 	using ObnoLix.Security;
 	using System.Linq;
 	using PropertiesHelper.Resources.Exceptions;
-	using PropertiesHelper.Resources.Logs;
 
 
 
@@ -294,7 +293,7 @@ namespace ObnoLix
 
         internal void CheckPanelPoE(CopperPort port,PoeMode switchPortPoe)
         {
-            if (switchPortPoe != PoeMode.DoesNotSupport)
+            if (switchPortPoe != PoeMode.Default)
             {
                 var mode = Switch.GetInvalidPoe(switchPortPoe);
 

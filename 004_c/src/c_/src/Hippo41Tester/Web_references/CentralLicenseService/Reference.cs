@@ -212,4 +212,176 @@ namespace SiteLicenseServer.CentralLicenseService {
         [System.ServiceModel.OperationContractAttribute(Action="http://zenmezo.com/LicenseService/Stub", ReplyAction="http://zenmezo.com/LicenseService/StubResponse")]
         void Stub(SiteLicenseServer.CentralLicenseService.ScannerStatus scannerStatus);
     }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="LicenseUrl", Namespace="http://schemas.datacontract.org/2004/07/CentralLicenseManager.Web")]
+    public partial class LicenseUrl {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="Site", Namespace="http://schemas.datacontract.org/2004/07/CentralLicenseManager.Web")]
+    public partial class Site {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="License", Namespace="http://schemas.datacontract.org/2004/07/CentralLicenseManager.Web")]
+    public partial class License {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="User", Namespace="http://schemas.datacontract.org/2004/07/CentralLicenseManager.Web")]
+    public partial class User {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="PermGroup", Namespace="http://schemas.datacontract.org/2004/07/CentralLicenseManager.Web")]
+    public partial class PermGroup {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="Alarm", Namespace="http://schemas.datacontract.org/2004/07/CentralLicenseManager.Web")]
+    public partial class Alarm {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="Schedule", Namespace="http://schemas.datacontract.org/2004/07/CentralLicenseManager.Web")]
+    public partial class Schedule {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="Log", Namespace="http://schemas.datacontract.org/2004/07/CentralLicenseManager.Web")]
+    public partial class Log {
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "3.0.0.0")]
+    public partial class LicenseServiceClient : System.ServiceModel.ClientBase<SiteLicenseServer.CentralLicenseService.LicenseService>, SiteLicenseServer.CentralLicenseService.LicenseService {
+        
+        public LicenseServiceClient(string endpointConfigurationName, string remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.LicenseUrl AddUrl(SiteLicenseServer.CentralLicenseService.LicenseUrl url) {
+            return base.Channel.AddUrl(url);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.LicenseUrl UpdateUrl(SiteLicenseServer.CentralLicenseService.LicenseUrl url) {
+            return base.Channel.UpdateUrl(url);
+        }
+        
+        public void DeleteUrl(int id) {
+            base.Channel.DeleteUrl(id);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.LicenseUrl GetUrl(string path) {
+            return base.Channel.GetUrl(path);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.LicenseUrl[] GetAllUrls() {
+            return base.Channel.GetAllUrls();
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.Site AddSite(string siteName, string siteServerName, string contactPersonName, string phone, string email) {
+            return base.Channel.AddSite(siteName, siteServerName, contactPersonName, phone, email);
+        }
+        
+        public void UpdateSite(SiteLicenseServer.CentralLicenseService.Site site) {
+            base.Channel.UpdateSite(site);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.Site[] GetSites() {
+            return base.Channel.GetSites();
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.Site CreateNewLicense(SiteLicenseServer.CentralLicenseService.Site site, SiteLicenseServer.CentralLicenseService.License license) {
+            return base.Channel.CreateNewLicense(site, license);
+        }
+        
+        public string GetLicenseFile(int siteId) {
+            return base.Channel.GetLicenseFile(siteId);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.Site ImportRequestFile(int siteId, string requestFile) {
+            return base.Channel.ImportRequestFile(siteId, requestFile);
+        }
+        
+        public string ReissueLicense(out string message, string licenseData) {
+            return base.Channel.ReissueLicense(out message, licenseData);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.User AddUser(SiteLicenseServer.CentralLicenseService.User user, string password) {
+            return base.Channel.AddUser(user, password);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.User UpdateUser(SiteLicenseServer.CentralLicenseService.User user) {
+            return base.Channel.UpdateUser(user);
+        }
+        
+        public void DeleteUser(int userId) {
+            base.Channel.DeleteUser(userId);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.User GetUser(string username) {
+            return base.Channel.GetUser(username);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.User GetCurrentUser() {
+            return base.Channel.GetCurrentUser();
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.User[] GetAllUsers() {
+            return base.Channel.GetAllUsers();
+        }
+        
+        public bool CheckPassword(string username, string password) {
+            return base.Channel.CheckPassword(username, password);
+        }
+        
+        public bool ChangePassword(string username, string oldPassword, string newPassword) {
+            return base.Channel.ChangePassword(username, oldPassword, newPassword);
+        }
+        
+        public void ResetPassword(string username, string password) {
+            base.Channel.ResetPassword(username, password);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.PermGroup[] GetAllGroups() {
+            return base.Channel.GetAllGroups();
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.PermGroup GetGroup(int permGroupId) {
+            return base.Channel.GetGroup(permGroupId);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.Alarm[] GetAlarms() {
+            return base.Channel.GetAlarms();
+        }
+        
+        public void UpdateAlarm(int alarmId, SiteLicenseServer.CentralLicenseService.AlarmStatus status) {
+            base.Channel.UpdateAlarm(alarmId, status);
+        }
+        
+        public void AddScanner(int scannerId) {
+            base.Channel.AddScanner(scannerId);
+        }
+        
+        public void UpdateSchedulingBackup(SiteLicenseServer.CentralLicenseService.SchedulingType type, int frequency, int monthInYear, System.DayOfWeek dayOfWeek, int dayInMonth, int hour) {
+            base.Channel.UpdateSchedulingBackup(type, frequency, monthInYear, dayOfWeek, dayInMonth, hour);
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.Schedule GetSchedulingBackup() {
+            return base.Channel.GetSchedulingBackup();
+        }
+        
+        public void BackupDatabase() {
+            base.Channel.BackupDatabase();
+        }
+        
+        public SiteLicenseServer.CentralLicenseService.Log[] GetLog() {
+            return base.Channel.GetLog();
+        }
+        
+        public void ClearLog() {
+            base.Channel.ClearLog();
+        }
+        
+        public void EnumStub(SiteLicenseServer.CentralLicenseService.LogCategory category) {
+            base.Channel.EnumStub(category);
+        }
+        
+        public void Stub(SiteLicenseServer.CentralLicenseService.ScannerStatus scannerStatus) {
+            base.Channel.Stub(scannerStatus);
+        }
+    }
 }

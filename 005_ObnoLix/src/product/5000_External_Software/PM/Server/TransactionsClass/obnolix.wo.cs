@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using CommonServersLib;
 using PropertiesHelper;
 using PropertiesHelper.Resources.Exceptions;
-using GemBox.Spreadsheet;
 using System.ServiceModel;
 
 namespace ObnoLix
@@ -232,7 +231,7 @@ namespace ObnoLix
                 {
                     SiteLicenseService.LicenseResponseResult result = command.AddToLicenseSite((EquipmentType)ScannerPort.BasePanel.EquipType);
 
-                    if (result != SiteLicenseService.LicenseResponseResult.OK)
+                    if (result != SiteLicenseService.LicenseResponseResult.Ack)
                     {
                         throw new LicensingException(result);
                     }
@@ -546,11 +545,11 @@ namespace ObnoLix
             DateTime now = DateTime.Now;
             switch (Type)
             {
-                case (int)SchedulingType.Seconds:
+                case (int)SchedulingType.Secondly:
                     scheduledDate = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second, 0);
                     scheduledDate = scheduledDate.AddSeconds(Frequency);
                     break;
-                case (int)SchedulingType.Minutes:
+                case (int)SchedulingType.Minutely:
                     scheduledDate = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 0);
                     scheduledDate = scheduledDate.AddMinutes(Frequency);
                     break;
@@ -576,14 +575,14 @@ namespace ObnoLix
                     scheduledDate = now.AddDays(days);
                     scheduledDate = new DateTime(scheduledDate.Year, scheduledDate.Month, scheduledDate.Day, Hour, 0, 0);
                     break;
-                case (int)SchedulingType.MonthlyByDay:
+                case (int)SchedulingType.Monthly:
                     scheduledDate = new DateTime(now.Year, now.Month, (int)DayInMonth, Hour, 0, 0);
                     if (now > scheduledDate)
                     {
                         scheduledDate = scheduledDate.AddMonths(Frequency);
                     }
                     break;
-                case (int)SchedulingType.YearlyByDate:
+                case (int)SchedulingType.Yearly:
 
                     DateTime cur = DateTime.Now;
                     scheduledDate = new DateTime(cur.Year, (int)MonthInYear, (int)DayInMonth, Hour, 0, 0);
@@ -592,7 +591,7 @@ namespace ObnoLix
                         scheduledDate = scheduledDate.AddYears(Frequency);
                     }
                     break;
-                case (int)SchedulingType.Immediately:
+                case (int)SchedulingType.Nothing:
                     scheduledDate = DateTime.Now.AddYears(10);
                     break;
             }

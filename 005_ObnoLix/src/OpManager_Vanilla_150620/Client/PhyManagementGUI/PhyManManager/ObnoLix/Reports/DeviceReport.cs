@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using CrystalDecisions.CrystalReports.Engine;
-using PropertiesHelper.Entities;
 using PropertiesHelper.Resources.Captions;
 using System.Data.Objects.SqlClient;
 using System.Data.Objects.DataClasses;

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SnmpProxyAPI;
+
+namespace ObnoLix
+{
+    // Receives the SNMP proxy results of the discovery requests of DiscoveryManager and stores them
+    public class DiscoveryListener : SnmpApiListener
+    {
+        private const string SYS_NAME_OID = "1.3.6.1.2.1.1.5.0";
+
+        // port data of the responding switches per request, until their system name is known
+        private Dictionary<int, Dictionary<string, SwitchPortData[]>> m_switchesData = new Dictionary<int, Dictionary<string, SwitchPortData[]>>();
+
+        public void OnIcmpDiscovery(string[] ips, string[] macs, int requestId)
+        {
+            IcmpRequest request = DiscoveryManager.Instance.GetRequest(requestId) as IcmpRequest;
+            if (request == null)
+            {
+                return;
+            }
+            if (!request.Connection && (ips == null || !ips.Contains(request.Ip)))
+            {
+                // no answer: the MacIp ages out
+                request.ActionTime = DateTime.Now.AddSeconds(DiscoveryManager.AGING);
+                return;
+            }
+            DiscoveryManager.Instance.RemoveRequest(request);
+        }
+
+        public void OnSnmpDiscovery(string[] ips, string[] macs, SnmpVarBind[][] varbinds, int requestId)
+        {
+        }
+
+        public void OnFullSnmpDiscovery(string[] ips, string[] macs, SnmpVarBind[][] varbinds, int requestId)
+        {
+        }
+
+        public void OnSpecificPbDiscovery(string[] ips, SwitchPortData[][] switchsData, int requestId)
+        {
+            DiscoveryRequest request = DiscoveryManager.Instance.GetRequest(requestId) as DiscoveryRequest;
+            if (request == null)
+            {
+                return;
+            }
+            string community = GetCommunity(request);
+            lock (m_switchesData)
+            {
+                if (!m_switchesData.ContainsKey(requestId))
+                {
+                    m_switchesData[requestId] = new Dictionary<string, SwitchPortData[]>();
+                }
+                if (request.GetSwitchesCount < 0)
+                {
+                    request.GetSwitchesCount = 0;
+                }
+                request.GetSwitchesCount += ips.Length;
+                for (int i = 0; i < ips.Length; i++)
+                {
+                    m_switchesData[requestId][ips[i]] = switchsData[i];
+                }
+                List<SwitchPortData> known = switchsData.SelectMany(d => d).Where(d => !string.IsNullOrEmpty(d.Ip)).ToList();
+                request.AddIpsMacs(known.Select(d => d.Ip).ToArray(), known.Select(d => d.Mac).ToArray());
+            }
+            foreach (string ip in ips)
+            {
+                DiscoveryManager.Instance.SnmpGet(ip, community, new string[] { SYS_NAME_OID }, false, requestId);
+            }
+            CompleteIfFinished(request);
+        }
+
+        public void OnSnmpGet(string ip, SnmpVarBind[] varbinds, int errorCode, int requestId)
+        {
+            DiscoveryRequest request = DiscoveryManager.Instance.GetRequest(requestId) as DiscoveryRequest;
+            if (request == null)
+            {
+                return;
+            }
+            lock (m_switchesData)
+            {
+                SnmpVarBind sysName = errorCode == 0 && varbinds != null ? varbinds.FirstOrDefault(v => v.Oid.TrimStart('.') == SYS_NAME_OID) : null;
+                Switch sw = sysName == null ? null : request.Switches.FirstOrDefault(s => s.EquipName.ToLower() == sysName.Value.ToString().ToLower());
+                if (sw != null && m_switchesData.ContainsKey(requestId) && m_switchesData[requestId].ContainsKey(ip))
+                {
+                    sw.IP = ip;
+                    sw.AddPortData(m_switchesData[requestId][ip]);
+                }
+                --request.GetSwitchesCount;
+            }
+            CompleteIfFinished(request);
+        }
+
+        public void OnSnmpTableGet(string ip, SnmpVarBind[][] varbinds, int errorCode, int requestId)
+        {
+        }
+
+        public void OnSnmpCommand(string ip, int errorCode, int requestId)
+        {
+        }
+
+        public void OnSnmpTrap(string source, long timeReceived, SnmpVarBind[] parameters)
+        {
+        }
+
+        public void OnAgentChange(SnmpVarBind[] varbinds)
+        {
+        }
+
+        private static string GetCommunity(DiscoveryRequest request)
+        {
+            List<int> ids = request.Switches.Select(s => s.EquipID).ToList();
+            using (WebEntityWrapper wrapper = new WebEntityWrapper())
+            {
+                Subnet subnet = wrapper.Context.Subnets.Where(s => s.IsEnabled == true && s.Switches.Any(sw => ids.Contains(sw.EquipID))).FirstOrDefault();
+                string community = subnet == null ? "public" : subnet.Community;
+                return community.IndexOf('@') > 0 ? community.Substring(0, community.IndexOf('@')) : community;
+            }
+        }
+
+        // stores the MAC/IP addresses found on the switch ports when all subnets and switch names have answered
+        private void CompleteIfFinished(DiscoveryRequest request)
+        {
+            lock (m_switchesData)
+            {
+                if (!request.IsFinished || !request.IsGetSwitchesFinished || !m_switchesData.ContainsKey(request.RequestId))
+                {
+                    return;
+                }
+                m_switchesData.Remove(request.RequestId);
+            }
+            using (WebEntityWrapper wrapper = new WebEntityWrapper())
+            {
+                WebEntities context = wrapper.Context;
+                foreach (Switch sw in request.Switches)
+                {
+                    request.MapMacToIp(sw);
+                    Switch dbSwitch = context.RackEquipment.OfType<Switch>().Include("Ports").FirstOrDefault(s => s.EquipID == sw.EquipID);
+                    if (dbSwitch == null)
+                    {
+                        continue;
+                    }
+                    bool isIpChanged = !string.IsNullOrEmpty(sw.IP) && dbSwitch.IP != sw.IP;
+                    if (!string.IsNullOrEmpty(sw.IP))
+                    {
+                        dbSwitch.IP = sw.IP;
+                    }
+                    dbSwitch.DiscoveryRunning = false;
+                    foreach (SwitchPort port in dbSwitch.Ports.OfType<SwitchPort>())
+                    {
+                        foreach (SwitchPortData data in sw.PortsData.Where(d => d.Port == port.PortNum))
+                        {
+                            if (!port.IsMacIpExists(data.Ip ?? "", data.Mac))
+                            {
+                                port.MacIps.Add(new MacIp(data.Ip ?? "", data.Mac));
+                                ChangeMonitor.Instance.SetChange(context, port, ChangeStatus.Update);
+                            }
+                        }
+                    }
+                    ChangeMonitor.Instance.SetChange(context, dbSwitch, ChangeStatus.Update);
+                    context.SaveChanges();
+                    if (isIpChanged)
+                    {
+                        NotifyManager.Instance.RaiseDiscoveryAlarm(dbSwitch, true);
+                    }
+                }
+            }
+            DiscoveryManager.Instance.RemoveRequest(request);
+        }
+    }
+}

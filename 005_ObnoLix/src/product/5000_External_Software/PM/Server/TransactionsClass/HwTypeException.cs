@@ -1,0 +1,11 @@
+using System;
+
+namespace ObnoLix
+{
+    /// <summary>
+    /// The panel attached to a scanner port does not match the hardware type or version the scanner reports.
+    /// </summary>
+    public class HwTypeException : Exception
+    {
+    }
+}
