@@ -19,7 +19,7 @@ namespace EntityResources
                 if (m_registered)
                     return;
                 AppDomain.CurrentDomain.ResourceResolve += (sender, args) =>
-                    args.Name.StartsWith("System.Data.Resources.") && typeof(EntityResourceResolver).Assembly.GetManifestResourceInfo(args.Name) != null
+                    Array.IndexOf(typeof(EntityResourceResolver).Assembly.GetManifestResourceNames(), args.Name) >= 0
                         ? typeof(EntityResourceResolver).Assembly : null;
                 m_registered = true;
             }

@@ -29,7 +29,7 @@ namespace SqlServer
             int port = int.Parse(Setting(args, "port") ?? "14330");
             DataFolder = Path.GetFullPath(Setting(args, "data") ?? "data");
             ProcFolder = Path.GetFullPath(Setting(args, "procs") ?? DataFolder);
-            SchemaScript = Setting(args, "schema");
+            SchemaScript = Setting(args, "schema") != null ? Path.GetFullPath(Setting(args, "schema")) : null;
             Directory.CreateDirectory(DataFolder);
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -58,7 +58,7 @@ namespace SqlServer
         }
     }
 
-    // A parameter of an RPC call; a table-valued one has Columns and Rows instead of a Value.
+    // A parameter of an RPC call; a table-valued one has Rows (its columns in Info.Columns) instead of a Value.
     internal sealed class Param
     {
         internal string Name;
@@ -210,7 +210,7 @@ namespace SqlServer
                         WriteDone(type == 0x03 ? DoneProc : Done, DoneError, 0, 0);
                         Console.Error.WriteLine("{0}: {1}", _database, text);
                     }
-                    Send(0x04);
+                    Send();
                 }
             }
             catch (IOException)
@@ -293,7 +293,8 @@ namespace SqlServer
             return true;
         }
 
-        private void Send(byte type)
+        // The reply, as tabular result packets.
+        private void Send()
         {
             byte[] data = _out.ToArray();
             _out = new MemoryStream();
@@ -304,7 +305,7 @@ namespace SqlServer
             {
                 int count = Math.Min(_packetSize - 8, data.Length - offset);
                 byte[] packet = new byte[count + 8];
-                packet[0] = type;
+                packet[0] = 0x04;
                 packet[1] = (byte)(offset + count == data.Length ? 1 : 0);
                 packet[2] = (byte)((count + 8) >> 8);
                 packet[3] = (byte)(count + 8);
@@ -415,7 +416,8 @@ namespace SqlServer
         private void Login(TdsReader r)
         {
             r.Pos = 8;
-            _packetSize = (int)r.U32();
+            uint packetSize = r.U32();
+            _packetSize = packetSize >= 512 && packetSize <= 32767 ? (int)packetSize : 4096;
             r.Pos = 68;
             int offset = r.U16(), length = r.U16();
             r.Pos = offset;
@@ -445,7 +447,7 @@ namespace SqlServer
         {
             if (resetTransaction && _transaction != 0)
             {
-                NonQuery(_db, "ROLLBACK");
+                EndTransaction("ROLLBACK");
                 _transaction = 0;
             }
             if (!Same(_database, _loginDatabase))
@@ -601,7 +603,7 @@ namespace SqlServer
                     }
                     if (_transaction != 0)
                     {
-                        NonQuery(_db, request == 7 ? "COMMIT" : "ROLLBACK");
+                        EndTransaction(request == 7 ? "COMMIT" : "ROLLBACK");
                         WriteEnvChange(request == 7 ? (byte)9 : (byte)10, new byte[0], BitConverter.GetBytes(_transaction));
                         _transaction = 0;
                     }
@@ -617,6 +619,18 @@ namespace SqlServer
                     throw new SqlError(8501, "Distributed transactions are not supported.");
             }
             WriteDone(Done, 0, 0, 0);
+        }
+
+        private void EndTransaction(string statement)
+        {
+            try
+            {
+                NonQuery(_db, statement);
+            }
+            catch (SqliteException) when (statement == "ROLLBACK")
+            {
+                // SQLite has already rolled it back (after an error)
+            }
         }
 
         private void BeginTransaction()
@@ -946,8 +960,8 @@ namespace SqlServer
             Rewrite(@"\[dbo\]\.|\bdbo\.", ""),
             Rewrite(@"\[?master\]?\.\.?(?=\[?sys)", ""),
             Rewrite(@"\bsysdatabases\b", "sys.databases"),
-            Rewrite(@"\b(insert)\s+(?=\[)", "insert into "),
-            Rewrite(@"\b(delete)\s+(?=\[)", "delete from "),
+            Rewrite(@"\binsert\s+(?=\[)", "insert into "),
+            Rewrite(@"\bdelete\s+(?=\[)", "delete from "),
             Rewrite(@"@@ROWCOUNT\b", "changes()"),
             Rewrite(@"\bscope_identity\s*\(\s*\)|@@IDENTITY\b", "last_insert_rowid()"),
             Rewrite(@"\b(getdate|sysdatetime)\s*\(\s*\)", "datetime('now', 'localtime')"),
@@ -955,6 +969,8 @@ namespace SqlServer
             Rewrite(@"\bLEN\s*\(", "length("),
             Rewrite(@"\bCHARINDEX\s*\(\s*([^,()]+?)\s*,\s*([^,()]+?)\s*\)", "instr($2, $1)"),
             Rewrite(@"\(\s*max\s*\)", ""),
+            Rewrite(@"\bCAST\s*\((?<e>(?:[^()]|(?<d>\()|(?<-d>\)))*?)(?(d)(?!))\s+AS\s+(?:small)?datetime2?\s*(?:\(\s*\d+\s*\))?\s*\)", "(${e})"),
+            Rewrite(@"\bconvert\s*\(\s*(?:small)?datetime2?\s*,\s*('[^']*')\s*,\s*\d+\s*\)", "$1"),
             Rewrite(@"\bDB_ID\s*\(\s*('[^']*'|@\w+)\s*\)", "(SELECT database_id FROM sys.databases WHERE name = $1)")
         };
 
@@ -1029,7 +1045,7 @@ namespace SqlServer
                 }
                 else
                 {
-                    Execute("SELECT name AS DATABASE_NAME, CAST(size / 1024 AS int) AS DATABASE_SIZE, CAST(NULL AS varchar) AS REMARKS FROM sys.databases", parameters, doneToken);
+                    Execute("SELECT name AS DATABASE_NAME, CAST(size / 1024 AS int) AS DATABASE_SIZE, CAST(NULL AS varchar) AS REMARKS FROM sys.databases", new List<Param>(), doneToken);
                 }
             }
             if (sql.Trim().Trim(';').Trim().Length == 0)

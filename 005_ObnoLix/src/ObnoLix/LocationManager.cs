@@ -10,6 +10,7 @@ using System.Data.EntityClient;
 using System.Data.Objects;
 using System.Linq.Expressions;
 using PropertiesHelper.Resources.Exceptions;
+using ObnoLix.Security;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Data.Objects.DataClasses;

@@ -30,7 +30,7 @@ namespace ObnoLix
 
         #endregion
 
-        internal static void AddLog(Category type, LogCategory category, string message, User user, TraceEventType severity)
+        internal static void AddLog(Category type, LogCategory category, string message, User user, TraceEventType severity = TraceEventType.Information)
         {
             using (WebEntityWrapper webEntities = new WebEntityWrapper())
             {

@@ -76,13 +76,13 @@ namespace ObnoLix
                 // Assuming here that Set Information is called, so we have all the valid information
                 SmartPanelPort port = new CopperPort();
 
-                if (HwType == (byte)PropertiesHelper.PanelHWType.Fiber)
+                if (HwType == (byte)PanelHWType.FiberOptics)
                 {
                     port = new FiberPort();
                     (port as FiberPort).IsConnected = false;
                     (port as FiberPort).EnablePortUse = true;
                 }
-                else if (this.PanelVersion.Value == (byte)PropertiesHelper.PanelVersions.V2) // G2 Smart panel
+                else if (this.PanelVersion.Value == (byte)ObnoLix.PanelVersion.G2Smart) // G2 Smart panel
                 {
                     port = new G2Port();
                     (port as G2Port).IsConnected = false;

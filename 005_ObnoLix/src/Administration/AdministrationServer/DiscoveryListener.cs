@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using SnmpProxyAPI;
+using ObnoLix.Utility;
 
 namespace ObnoLix
 {
@@ -75,6 +77,10 @@ namespace ObnoLix
             DiscoveryRequest request = DiscoveryManager.Instance.GetRequest(requestId) as DiscoveryRequest;
             if (request == null)
             {
+                if (errorCode == 0 && varbinds != null)
+                {
+                    UpdateTerminalEquipment(ip, varbinds);
+                }
                 return;
             }
             lock (m_switchesData)
@@ -105,6 +111,34 @@ namespace ObnoLix
 
         public void OnAgentChange(SnmpVarBind[] varbinds)
         {
+        }
+
+        // system details asked for a device (DiscoveryManager.SnmpGet(ip))
+        private static void UpdateTerminalEquipment(string ip, SnmpVarBind[] varbinds)
+        {
+            using (WebEntityWrapper wrapper = new WebEntityWrapper())
+            {
+                WebEntities context = wrapper.Context;
+                foreach (TerminalEquipmentData data in context.TerminalEquipmentDatas.Include("Ports").Where(t => t.IP == ip).ToList())
+                {
+                    foreach (SnmpVarBind varbind in varbinds)
+                    {
+                        string value = varbind.Value == null ? "" : varbind.Value.ToString();
+                        switch (varbind.Oid.TrimStart('.'))
+                        {
+                            case "1.3.6.1.2.1.1.1.0": data.SnmpDesc = value; break;
+                            case "1.3.6.1.2.1.1.4.0": data.SnmpContact = value; break;
+                            case "1.3.6.1.2.1.1.5.0": data.SnmpName = value; break;
+                            case "1.3.6.1.2.1.1.6.0": data.SnmpLocation = value; break;
+                        }
+                    }
+                    foreach (Port port in data.Ports)
+                    {
+                        ChangeMonitor.Instance.SetChange(context, port, ChangeStatus.Update);
+                    }
+                }
+                context.SaveChanges();
+            }
         }
 
         private static string GetCommunity(DiscoveryRequest request)
@@ -164,6 +198,15 @@ namespace ObnoLix
                         NotifyManager.Instance.RaiseDiscoveryAlarm(dbSwitch, true);
                     }
                 }
+            }
+            if (request is GlobalRequest)
+            {
+                ConfigWrapper.Instance.Write("IsDiscoveryStarted", "false");
+                LogManager.AddLog(Category.User, LogCategory.Discovery, ObnoLix.Resources.LogsResources.Log_DiscoveryFinished, null, TraceEventType.Information);
+            }
+            else if (request.Type == RequestType.Manual)
+            {
+                LogManager.AddLog(Category.User, LogCategory.Discovery, ObnoLix.Resources.LogsResources.Log_SwitchDiscoveryFinished, null, TraceEventType.Information);
             }
             DiscoveryManager.Instance.RemoveRequest(request);
         }

@@ -3,7 +3,6 @@ using System.Data.Objects.DataClasses;
 using System.Linq;
 using System.Runtime.Serialization;
 using ObnoLix.SiteLicenseService;
-using PropertiesHelper.ParametersType;
 
 namespace ObnoLix
 {

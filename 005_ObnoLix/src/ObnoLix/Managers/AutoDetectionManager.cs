@@ -20,13 +20,6 @@ namespace ObnoLix.Managers
         private AutoDetectionManager()
         {
             m_scanners = new Dictionary<int, List<AutoDetectPort>>();
-            using (WebEntityWrapper wrapper = new WebEntityWrapper())
-            {
-                foreach (int id in wrapper.Context.RackEquipment.OfType<Scanner>().Where(s => s.IsAutoDetect == true).Select(s => s.EquipID).ToList())
-                {
-                    m_scanners[id] = new List<AutoDetectPort>();
-                }
-            }
         }
 
         internal void AddScanner(int scannerId)

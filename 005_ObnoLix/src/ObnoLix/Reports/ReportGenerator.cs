@@ -26,7 +26,7 @@ namespace ObnoLix.Reports
         protected const int NONE_ID = -1;
 
         protected ReportTemplateCategory _category;
-        protected string _brandHeaderName = BrandConfManager.Instance.Read("BrandName") + "Header";
+        protected string _brandHeaderName = BrandConfManager.Instance.Read(BrandConfManager.BRAND_NAME) + "Header";
         protected bool _areGraphsShown;
 
         #endregion

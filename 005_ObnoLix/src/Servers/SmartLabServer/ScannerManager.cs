@@ -138,6 +138,10 @@ namespace ObnoLix
                         {
                             m_scanners.Add(key, s);
                         }
+                        if (s.IsAutoDetect == true)
+                        {
+                            Managers.AutoDetectionManager.Instance.AddScanner(s.EquipID);
+                        }
                         context.Detach(s);
                     }
                 }

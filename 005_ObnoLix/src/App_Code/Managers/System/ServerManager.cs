@@ -48,6 +48,16 @@ namespace ObnoLix
             return attachedServer;
         }
 
+        internal static void AttachServerPortToPassivePanel(ServerPort serverPort, PassivePort passivePort, WebEntities context)
+        {
+            serverPort.AttachFrontPort(passivePort, Port.Side.Front, context, false);
+        }
+
+        internal static void DisattachServerPortFromPassivePanel(ServerPort serverPort, WebEntities context)
+        {
+            serverPort.DetachFrontPort(context, false);
+        }
+
         internal static void DeleteServer(int serverId)
         {
             using (WebEntityWrapper db = new WebEntityWrapper())

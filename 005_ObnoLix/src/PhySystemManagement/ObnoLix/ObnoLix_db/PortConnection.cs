@@ -5,7 +5,6 @@ using System.Linq;
 using System.ServiceModel;
 using System.Xml.Serialization;
 using PropertiesHelper;
-using PropertiesHelper.Constants;
 
 namespace ObnoLix
 {

@@ -347,7 +347,7 @@ namespace ObnoLix
         }
     }
 
-    // a contact panel port sensed a plug connected or removed
+    // a contact or fiber panel port sensed a plug connected or removed
     [Serializable]
     public class PortConnectionReport : PanelPortReport
     {
@@ -355,26 +355,27 @@ namespace ObnoLix
 
         internal override void Execute(Scanner scanner)
         {
-            ContactPanelPort port;
+            BasePanelPort port;
             using (WebEntityWrapper wew = new WebEntityWrapper())
             {
                 WebEntities context = wew.Context;
-                port = GetPanelPort(scanner, context) as ContactPanelPort;
-                if (port == null)
+                port = GetPanelPort(scanner, context);
+                if (!(port is IScannedPort))
                 {
                     return;
                 }
-                port.IsConnected = m_isConnected;
+                (port as IScannedPort).IsConnected = m_isConnected;
                 ChangeMonitor.Instance.SetChange(context, port, ChangeStatus.Update);
                 context.SaveChanges();
+                NotifyManager.Instance.RaisePanelPortAlarm(scanner.EquipID, port, context);
             }
-            if (m_isConnected)
+            if (port is ContactPanelPort && m_isConnected)
             {
-                AutoDetectionManager.Instance.AddPort(port, scanner.EquipID);
+                AutoDetectionManager.Instance.AddPort(port as ContactPanelPort, scanner.EquipID);
             }
-            else
+            else if (port is ContactPanelPort)
             {
-                AutoDetectionManager.Instance.RemovePort(port, scanner.EquipID);
+                AutoDetectionManager.Instance.RemovePort(port as ContactPanelPort, scanner.EquipID);
             }
             WorkOrdersManager.Instance.FindWorkOrdersToComplete(port, m_isConnected, null, false);
         }

@@ -201,6 +201,12 @@ namespace ObnoLix
         }
 
 
+        // the outlet reports a complete connection: its outlet to device work orders are done
+        internal void FindToCompleteConnection(Outlet outlet)
+        {
+            FindWorkOrdersToComplete(outlet.Port, true, OutletStatus.DeviceAndSwitch, false);
+        }
+
         internal void FindWorkOrdersToComplete(Port port, bool isConnect,
                 OutletStatus? status, bool discoveryTrigger)
         {

@@ -145,4 +145,102 @@ namespace ObnoLix.DashboardService
         [EnumMember]
         ServerPort
     }
+
+    [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContract(Name = "ServerParams", Namespace = "http://schemas.datacontract.org/2004/07/DashboardServer.Web.DataObjects")]
+    public class ServerParams
+    {
+        [DataMember]
+        public int OnlineScanners { get; set; }
+
+        [DataMember]
+        public int OfflineScanners { get; set; }
+    }
+
+    [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContract(Name = "ServerConfiguration", Namespace = "http://schemas.datacontract.org/2004/07/DashboardServer.Web.DataObjects")]
+    public class ServerConfiguration
+    {
+        [DataMember]
+        public int GraphId { get; set; }
+
+        [DataMember]
+        public int X { get; set; }
+
+        [DataMember]
+        public int Y { get; set; }
+
+        [DataMember]
+        public int Width { get; set; }
+
+        [DataMember]
+        public int Height { get; set; }
+
+        [DataMember]
+        public TemplateType Template { get; set; }
+
+        [DataMember]
+        public HistoryType Periodicity { get; set; }
+
+        [DataMember]
+        public string Param1 { get; set; }
+
+        [DataMember]
+        public string Param2 { get; set; }
+    }
+
+    [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
+    [DataContract(Name = "CollectionSeries", Namespace = "http://schemas.datacontract.org/2004/07/DashboardServer.Web.DataObjects")]
+    public class CollectionSeries
+    {
+        [DataMember]
+        public int GraphId { get; set; }
+
+        [DataMember]
+        public string ObjectType { get; set; }
+
+        [DataMember]
+        public string State { get; set; }
+
+        [DataMember]
+        public string Category1 { get; set; }
+
+        [DataMember]
+        public string Category2 { get; set; }
+
+        [DataMember]
+        public DateTime Date { get; set; }
+
+        [DataMember]
+        public int Value { get; set; }
+    }
+
+    [GeneratedCode("System.ServiceModel", "4.0.0.0")]
+    public class DashboardServiceClient : ClientBase<DashboardService>, DashboardService
+    {
+        public DashboardServiceClient(System.ServiceModel.Channels.Binding binding, EndpointAddress remoteAddress)
+            : base(binding, remoteAddress)
+        {
+        }
+
+        public void KeepAlive(string serverName, int liceseSiteId, ref DateTime timestamp, string connKey, ref ConnectionStatus status, ServerParams serverParams)
+        {
+            Channel.KeepAlive(serverName, liceseSiteId, ref timestamp, connKey, ref status, serverParams);
+        }
+
+        public ServerConfiguration[] GetConfiguration(string serverName)
+        {
+            return Channel.GetConfiguration(serverName);
+        }
+
+        public int[] AlarmUpdates(string serverName, DashboardAlarm[] serverAlarm)
+        {
+            return Channel.AlarmUpdates(serverName, serverAlarm);
+        }
+
+        public bool DataUpdates(string serverName, CollectionSeries[] dataStatisticList)
+        {
+            return Channel.DataUpdates(serverName, dataStatisticList);
+        }
+    }
 }

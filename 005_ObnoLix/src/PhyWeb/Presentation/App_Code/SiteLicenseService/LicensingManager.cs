@@ -108,7 +108,7 @@ namespace ObnoLix.SiteLicenseService
                 license.LocalResult = GetLocalResult(license);
                 SaveLicense(license);
             }
-            catch (CommunicationException ex)
+            catch (Exception ex) when (ex is CommunicationException || ex is TimeoutException)
             {
                 LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
                 NotifyManager.Instance.RaiseLicensingAlarm(AlarmsResources.Alarm_LicenseError_SiteUnavailable);

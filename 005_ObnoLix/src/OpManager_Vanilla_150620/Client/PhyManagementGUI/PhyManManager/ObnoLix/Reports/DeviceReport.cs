@@ -167,8 +167,8 @@ namespace ObnoLix.Reports
         private void SetDeviceLocationPath(DeviceReportEntry deviceEntry, Location deviceParent)
         {
             if (deviceParent.Type == (int)LocationType.Room ||
-                deviceParent.Type == (int)LocationType.PortGroup ||
-                deviceParent.Type != (int)LocationType.Interface)
+                deviceParent.Type == (int)LocationType.NetworkRoom ||
+                deviceParent.Type != (int)LocationType.DataCenterRoom)
             {
                 deviceEntry.RoomName = deviceParent.Name;
                 deviceEntry.FloorName = deviceParent.Parent.Name;

@@ -1,0 +1,1 @@
+SELECT AlarmID FROM Alarm WHERE ScannerID = @ScannerID;

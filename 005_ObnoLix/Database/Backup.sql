@@ -1,0 +1,1 @@
+BACKUP DATABASE @name TO DISK = @path;

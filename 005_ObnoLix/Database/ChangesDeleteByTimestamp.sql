@@ -1,0 +1,1 @@
+DELETE FROM Change WHERE julianday(TimeStamp) < julianday(@Date);

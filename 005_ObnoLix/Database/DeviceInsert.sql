@@ -1,0 +1,2 @@
+INSERT INTO Location (Discriminator, Name, ParentID, Type, SequentialNum, X, Y, PictureID, DeviceType, NumOfPorts, Manufacturer, ModelNumber, SerialNumber, CableColor, CableType, CableLength, AssetTag) VALUES ('Device', @Name, NULLIF(@ParentID, 0), @Type, @SequentialNum, @X, @Y, @PictureID, @DeviceType, @NumOfPorts, @Manufacturer, @ModelNumber, @SerialNumber, @CableColor, @CableType, @CableLength, @AssetTag);
+SELECT CAST(last_insert_rowid() AS int) AS LocationID;

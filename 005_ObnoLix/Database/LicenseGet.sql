@@ -1,0 +1,1 @@
+SELECT License FROM General WHERE Id = @Id;

@@ -1,0 +1,1 @@
+UPDATE General SET License = @License WHERE Id = @Id;

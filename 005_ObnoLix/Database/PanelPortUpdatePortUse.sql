@@ -1,0 +1,1 @@
+UPDATE Port SET EnablePortUse = @EnablePortUse, IsConnected = @IsConnected WHERE PortId = @PanelPortID;

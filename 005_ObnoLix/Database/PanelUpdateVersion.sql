@@ -1,0 +1,1 @@
+UPDATE RackEquipment SET PanelVersion = CAST(@PanelVersion AS int) WHERE EquipID = @PanelID;

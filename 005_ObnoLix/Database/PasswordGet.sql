@@ -1,0 +1,1 @@
+SELECT Password FROM [User] WHERE UserID = @UserID;

@@ -1,0 +1,1 @@
+UPDATE [User] SET Password = @Password WHERE UserID = @UserID;

@@ -1,0 +1,5 @@
+-- Deletes the location with its address and ports, and its picture when no other location shows it.
+DELETE FROM Address WHERE LocationID = @RackID;
+DELETE FROM Port WHERE LocationID = @RackID;
+DELETE FROM Location WHERE LocationID = @RackID;
+DELETE FROM Picture WHERE ID = @PictureID AND NOT EXISTS (SELECT 1 FROM Location WHERE PictureID = @PictureID);

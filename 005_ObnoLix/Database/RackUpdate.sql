@@ -1,0 +1,1 @@
+UPDATE Location SET Name = @Name, ParentID = NULLIF(@ParentID, 0), Type = @Type, SequentialNum = @SequentialNum, X = @X, Y = @Y, PictureID = @PictureID, NumberOfU = @NumberOfU WHERE LocationID = @RackID;
