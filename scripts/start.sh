@@ -1,6 +1,6 @@
-#!/bin/sh
+#!/bin/bash
 # Starts the program on 127.0.0.1: the stand-ins from stubs/, then the sites, each one fastcgi-mono-server4
-# application behind nginx. Ports: main site 8080, site licence server 8081, sample site 8082.
+# application behind nginx. Ports: main site 8080, site licence server 8081, sample site 8082, SQL Server stand-in 14330.
 # Everything it writes (staged sites, logs, pids, nginx.conf) goes to run/. scripts/stop.sh stops it.
 set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
@@ -40,6 +40,23 @@ site() {
 CONF
 }
 
+# wait PORT: until something listens on 127.0.0.1:PORT
+wait_port() {
+    for i in $(seq 1 100); do
+        (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0
+        sleep 0.2
+    done
+    echo "nothing listens on $1" >&2; return 1
+}
+
+# The SQL Server stand-in; the product database is made from its schema on the first start.
+mkdir -p "$RUN/data"
+[ -f "$RUN/data/ObnoLix.db" ] || sqlite3 "$RUN/data/ObnoLix.db" < "$ROOT/005_ObnoLix/Database/schema.sql"
+mono "$ROOT/stubs/SqlServer/bin/Debug/SqlServer.exe" -port 14330 -data "$RUN/data" -procs "$ROOT/005_ObnoLix/Database" \
+    -schema "$ROOT/005_ObnoLix/Database/schema.sql" > "$RUN/sqlserver.log" 2>&1 &
+echo $! > "$RUN/sqlserver.pid"
+wait_port 14330
+
 cat > "$RUN/nginx.conf" <<CONF
 worker_processes 1;
 pid $RUN/nginx.pid;
@@ -55,8 +72,12 @@ http {
     client_max_body_size 64m;
     fastcgi_read_timeout 300;
 CONF
+stage main "$ROOT/005_ObnoLix/bin/Debug" "$ROOT/005_ObnoLix/src"
+cp "$ROOT/005_ObnoLix/src/Configuration.xml" "$RUN/main/"
+cp "$ROOT/stubs/EntityResources/bin/Debug/EntityResources.dll" "$RUN/main/bin/"
+site main 8080
 stage sample "$ROOT/003_part/bin/Debug" "$ROOT/003_part/src"
 site sample 8082
 echo "}" >> "$RUN/nginx.conf"
 nginx -c "$RUN/nginx.conf"
-echo "started: sample site http://127.0.0.1:8082/"
+echo "started: main site http://127.0.0.1:8080/, sample site http://127.0.0.1:8082/"

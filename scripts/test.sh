@@ -3,6 +3,6 @@
 # dotnet test) and stops the program again.
 set -e
 cd "$(dirname "$0")/.."
-sh scripts/start.sh
+bash scripts/start.sh
 trap 'sh scripts/stop.sh' EXIT
 dotnet test Backend.sln --no-build -nologo
