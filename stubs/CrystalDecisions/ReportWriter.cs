@@ -72,7 +72,7 @@ namespace CrystalDecisions.CrystalReports.Engine
                     lines.Add(null);
                 }
                 var texts = section.ReportObjects.OfType<TextObject>().Where(t => !string.IsNullOrEmpty(t.Text)).ToList();
-                lines.AddRange(texts.Where(t => t.Kind == ReportObjectKind.TextObject).SelectMany(t => t.Text.Split('\n')).Select(t => new[] { t.TrimEnd('\r') }));
+                lines.AddRange(texts.Where(t => t.Kind == ReportObjectKind.TextObject).SelectMany(t => t.Text.TrimEnd('\r', '\n').Split('\n')).Select(t => new[] { t.TrimEnd('\r') }));
                 string[] headings = texts.Where(t => t.Kind == ReportObjectKind.FieldHeadingObject).Select(t => t.Text).ToArray();
                 if (headings.Length > 0)
                 {
