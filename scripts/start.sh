@@ -1,6 +1,7 @@
 #!/bin/bash
 # Starts the program on 127.0.0.1: the stand-ins from stubs/, then the sites, each one fastcgi-mono-server4
-# application behind nginx. Ports: main site 8080, site licence server 8081, sample site 8082, SQL Server stand-in 14330.
+# application behind nginx. Ports: main site 8080, site licence server 8081, sample site 8082, SQL Server stand-in 14330,
+# central licence service stand-in 8083, SNMP proxy stand-in 2243 (northbound trap interface 2244).
 # Everything it writes (staged sites, logs, pids, nginx.conf) goes to run/. scripts/stop.sh stops it.
 set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
@@ -19,11 +20,21 @@ stage() {
     cp "$bin"/*.dll "$RUN/$name/bin/"
 }
 
+# wait PORT: until something listens on 127.0.0.1:PORT
+wait_port() {
+    for i in $(seq 1 100); do
+        (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0
+        sleep 0.2
+    done
+    echo "nothing listens on $1" >&2; return 1
+}
+
 # site NAME PORT: one fastcgi-mono-server4 on PORT+1000, nginx serves PORT
 site() {
-    fastcgi-mono-server4 /applications=/:"$RUN/$1" /socket=tcp:127.0.0.1:$(($2 + 1000)) \
+    MONO_TRACE_LISTENER=Console.Out fastcgi-mono-server4 /applications=/:"$RUN/$1" /socket=tcp:127.0.0.1:$(($2 + 1000)) \
         /logfile="$RUN/$1.fastcgi.log" > "$RUN/$1.out" 2>&1 &
     echo $! > "$RUN/$1.pid"
+    wait_port $(($2 + 1000))
     cat >> "$RUN/nginx.conf" <<CONF
     server {
         listen 127.0.0.1:$2;
@@ -40,15 +51,6 @@ site() {
 CONF
 }
 
-# wait PORT: until something listens on 127.0.0.1:PORT
-wait_port() {
-    for i in $(seq 1 100); do
-        (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0
-        sleep 0.2
-    done
-    echo "nothing listens on $1" >&2; return 1
-}
-
 # The SQL Server stand-in; the product database is made from its schema on the first start.
 mkdir -p "$RUN/data"
 [ -f "$RUN/data/ObnoLix.db" ] || sqlite3 "$RUN/data/ObnoLix.db" < "$ROOT/005_ObnoLix/Database/schema.sql"
@@ -56,6 +58,16 @@ mono "$ROOT/stubs/SqlServer/bin/Debug/SqlServer.exe" -port 14330 -data "$RUN/dat
     -schema "$ROOT/005_ObnoLix/Database/schema.sql" > "$RUN/sqlserver.log" 2>&1 &
 echo $! > "$RUN/sqlserver.pid"
 wait_port 14330
+
+# The SNMP proxy and northbound interface stand-in (Configuration.xml: SnmpProxyPort, NorthboundPort), over its network.xml.
+mono "$ROOT/stubs/SnmpProxy/bin/Debug/SnmpProxy.exe" -port 2243 -trapport 2244 > "$RUN/snmpproxy.log" 2>&1 &
+echo $! > "$RUN/snmpproxy.pid"
+wait_port 2244
+
+# The central licence service's stand-in (it refuses every request), at its App.config's Url (127.0.0.1:8083).
+mono "$ROOT/stubs/CentralLicenseService/bin/Debug/CentralLicenseService.exe" > "$RUN/central.log" 2>&1 &
+echo $! > "$RUN/central.pid"
+wait_port 8083
 
 cat > "$RUN/nginx.conf" <<CONF
 worker_processes 1;
@@ -74,10 +86,12 @@ http {
 CONF
 stage main "$ROOT/005_ObnoLix/bin/Debug" "$ROOT/005_ObnoLix/src"
 cp "$ROOT/005_ObnoLix/src/Configuration.xml" "$RUN/main/"
-cp "$ROOT/stubs/EntityResources/bin/Debug/EntityResources.dll" "$RUN/main/bin/"
+mkdir -p "$RUN/main/Reports" && cp "$ROOT"/005_ObnoLix/src/Reports/*.rpt "$RUN/main/Reports/"
 site main 8080
+stage licence "$ROOT/004_c/bin/Debug" "$ROOT/004_c/src"
+site licence 8081
 stage sample "$ROOT/003_part/bin/Debug" "$ROOT/003_part/src"
 site sample 8082
 echo "}" >> "$RUN/nginx.conf"
 nginx -c "$RUN/nginx.conf"
-echo "started: main site http://127.0.0.1:8080/, sample site http://127.0.0.1:8082/"
+echo "started: main site http://127.0.0.1:8080/, site licence server http://127.0.0.1:8081/, sample site http://127.0.0.1:8082/"

@@ -414,7 +414,7 @@ CREATE TABLE MacIpsToPorts (
 -- Data the program needs at first start: the administrator (login admin, password admin) in the administrators'
 -- group, which holds the root of the permission tree, the configuration row and the timed jobs' schedules.
 INSERT INTO PermGroup (GrpID, Name, Description, Type) VALUES (1, 'Administrators', 'Full access', 1);
-INSERT INTO PermGroup (GrpID, Name, Description, Type) VALUES (2, 'Read Only', 'View only', 2);
+INSERT INTO PermGroup (GrpID, Name, Description, Type) VALUES (2, 'ReadOnly', 'View only', 2);
 INSERT INTO PermTree (TreeID, Name, ParentID) VALUES (1, 'All', NULL);
 INSERT INTO PermGroupNodes (PermGroupID, PermTreeID) VALUES (1, 1);
 INSERT INTO [User] (UserID, FirstName, LastName, Login, Password, ShowAlarm, SendEmail, SendSMS, Active, IsActiveDirectoryUser, PermGroupID)
@@ -426,3 +426,5 @@ INSERT INTO ScheduledBackup (Type, Frequency, Hour, JobName) VALUES (0, 1, 0, 'H
 INSERT INTO ScheduledBackup (Type, Frequency, Hour, JobName) VALUES (0, 1, 0, 'Discovery');
 INSERT INTO ScheduledBackup (Type, Frequency, Hour, JobName) VALUES (0, 1, 0, 'SwitchDiscovery');
 INSERT INTO ScheduledBackup (Type, Frequency, Hour, JobName) VALUES (0, 1, 0, 'UserSynchronization');
+INSERT INTO ScheduledBackup (Type, Frequency, Hour, JobName) VALUES (0, 1, 0, 'Smtp');
+INSERT INTO ScheduledBackup (Type, Frequency, Hour, JobName) VALUES (0, 1, 0, 'DashboardAlarms');

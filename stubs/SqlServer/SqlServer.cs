@@ -163,6 +163,7 @@ namespace SqlServer
             { 0x3D, 8 }, { 0x3E, 8 }, { 0x7A, 4 }, { 0x7F, 8 }
         };
         private static long _lastTransaction;
+        private static readonly Dictionary<string, int> Drops = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
         private readonly TcpClient _client;
         private readonly Stream _stream;
@@ -174,6 +175,8 @@ namespace SqlServer
         private string _path;
         private SqliteConnection _db;
         private long _transaction;
+        private int _drops;
+        private Dictionary<string, string> _columnKinds;
 
         internal Session(TcpClient client)
         {
@@ -190,9 +193,13 @@ namespace SqlServer
                 byte[] message;
                 while ((message = Receive(out type, out status)) != null)
                 {
-                    if (_path != null && !File.Exists(_path))
+                    if (_path != null && (!File.Exists(_path) || DropCount(_path) != _drops))
                     {
-                        break; // the database was dropped: its connections end, as with ROLLBACK IMMEDIATE
+                        if ((status & 0x18) == 0)
+                        {
+                            break; // the database was dropped: its connections end, as with ROLLBACK IMMEDIATE
+                        }
+                        _database = null; // a pooled connection taken anew logs in to its database again
                     }
                     try
                     {
@@ -494,6 +501,8 @@ namespace SqlServer
             }
             _db = db;
             _path = path;
+            _drops = DropCount(path);
+            _columnKinds = null;
             _transaction = 0;
             WriteEnvChange(1, Path.GetFileNameWithoutExtension(path), _database ?? "master");
             _database = Path.GetFileNameWithoutExtension(path);
@@ -535,6 +544,19 @@ namespace SqlServer
                 throw new SqlError(3702, "Cannot drop database \"" + name + "\" because it is currently in use.");
             }
             File.Delete(path);
+            lock (Drops)
+            {
+                Drops[path] = DropCount(path) + 1;
+            }
+        }
+
+        private static int DropCount(string path)
+        {
+            int count;
+            lock (Drops)
+            {
+                return Drops.TryGetValue(path, out count) ? count : 0;
+            }
         }
 
         private static void BackupDatabase(string name, string file)
@@ -976,6 +998,7 @@ namespace SqlServer
 
         private static readonly Regex Top = new Regex(@"\bSELECT(\s+DISTINCT)?\s+TOP\s*\(?\s*(\d+|@\w+)\s*\)?", RegexOptions.IgnoreCase);
         private static readonly Regex CastAlias = new Regex(@"\bAS\s+(\w+)\s*(?:\([\d\s,]*\))?\s*\)\s*(?:END\s*)?\)?\s*AS\s+\[?(\w+)\]?", RegexOptions.IgnoreCase);
+        private static readonly Regex PassOn = new Regex(@"\]\.\[(\w+)\]\s+AS\s+\[(\w+)\]", RegexOptions.IgnoreCase);
         private static readonly Regex IsoDate = new Regex(@"^\d{4}-\d{2}-\d{2}(?:[ T]\d{2}:\d{2}(?::\d{2}(?:\.\d+)?)?)?$");
 
         private static KeyValuePair<Regex, string> Rewrite(string pattern, string replacement)
@@ -1057,10 +1080,32 @@ namespace SqlServer
             {
                 RefreshDatabases();
             }
+            // A CAST types a result column where the outermost select list casts it, or passes on under its own name a
+            // column that a nested select casts (the nearest counts); nested selects may use its name for other columns.
+            int[] depths = Depths(sql);
+            List<Match> outer = PassOn.Matches(sql).Cast<Match>().Where(m => depths[m.Index] == 0).ToList();
+            HashSet<string> passed = new HashSet<string>(outer.Where(m => Same(m.Groups[1].Value, m.Groups[2].Value))
+                .Select(m => m.Groups[1].Value), StringComparer.OrdinalIgnoreCase);
             Dictionary<string, string> casts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            Dictionary<string, int> castDepths = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
             foreach (Match m in CastAlias.Matches(sql))
             {
-                casts[m.Groups[2].Value] = m.Groups[1].Value;
+                string alias = m.Groups[2].Value;
+                int depth = depths[m.Index + m.Length - 1], known;
+                if ((depth == 0 || passed.Contains(alias)) && (!castDepths.TryGetValue(alias, out known) || depth < known))
+                {
+                    casts[alias] = m.Groups[1].Value;
+                    castDepths[alias] = depth;
+                }
+            }
+            // SQLite declares no type for the columns of a UNION: an outer column named after a table column gets its type
+            string kind;
+            foreach (Match m in outer.Where(m => !casts.ContainsKey(m.Groups[2].Value)))
+            {
+                if (ColumnKinds().TryGetValue(m.Groups[1].Value, out kind))
+                {
+                    casts[m.Groups[2].Value] = kind;
+                }
             }
             using (SqliteCommand command = new SqliteCommand(sql, _db))
             {
@@ -1081,6 +1126,49 @@ namespace SqlServer
                     return reader.RecordsAffected;
                 }
             }
+        }
+
+        // The kind of each column name that has one kind in every table of the database.
+        private Dictionary<string, string> ColumnKinds()
+        {
+            if (_columnKinds == null)
+            {
+                _columnKinds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                HashSet<string> mixed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                using (SqliteCommand command = new SqliteCommand("SELECT p.name, p.type FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table'", _db))
+                using (SqliteDataReader reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        string name = reader.GetString(0), kind = Kind(reader.GetString(1)) ?? "", known;
+                        if (_columnKinds.TryGetValue(name, out known) && known != kind)
+                        {
+                            mixed.Add(name);
+                        }
+                        _columnKinds[name] = kind;
+                    }
+                }
+                foreach (string name in mixed.Concat(_columnKinds.Where(k => k.Value == "").Select(k => k.Key)).ToList())
+                {
+                    _columnKinds.Remove(name);
+                }
+            }
+            return _columnKinds;
+        }
+
+        // The parenthesis depth of each character of the SQL, quoted text aside.
+        private static int[] Depths(string sql)
+        {
+            int[] depths = new int[sql.Length];
+            int depth = 0;
+            bool quoted = false;
+            for (int i = 0; i < sql.Length; i++)
+            {
+                quoted ^= sql[i] == '\'';
+                depth += quoted ? 0 : sql[i] == '(' ? 1 : sql[i] == ')' ? -1 : 0;
+                depths[i] = depth;
+            }
+            return depths;
         }
 
         private static string Unquote(string text, List<Param> parameters)

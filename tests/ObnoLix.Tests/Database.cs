@@ -14,6 +14,8 @@ namespace ObnoLix.Tests
         public DatabaseFixture()
         {
             EntityResourceResolver.Register();
+            // the site's virtual path, which the timed jobs' scheduler reads its web configuration by, as the web host sets it
+            System.AppDomain.CurrentDomain.SetData(".appVPath", "/");
             ConfigurationManager config = ConfigurationManager.Instance;
             config.LoadConfiguration();
             if (config.GetDatabases().Any(db => db.Name == config.DbName))

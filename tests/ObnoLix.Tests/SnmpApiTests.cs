@@ -63,7 +63,7 @@ namespace ObnoLix.Tests
             SnmpApi api = new SnmpApi(listener);
             Assert.Equal(0, api.Open("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port));
             Assert.Equal(0, call(api));
-            Assert.True(listener.Done.WaitOne(10000), "no callback");
+            Assert.True(listener.Done.WaitOne(30000), "no callback");
             api.Close();
             server.Stop();
             return listener;

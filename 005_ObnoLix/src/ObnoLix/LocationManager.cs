@@ -258,7 +258,7 @@ namespace ObnoLix
             {
                 WebEntities context = dbservice.Context;
                 Address addr = Address.GetAddressById(address.AddressID, context);
-                context.ApplyCurrentValues<Address>("Address", address);
+                context.ApplyCurrentValues<Address>("Addresses", address);
                 context.SaveChanges();
             }
         }

@@ -28,7 +28,7 @@ namespace ObnoLix
         /// Classes members
         /// </summary>
         private DiscoveryListener m_listener = new DiscoveryListener();
-        private const int COMM_PORT = 2243;
+        private static int COMM_PORT { get { return int.Parse(ConfigWrapper.Instance.Read("SnmpProxyPort")); } }
         public const int RETRIES = 2;
         public const int TIMEOUT = 2000;
         private const string BACKUP_JOB_NAME = "Discovery";

@@ -63,7 +63,6 @@ namespace ObnoLix
             {
                 WebEntities context = wrapper.Context;
                 Rack rack = (Rack)Location.GetLocationById(rackId, context);
-                equipment.Rack = rack;
                 Scanner scanner = equipment as Scanner;
                 if (scanner != null)
                 {
@@ -74,6 +73,7 @@ namespace ObnoLix
                         throw new InvalidOperationException(String.Format(ExceptionsResources.ScannerLicense_NotExists, hwId));
                     }
                 }
+                equipment.Rack = rack;
                 context.AddToRackEquipment(equipment);
                 context.SaveChanges();
                 equipment.AddPorts(context);

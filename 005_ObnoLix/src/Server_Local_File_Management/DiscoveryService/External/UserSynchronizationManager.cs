@@ -45,7 +45,8 @@ namespace ObnoLix
         {
             try
             {
-                var currentDomainName = Environment.UserDomainName.ToUpper();
+                string configuredDomain = ConfigWrapper.Instance.Read("ADDomain");
+                var currentDomainName = (configuredDomain == "" ? Environment.UserDomainName : configuredDomain).ToUpper();
 
                 if (Environment.MachineName.ToUpper() == currentDomainName)
                 {
@@ -201,8 +202,8 @@ namespace ObnoLix
             user.IsActiveDirectoryUser = true;
             int x = Convert.ToInt32(props["useraccountcontrol"][0]);
             user.Active = !((x & 2) == 2);
-            user.Email = props["mail"].Count > 0 ? props["mail"][0].ToString() : "";
-            user.Phone = props["telephonenumber"].Count > 0 ? props["telephonenumber"][0].ToString() : "";
+            user.Email = props.Contains("mail") ? props["mail"][0].ToString() : "";
+            user.Phone = props.Contains("telephonenumber") ? props["telephonenumber"][0].ToString() : "";
             user.Login = props["samaccountname"][0].ToString();
             user.FirstName = props.Contains("givenName") ? props["givenName"][0].ToString() : "";
             user.LastName = props.Contains("sn") ? props["sn"][0].ToString() : "";

@@ -30,7 +30,7 @@ namespace ObnoLix
         /// <summary>
         /// Communication port.
         /// </summary>
-        private const int COMM_PORT = 2244;
+        private static int COMM_PORT { get { return int.Parse(Utility.ConfigWrapper.Instance.Read("NorthboundPort")); } }
 
         /// <summary>
         /// Object to send traps.

@@ -1,0 +1,72 @@
+using System.Linq;
+using ObnoLix.WebServices;
+using Xunit;
+
+namespace ObnoLix.Tests
+{
+    // J04 location tree and addresses, J05 floor-plan pictures, through UICommandService.
+    [Collection("Database")]
+    public class LocationTests
+    {
+        private static Location Add(UICommandService service, string name, LocationType type, int? parentId)
+        {
+            return service.AddLocation(new Location { Name = name, Type = (int)type, ParentID = parentId });
+        }
+
+        [Fact]
+        public void LocationTreeIsBuiltMovedAndDeleted()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Location site = service.AddLocation(new Location { Name = "Site", Type = (int)LocationType.Site, Address = new Address { City = "Haifa" } });
+            Address address = site.Address;
+            address.City = "Akko";
+            service.UpdateAddress(address);
+            using (WebEntityWrapper db = new WebEntityWrapper())
+            {
+                Assert.Equal("Akko", db.Context.Addresses.Single(a => a.AddressID == address.AddressID).City);
+            }
+            Location b1 = Add(service, "B1", LocationType.Building, site.LocationID);
+            Location b2 = Add(service, "B2", LocationType.Building, site.LocationID);
+            Location floor = Add(service, "F1", LocationType.Floor, b1.LocationID);
+            Assert.Equal(2, b2.SequentialNum);
+
+            b1.Name = "Main";
+            service.UpdateLocation(b1);
+            service.MoveLocation(b2.LocationID, b1.LocationID);
+            service.ReparentLocation(floor.LocationID, b2.LocationID);
+            Assert.Equal("Main", service.GetLocation(b1.LocationID).Name);
+            Assert.True(service.GetLocation(b2.LocationID).SequentialNum < service.GetLocation(b1.LocationID).SequentialNum);
+            Assert.Equal(b2.LocationID, service.GetLocation(floor.LocationID).ParentID);
+
+            service.DeleteLocation(b2.LocationID);
+            Assert.ThrowsAny<System.Exception>(() => service.GetLocation(floor.LocationID));
+            Assert.Equal("Main", service.GetLocation(b1.LocationID).Name);
+        }
+
+        [Fact]
+        public void FloorPictureIsAssignedAndKeptWhileInUse()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Location floor = Add(service, "Floor", LocationType.Floor, null);
+            Picture picture = new Picture { FileName = "plan.png", Description = "plan", Image = new byte[] { 1, 2, 3 } };
+            using (WebEntityWrapper db = new WebEntityWrapper())
+            {
+                db.Context.AddToPictures(picture);
+                db.Context.SaveChanges();
+            }
+
+            service.AssignPictureToLocation(floor.LocationID, picture.ID);
+            service.UpdatePicture(picture.ID, "plan2.png", "second");
+            Assert.Equal(new byte[] { 1, 2, 3 }, service.GetPictureByLocation(floor.LocationID).Image);
+            Assert.Equal("plan2.png", service.GetPicture(picture.ID).FileName);
+            Assert.True(service.GetAllPicture().Single(p => p.ID == picture.ID).IsUsed);
+            Assert.Throws<System.InvalidOperationException>(() => service.DeletePicture(picture.ID));
+
+            service.DeleteLocation(floor.LocationID);
+            service.DeletePicture(picture.ID);
+            Assert.Throws<System.InvalidOperationException>(() => service.GetPicture(picture.ID));
+        }
+    }
+}
