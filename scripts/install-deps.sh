@@ -1,14 +1,16 @@
 #!/bin/sh
 # Installs, from Debian's packages, what a fresh machine lacks to build, test and run the back end:
-# Mono (runtime and framework libraries), fastcgi-mono-server4, nginx, SQLite. Idempotent, needs no input.
+# Mono (runtime and framework libraries), fastcgi-mono-server4, nginx, SQLite, the LDAP server (slapd, answered no
+# initial directory by debconf) and the SMTP server (aiosmtpd). Idempotent, needs no input.
 set -e
-PACKAGES="mono-complete mono-fastcgi-server4 nginx-light sqlite3 libsqlite3-0"
+PACKAGES="mono-complete mono-fastcgi-server4 nginx-light sqlite3 libsqlite3-0 slapd ldap-utils python3-aiosmtpd"
 MISSING=""
 for p in $PACKAGES; do
     dpkg -s "$p" >/dev/null 2>&1 || MISSING="$MISSING $p"
 done
 if [ -n "$MISSING" ]; then
     export DEBIAN_FRONTEND=noninteractive
+    echo "slapd slapd/no_configuration boolean true" | debconf-set-selections
     apt-get update -q
     apt-get install -y -q --no-install-recommends $MISSING
 fi

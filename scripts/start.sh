@@ -1,7 +1,8 @@
 #!/bin/bash
 # Starts the program on 127.0.0.1: the stand-ins from stubs/, then the sites, each one fastcgi-mono-server4
 # application behind nginx. Ports: main site 8080, site licence server 8081, sample site 8082, SQL Server stand-in 14330,
-# central licence service stand-in 8083, SNMP proxy stand-in 2243 (northbound trap interface 2244).
+# central licence service stand-in 8083, SNMP proxy stand-in 2243 (northbound trap interface 2244), SMTP server 2525,
+# LDAP server 3890, dashboard server stand-in 8084.
 # Everything it writes (staged sites, logs, pids, nginx.conf) goes to run/. scripts/stop.sh stops it.
 set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
@@ -68,6 +69,39 @@ wait_port 2244
 mono "$ROOT/stubs/CentralLicenseService/bin/Debug/CentralLicenseService.exe" > "$RUN/central.log" 2>&1 &
 echo $! > "$RUN/central.pid"
 wait_port 8083
+
+# The SMTP server that receives the program's mail (Debian's aiosmtpd), one file per message in run/mail/new,
+# emptied at each start.
+rm -rf "$RUN/mail"
+/usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$RUN/mail" > "$RUN/smtp.log" 2>&1 &
+echo $! > "$RUN/smtp.pid"
+wait_port 2525
+
+# The Active Directory (Debian's slapd; Configuration.xml's ADDomain localhost:3890), loaded anew from
+# scripts/directory.ldif.
+rm -rf "$RUN/ldap" && mkdir -p "$RUN/ldap/data"
+cat > "$RUN/ldap/slapd.conf" <<CONF
+include /etc/ldap/schema/core.schema
+include /etc/ldap/schema/cosine.schema
+include /etc/ldap/schema/inetorgperson.schema
+include /etc/ldap/schema/nis.schema
+include /etc/ldap/schema/msuser.schema
+modulepath /usr/lib/ldap
+moduleload back_mdb
+pidfile $RUN/slapd.pid
+defaultsearchbase dc=obnolix,dc=local
+database mdb
+suffix dc=obnolix,dc=local
+directory $RUN/ldap/data
+CONF
+slapadd -q -f "$RUN/ldap/slapd.conf" -l "$ROOT/scripts/directory.ldif"
+slapd -f "$RUN/ldap/slapd.conf" -h ldap://127.0.0.1:3890/
+wait_port 3890
+
+# The dashboard server's stand-in, at its App.config's Url (127.0.0.1:8084), keeping what it receives in run/dashboard.
+mono "$ROOT/stubs/DashboardService/bin/Debug/DashboardService.exe" "$RUN/dashboard" > "$RUN/dashboard.log" 2>&1 &
+echo $! > "$RUN/dashboard.pid"
+wait_port 8084
 
 cat > "$RUN/nginx.conf" <<CONF
 worker_processes 1;

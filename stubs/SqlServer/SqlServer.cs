@@ -78,6 +78,16 @@ namespace SqlServer
         internal bool Default;
     }
 
+    // A MARS (SMP) session of a connection: sequence numbers sent and received, the client's window, the reply packets
+    // that wait for it.
+    internal sealed class SmpSession
+    {
+        internal uint Sent;
+        internal uint Received;
+        internal uint Window = 4;
+        internal readonly Queue<byte[]> Waiting = new Queue<byte[]>();
+    }
+
     // A result column as sent: TDS type (INTN, BITN, FLTN, DATETIMN, DECIMALN, GUID, NVARCHAR, BIGVARBINARY) and size.
     internal sealed class Column
     {
@@ -176,6 +186,8 @@ namespace SqlServer
         private SqliteConnection _db;
         private long _transaction;
         private int _drops;
+        private readonly Dictionary<ushort, SmpSession> _smp = new Dictionary<ushort, SmpSession>();
+        private ushort _sid;
         private Dictionary<string, string> _columnKinds;
 
         internal Session(TcpClient client)
@@ -267,30 +279,102 @@ namespace SqlServer
         private byte[] Receive(out byte type, out byte status)
         {
             MemoryStream message = new MemoryStream();
-            byte[] header = new byte[8];
+            byte[] packet;
             type = status = 0;
             do
             {
+                if ((packet = ReadPacket()) == null)
+                {
+                    return null;
+                }
+                type = packet[0];
+                status |= packet[1];
+                message.Write(packet, 8, packet.Length - 8);
+            }
+            while ((packet[1] & 0x01) == 0);
+            return message.ToArray();
+        }
+
+        // One TDS packet. With MARS each comes in an SMP DATA packet of its session (SMID 0x53); SYN, ACK and FIN
+        // are handled here: the client's window (the sequence numbers it can take) lets the waiting replies go out.
+        private byte[] ReadPacket()
+        {
+            while (true)
+            {
+                byte[] header = new byte[8];
                 if (!ReadFully(header))
                 {
                     return null;
                 }
-                type = header[0];
-                status |= header[1];
-                byte[] body = new byte[((header[2] << 8) | header[3]) - 8];
-                if (!ReadFully(body))
+                if (header[0] != 0x53)
+                {
+                    byte[] tds = new byte[(header[2] << 8) | header[3]];
+                    Buffer.BlockCopy(header, 0, tds, 0, 8);
+                    return ReadFully(tds, 8) ? tds : null;
+                }
+                byte[] smp = new byte[16];
+                Buffer.BlockCopy(header, 0, smp, 0, 8);
+                if (!ReadFully(smp, 8))
                 {
                     return null;
                 }
-                message.Write(body, 0, body.Length);
+                ushort sid = BitConverter.ToUInt16(smp, 2);
+                SmpSession session;
+                if (!_smp.TryGetValue(sid, out session))
+                {
+                    _smp[sid] = session = new SmpSession();
+                }
+                if (smp[1] == 0x04) // FIN
+                {
+                    _smp.Remove(sid);
+                    continue;
+                }
+                session.Window = BitConverter.ToUInt32(smp, 12);
+                Flush(sid, session);
+                if (smp[1] != 0x08) // SYN, ACK
+                {
+                    continue;
+                }
+                byte[] packet = new byte[BitConverter.ToUInt32(smp, 4) - 16];
+                if (!ReadFully(packet))
+                {
+                    return null;
+                }
+                session.Received = BitConverter.ToUInt32(smp, 8);
+                _sid = sid;
+                if ((packet[1] & 0x01) == 0)
+                {
+                    _stream.Write(SmpHeader(0x02, sid, session.Sent - 1, 0, session), 0, 16); // ACK: more of the message may come
+                }
+                return packet;
             }
-            while ((header[1] & 0x01) == 0);
-            return message.ToArray();
         }
 
-        private bool ReadFully(byte[] buffer)
+        private static byte[] SmpHeader(byte flags, ushort sid, uint sequence, int length, SmpSession session)
         {
-            for (int read = 0, n; read < buffer.Length; read += n)
+            byte[] header = new byte[16];
+            header[0] = 0x53;
+            header[1] = flags;
+            BitConverter.GetBytes(sid).CopyTo(header, 2);
+            BitConverter.GetBytes((uint)(16 + length)).CopyTo(header, 4);
+            BitConverter.GetBytes(sequence).CopyTo(header, 8);
+            BitConverter.GetBytes(session.Received + 1000).CopyTo(header, 12); // the window given to the client
+            return header;
+        }
+
+        // Sends the session's waiting reply packets that the client's window allows.
+        private void Flush(ushort sid, SmpSession session)
+        {
+            while (session.Waiting.Count > 0 && BitConverter.ToUInt32(session.Waiting.Peek(), 8) < session.Window)
+            {
+                byte[] packet = session.Waiting.Dequeue();
+                _stream.Write(packet, 0, packet.Length);
+            }
+        }
+
+        private bool ReadFully(byte[] buffer, int read = 0)
+        {
+            for (int n; read < buffer.Length; read += n)
             {
                 if ((n = _stream.Read(buffer, read, buffer.Length - read)) == 0)
                 {
@@ -308,6 +392,8 @@ namespace SqlServer
             _w = new BinaryWriter(_out);
             int offset = 0;
             byte packetId = 1;
+            SmpSession session;
+            bool mars = _smp.TryGetValue(_sid, out session);
             do
             {
                 int count = Math.Min(_packetSize - 8, data.Length - offset);
@@ -319,10 +405,21 @@ namespace SqlServer
                 packet[5] = 51;
                 packet[6] = packetId++;
                 Buffer.BlockCopy(data, offset, packet, 8, count);
-                _stream.Write(packet, 0, packet.Length);
+                if (mars)
+                {
+                    session.Waiting.Enqueue(SmpHeader(0x08, _sid, session.Sent++, packet.Length, session).Concat(packet).ToArray());
+                }
+                else
+                {
+                    _stream.Write(packet, 0, packet.Length);
+                }
                 offset += count;
             }
             while (offset < data.Length);
+            if (mars)
+            {
+                Flush(_sid, session);
+            }
         }
 
         private void WriteText(string text)
@@ -400,8 +497,8 @@ namespace SqlServer
 
         private void PreLogin()
         {
-            // VERSION 11.0.2100, ENCRYPTION NOT_SUP, INSTOPT, MARS off
-            byte[][] options = { new byte[] { 11, 0, 0x08, 0x34, 0, 0 }, new byte[] { 0x02 }, new byte[] { 0 }, new byte[] { 0 } };
+            // VERSION 11.0.2100, ENCRYPTION NOT_SUP, INSTOPT, MARS on
+            byte[][] options = { new byte[] { 11, 0, 0x08, 0x34, 0, 0 }, new byte[] { 0x02 }, new byte[] { 0 }, new byte[] { 1 } };
             byte[] tokens = { 0x00, 0x01, 0x02, 0x04 };
             int offset = options.Length * 5 + 1;
             for (int i = 0; i < options.Length; i++)
@@ -1099,10 +1196,11 @@ namespace SqlServer
                 }
             }
             // SQLite declares no type for the columns of a UNION: an outer column named after a table column gets its type
+            // (EF numbers a repeated name: IsCompatible1)
             string kind;
             foreach (Match m in outer.Where(m => !casts.ContainsKey(m.Groups[2].Value)))
             {
-                if (ColumnKinds().TryGetValue(m.Groups[1].Value, out kind))
+                if (ColumnKinds().TryGetValue(m.Groups[1].Value, out kind) || ColumnKinds().TryGetValue(m.Groups[1].Value.TrimEnd("0123456789".ToCharArray()), out kind))
                 {
                     casts[m.Groups[2].Value] = kind;
                 }

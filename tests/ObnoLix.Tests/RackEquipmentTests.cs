@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using ObnoLix.WebServices;
+using PropertiesHelper.Resources.Exceptions;
 using Xunit;
 
 namespace ObnoLix.Tests
@@ -30,10 +31,18 @@ namespace ObnoLix.Tests
                 Unum = 1, Usize = 1, NumOfPorts = 8, ScannerLicense = new ScannerLicense { ScannerHWID = hwId } }, rackId);
         }
 
-        internal static SmartPanel AddPanel(UICommandService service, int rackId)
+        internal static SmartPanel AddPanel(UICommandService service, int rackId, PanelVersion version = PanelVersion.G1Smart)
         {
             return (SmartPanel)service.AddRackEquipment(new SmartPanel { EquipType = (int)EquipmentType.SmartPanel, EquipName = "Panel",
-                Unum = 2, Usize = 1, NumOfPorts = 24, PanelVersion = (int)PanelVersion.G1Smart, Architecture = (int)ConnectType.CrossConnect }, rackId);
+                Unum = 2, Usize = 1, NumOfPorts = 24, PanelVersion = (int)version, Architecture = (int)ConnectType.CrossConnect }, rackId);
+        }
+
+        internal static ScannerPort FirstPort(Scanner scanner)
+        {
+            using (WebEntityWrapper db = new WebEntityWrapper())
+            {
+                return db.Context.ScannerPorts.First(p => p.Scanner.EquipID == scanner.EquipID && p.PortNum == 1 && p.Type == (int)ScannerPortType.PP);
+            }
         }
 
         [Fact]
@@ -74,6 +83,52 @@ namespace ObnoLix.Tests
             panel.EquipName = "Renamed";
             Assert.Throws<InvalidOperationException>(() => service.UpdateRackEquipment(panel));
             Assert.Equal("Panel", service.GetEquipment(panel.EquipID).EquipName);
+        }
+
+        [Fact]
+        public void ScannerLicencesAreRefusedOfflineAndFollowTheirScanner()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            LicensingException refused = Assert.Throws<LicensingException>(() => service.AddScannerLicense(610, "key610"));
+            Assert.Equal(SiteLicenseService.LicenseResponseResult.NAckNoLicense, refused.Result);
+            Assert.DoesNotContain(service.GetScannerLicenses(), l => l.ScannerHWID == 610);
+
+            Scanner scanner = AddScanner(service, AddRack(service).LocationID, 611);
+            AddLicenceBehindCheck(612);
+            Assert.Contains(service.GetFreeScannerLicenses(), l => l.ScannerHWID == 612);
+            Assert.DoesNotContain(service.GetFreeScannerLicenses(), l => l.ScannerHWID == 611);
+            Assert.Equal(scanner.EquipID, service.GetScannerLicenses().Single(l => l.ScannerHWID == 611).Scanner.EquipID);
+            Assert.Throws<TargetInvocationException>(() => AddLicenceBehindCheck(612));
+
+            service.DeleteScannerLicense(611);
+            Assert.DoesNotContain(service.GetScannerLicenses(), l => l.ScannerHWID == 611);
+            Assert.DoesNotContain(service.GetRackEquipmentList(), e => e.EquipID == scanner.EquipID);
+            Assert.Throws<InvalidOperationException>(() => service.AddRackEquipment(new Scanner { EquipType = (int)EquipmentType.Scanner,
+                NumOfPorts = 8, ScannerLicense = new ScannerLicense { ScannerHWID = 611 } }, scanner.Rack.LocationID));
+        }
+
+        // J09: a panel is attached to a scanner port by a work order (the port has not reported it yet) and detached again.
+        [Fact]
+        public void PanelIsAttachedToScannerPortAndDetached()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Rack rack = AddRack(service);
+            Scanner scanner = AddScanner(service, rack.LocationID, 620);
+            SmartPanel panel = AddPanel(service, rack.LocationID), other = AddPanel(service, rack.LocationID);
+            ScannerPort port = FirstPort(scanner);
+            // the port has not reported this kind of panel
+            Assert.Equal(ExceptionsResources.Panel_CannotAttachInvalidTypes, Assert.Throws<InvalidOperationException>(
+                () => service.AttachBasePanelToScanner(port.ScannerPortID, panel.EquipID, 1, 1, "", true, true, false)).Message);
+
+            service.AttachBasePanelToScanner(port.ScannerPortID, panel.EquipID, 1, 1, "attach", true, true, true);
+            Assert.Equal(panel.EquipID, service.GetScannerPort(port.ScannerPortID).BasePanel.EquipID);
+            Assert.Contains(service.GetScannerPort(port.ScannerPortID).WorkOrders, w => w.Details == "attach");
+            Assert.Throws<InvalidOperationException>(() => service.AttachBasePanelToScanner(port.ScannerPortID, other.EquipID, 1, 1, "", true, true, true));
+
+            service.AttachBasePanelToScanner(port.ScannerPortID, panel.EquipID, 1, 1, "", false, false, false);
+            Assert.Null(service.GetScannerPort(port.ScannerPortID).BasePanel);
         }
     }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using ObnoLix.Managers;
@@ -32,7 +35,6 @@ namespace ObnoLix.Tests
             GeneratedReport generated = service.GenerateReport(template.ReportTemplateID);
             Assert.Contains(service.GetAllReports(), r => r.GeneratedReportID == generated.GeneratedReportID && r.ReportTemplate.Name == "User log");
             string csv = Export(generated.Name, ExportFormatType.Excel);
-            System.Console.WriteLine(csv + Export(generated.Name, ExportFormatType.WordForWindows));
             Assert.Contains("Report group", csv);
             Assert.DoesNotContain("User log", csv);
 
@@ -43,6 +45,45 @@ namespace ObnoLix.Tests
             service.DeleteReportTemplateWithItsGeneratedReports(template.ReportTemplateID);
             Assert.DoesNotContain(service.GetAllReports(), r => r.GeneratedReportID == generated.GeneratedReportID);
             Assert.DoesNotContain(service.GetAllReportTemplates(), t => t.ReportTemplateID == template.ReportTemplateID);
+        }
+
+        [Fact]
+        public void ScheduledTemplateGeneratesReportsUntilUnscheduled()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            ReportTemplate template = service.AddReportTemplate(new ReportTemplate
+            {
+                Name = "Scheduled log", Category = (int)ReportTemplateCategory.LogReportTemplate,
+                Schedule = new ScheduledBackup { Type = (int)SchedulingType.Secondly, Frequency = 1, JobName = "ScheduledLogReport" }
+            });
+            Func<int> count = () => service.GetAllReports().Count(r => r.ReportTemplate.ReportTemplateID == template.ReportTemplateID);
+            for (int i = 0; i < 100 && count() == 0; i++)
+                Thread.Sleep(100);
+            Assert.True(count() > 0, "no report generated on schedule");
+
+            template.Schedule = null;
+            service.UpdateReportTemplate(template);
+            Thread.Sleep(2000);
+            int unscheduled = count();
+            Thread.Sleep(2500);
+            Assert.Equal(unscheduled, count());
+            service.DeleteReportTemplateWithItsGeneratedReports(template.ReportTemplateID);
+        }
+
+        [Fact]
+        public void NextRunFollowsDailyWeeklyAndMonthlySchedules()
+        {
+            MethodInfo calculate = typeof(ScheduledBackup).GetMethod("CalculateScheduledDate", BindingFlags.Instance | BindingFlags.NonPublic);
+            Func<SchedulingType, int, int, DateTime> next = (type, frequency, day) => (DateTime)calculate.Invoke(new ScheduledBackup
+            {
+                Type = (int)type, Frequency = frequency, DayOfWeek = day, DayInMonth = day, Hour = 0
+            }, null);
+            DateTime today = DateTime.Today;
+            Assert.Equal(today.AddDays(2), next(SchedulingType.Daily, 2, 0));
+            Assert.Equal(today.AddDays(14), next(SchedulingType.Weekly, 2, (int)today.DayOfWeek));
+            Assert.Equal(today.AddDays(5), next(SchedulingType.Weekly, 1, ((int)today.DayOfWeek + 5) % 7));
+            Assert.Equal(today.AddDays(1 - today.Day).AddMonths(3), next(SchedulingType.Monthly, 3, 1));
         }
     }
 }

@@ -188,7 +188,7 @@ namespace ObnoLix
                         ChannelManager.Instance.UpdateChannelOnOutlet(context, connectedPorts);
                 }
 
-                LogManager.AddLog(Category.User, LogCategory.ServerPort, String.Format(LogsResources.Log_ServerPortUpdated, this.PortNum),
+                LogManager.AddLog(Category.User, LogCategory.ServerPort, String.Format(LogsResources.Log_ServerPortUpdated, this.PortNum, existing.PortId, existing.RackEquipment.EquipID),
                     UserManager.GetCurrentUser(context));
 
                 return existing;

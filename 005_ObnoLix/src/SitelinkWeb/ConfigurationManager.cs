@@ -70,6 +70,7 @@ namespace ObnoLix
             builder.InitialCatalog = dbName;
             builder.UserID = config.Read(ConfigWrapper.DB_USER);
             builder.Password = config.Read(ConfigWrapper.DB_PASSWORD);
+            builder.MultipleActiveResultSets = true;
             return builder.ConnectionString;
         }
 

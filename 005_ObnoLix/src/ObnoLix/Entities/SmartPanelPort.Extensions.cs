@@ -416,7 +416,7 @@ namespace ObnoLix
                         ChangeMonitor.Instance.DeleteDuplicateChanges(context);
                     }
 
-                    LogManager.AddLog(Category.User, LogCategory.SmartPanelPort, String.Format(Resources.LogsResources.Log_PanelPortUpdated, PortNum),
+                    LogManager.AddLog(Category.User, LogCategory.SmartPanelPort, String.Format(Resources.LogsResources.Log_PanelPortUpdated, PortNum, pp.PortId, pp.RackEquipment.EquipID),
                     UserManager.GetCurrentUser(context), System.Diagnostics.TraceEventType.Information);
                 }
 
@@ -451,7 +451,7 @@ namespace ObnoLix
                         ChangeMonitor.Instance.DeleteDuplicateChanges(context);
                     }
 
-                    LogManager.AddLog(Category.User, LogCategory.SmartPanelPort, String.Format(Resources.LogsResources.Log_PanelPortUpdated, PortNum),
+                    LogManager.AddLog(Category.User, LogCategory.SmartPanelPort, String.Format(Resources.LogsResources.Log_PanelPortUpdated, PortNum, pp.PortId, pp.RackEquipment.EquipID),
                     UserManager.GetCurrentUser(context), System.Diagnostics.TraceEventType.Information);
                 }
             }

@@ -118,7 +118,7 @@ namespace ObnoLix
             {
                 WebEntities context = wrapper.Context;
 
-                IEnumerable<Scanner> scannersList = context.RackEquipment.OfType<Scanner>();
+                IEnumerable<Scanner> scannersList = context.RackEquipment.OfType<Scanner>().ToList();
                 
                 m_scanners.Clear();
 

@@ -261,7 +261,7 @@ namespace ObnoLix
                     LogManager.AddLog(
                             Category.User,
                             LogCategory.ContactPort,
-                            string.Format(Resources.LogsResources.Log_ContactPortUpdated, PortNum),
+                            string.Format(Resources.LogsResources.Log_ContactPortUpdated, PortNum, p.PortId, p.RackEquipment.EquipName, p.RackEquipment.EquipID),
                             UserManager.GetCurrentUser(db),
                             TraceEventType.Information);
 
@@ -296,7 +296,7 @@ namespace ObnoLix
                     LogManager.AddLog(
                         Category.User,
                         LogCategory.ContactPort,
-                        string.Format(Resources.LogsResources.Log_ContactPortUpdated, PortNum),
+                        string.Format(Resources.LogsResources.Log_ContactPortUpdated, PortNum, p.PortId, p.RackEquipment.EquipName, p.RackEquipment.EquipID),
                         UserManager.GetCurrentUser(db),
                         TraceEventType.Information);
                 }

@@ -18,7 +18,7 @@ namespace ObnoLix
                 var equipIDs = switches.ToDictionary(s => s.EquipID).Keys.ToArray();
 
                 var dbSwitches =
-                    context.RackEquipment.OfType<Switch>().Where(WebEntities.BuildContainsExpression<Switch, int>(s => s.EquipID, equipIDs));
+                    context.RackEquipment.OfType<Switch>().Where(WebEntities.BuildContainsExpression<Switch, int>(s => s.EquipID, equipIDs)).ToList();
 
                 foreach (Switch sw in dbSwitches)
                 {
@@ -54,7 +54,7 @@ namespace ObnoLix
                 var equipIDs = switches.ToDictionary(s => s.EquipID).Keys.ToArray();
 
                 var dbSwitches =
-                    context.RackEquipment.OfType<Switch>().Where(WebEntities.BuildContainsExpression<Switch, int>(s => s.EquipID, equipIDs));
+                    context.RackEquipment.OfType<Switch>().Where(WebEntities.BuildContainsExpression<Switch, int>(s => s.EquipID, equipIDs)).ToList();
 
                 var tempSwitches = new List<Switch>();
                 for (var i = 0; i < dbCluster.Switches.Count(); i++)

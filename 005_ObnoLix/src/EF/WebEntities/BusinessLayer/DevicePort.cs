@@ -326,7 +326,7 @@ namespace ObnoLix
                 }
 
                 LogManager.AddLog(ObnoLix.Category.User, LogCategory.Location,
-                    string.Format(Resources.LogsResources.Log_LocationUpdated, LocationType.Device, device.Device.Name),
+                    string.Format(Resources.LogsResources.Log_LocationUpdated, LocationType.Device, device.Device.Name, device.Device.LocationID, device.Device.Name, "", ""),
                     UserManager.GetCurrentUser(context), TraceEventType.Information
                     );
                 return (device);

@@ -107,7 +107,7 @@ namespace ObnoLix
                 context.SaveChanges();
 
                 LogManager.AddLog(Category.User, LogCategory.Location,
-                    string.Format(Resources.LogsResources.Log_LocationUpdated, LocationType.Outlet, port.Outlet.Name),
+                    string.Format(Resources.LogsResources.Log_LocationUpdated, LocationType.Outlet, port.Outlet.Name, port.Outlet.LocationID, port.Outlet.Name, "", ""),
                     UserManager.GetCurrentUser(context), TraceEventType.Information);
                 return port;
             }

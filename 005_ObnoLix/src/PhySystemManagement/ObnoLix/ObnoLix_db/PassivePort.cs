@@ -221,7 +221,7 @@ namespace ObnoLix
                 ChangeMonitor.Instance.SetChange(context, port, ChangeStatus.Update);
                 context.SaveChanges();
 
-                LogManager.AddLog(Category.User, LogCategory.PassivePort, String.Format(Resources.LogsResources.Log_PassivePortUpdated, PortNum), UserManager.GetCurrentUser(context),
+                LogManager.AddLog(Category.User, LogCategory.PassivePort, String.Format(Resources.LogsResources.Log_PassivePortUpdated, PortNum, port.PortId, port.RackEquipment.EquipID), UserManager.GetCurrentUser(context),
                     System.Diagnostics.TraceEventType.Information);
 
                 return port;

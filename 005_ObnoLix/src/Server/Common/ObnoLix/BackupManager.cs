@@ -59,7 +59,7 @@ namespace ObnoLix
                 cmd.CommandType = CommandType.StoredProcedure;
 
                 cmd.Parameters.AddWithValue("name", ConfigurationManager.Instance.DbName);
-                string filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Backup\\");
+                string filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Backup") + Path.DirectorySeparatorChar;
                 if (Directory.Exists(filePath))
                 {
                     _fileName = filePath + ConfigurationManager.Instance.DbName + "_" + DateTime.Now.Year +DateTime.Now.Month+DateTime.Now.Day+ ".BAK";

@@ -131,7 +131,7 @@ namespace ObnoLix
                 switchesIds = switches.Select(sw=> sw.EquipID).ToList();
 
                 // Get switches to add
-                switchesToAdd = dbContext.RackEquipment.OfType<Switch>().Where(sw => switchesIds.Contains(sw.EquipID));
+                switchesToAdd = dbContext.RackEquipment.OfType<Switch>().Where(sw => switchesIds.Contains(sw.EquipID)).ToList();
 
                 // Get switches to remove
                 foreach (Switch tempSw in subnet.Switches)

@@ -1882,7 +1882,16 @@ namespace ObnoLix.WebServices
         [OperationContract, FaultContract(typeof(Exception))]
         public void UpdateServerName(string serverName)
         {
-            
+            try
+            {
+                Authentication.CheckUserAuthentication();
+                ConfigWrapper.Instance.Write(ConfigWrapper.SYS_NAME, serverName);
+            }
+            catch (Exception ex)
+            {
+                LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
+                throw ex;
+            }
         }
 
         [OperationContract, FaultContract(typeof(Exception))]

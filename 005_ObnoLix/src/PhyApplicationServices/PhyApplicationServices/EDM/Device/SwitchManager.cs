@@ -33,12 +33,16 @@ namespace ObnoLix
 
         internal static void UpdateSubnets(int switchId, List<Subnet> subnets)
         {
-            Switch sw = GetSwitch(switchId, false);
-            if (sw == null)
+            // the switch stays in the context that Switch.UpdateSubnets changes its subnets in
+            using (new WebEntityWrapper())
             {
-                throw new InvalidOperationException(String.Format(ExceptionsResources.RackEquip_NotExists, switchId));
+                Switch sw = GetSwitch(switchId, false);
+                if (sw == null)
+                {
+                    throw new InvalidOperationException(String.Format(ExceptionsResources.RackEquip_NotExists, switchId));
+                }
+                sw.UpdateSubnets(subnets);
             }
-            sw.UpdateSubnets(subnets);
         }
 
         // a copper panel port wired straight to a switch port

@@ -241,7 +241,7 @@ namespace ObnoLix
                     }
                 }
 
-                LogManager.AddLog(Category.User, LogCategory.SwitchPort, string.Format(Resources.LogsResources.Log_SwitchPortUpdated, PortNum), UserManager.GetCurrentUser(c), TraceEventType.Information);
+                LogManager.AddLog(Category.User, LogCategory.SwitchPort, string.Format(Resources.LogsResources.Log_SwitchPortUpdated, PortNum, sp.PortId, sp.RackEquipment.EquipName, sp.RackEquipment.EquipID, sp.PoeType), UserManager.GetCurrentUser(c), TraceEventType.Information);
                 return sp;
             }
         }  
