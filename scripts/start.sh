@@ -94,8 +94,8 @@ database mdb
 suffix dc=obnolix,dc=local
 directory $RUN/ldap/data
 CONF
-slapadd -q -f "$RUN/ldap/slapd.conf" -l "$ROOT/scripts/directory.ldif"
-slapd -f "$RUN/ldap/slapd.conf" -h ldap://127.0.0.1:3890/
+/usr/sbin/slapadd -q -f "$RUN/ldap/slapd.conf" -l "$ROOT/scripts/directory.ldif"
+/usr/sbin/slapd -f "$RUN/ldap/slapd.conf" -h ldap://127.0.0.1:3890/
 wait_port 3890
 
 # The dashboard server's stand-in, at its App.config's Url (127.0.0.1:8084), keeping what it receives in run/dashboard.
@@ -121,6 +121,7 @@ CONF
 stage main "$ROOT/005_ObnoLix/bin/Debug" "$ROOT/005_ObnoLix/src"
 cp "$ROOT/005_ObnoLix/src/Configuration.xml" "$RUN/main/"
 mkdir -p "$RUN/main/Reports" && cp "$ROOT"/005_ObnoLix/src/Reports/*.rpt "$RUN/main/Reports/"
+mkdir -p "$RUN/main/Backup"
 site main 8080
 stage licence "$ROOT/004_c/bin/Debug" "$ROOT/004_c/src"
 site licence 8081

@@ -125,6 +125,19 @@ namespace ObnoLix.Tests
         }
 
         [Fact]
+        public void SubnetIsDisabledAndDeleted()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Subnet subnet = AddSubnet(service, "Old", "10.50.0.1", "10.50.0.9", "public");
+            subnet.IsEnabled = false;
+            service.UpdateDiscoverySubnet(subnet);
+            Assert.False(service.GetDiscovery().Subnets.Single(s => s.Id == subnet.Id).IsEnabled.Value);
+            service.DeleteDiscoverySubnet(subnet.Id);
+            Assert.DoesNotContain(service.GetDiscovery().Subnets, s => s.Id == subnet.Id);
+        }
+
+        [Fact]
         public void SnmpDetailsOfADeviceAreStored()
         {
             DatabaseFixture.Login("admin", "admin");

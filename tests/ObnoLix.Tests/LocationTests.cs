@@ -39,8 +39,13 @@ namespace ObnoLix.Tests
             Assert.True(service.GetLocation(b2.LocationID).SequentialNum < service.GetLocation(b1.LocationID).SequentialNum);
             Assert.Equal(b2.LocationID, service.GetLocation(floor.LocationID).ParentID);
 
+            Outlet outlet = new Outlet { Name = "O1", Type = (int)LocationType.Outlet, ParentID = floor.LocationID };
+            outlet.Ports.Add(new OutletPort { PortNum = 1 });
+            int outletPortId = service.AddLocation(outlet).Ports.Single().PortId;
+
             service.DeleteLocation(b2.LocationID);
-            Assert.ThrowsAny<System.Exception>(() => service.GetLocation(floor.LocationID));
+            Assert.Throws<System.InvalidOperationException>(() => service.GetLocation(floor.LocationID));
+            Assert.Null(service.GetOutletPort(outletPortId));
             Assert.Equal("Main", service.GetLocation(b1.LocationID).Name);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ObnoLix.WebServices;
 using Xunit;
 
@@ -11,10 +12,14 @@ namespace ObnoLix.Tests
     public class PatchCordTests
     {
         // Two smart panels on the PP and CC ports of a scanner, each attached by a work order (J09).
-        internal static List<Port>[] ScannedPanels(UICommandService service, int hwId, out Scanner scanner)
+        internal static List<Port>[] ScannedPanels(UICommandService service, int hwId, out Scanner scanner, Guid? key = null)
         {
             Rack rack = RackEquipmentTests.AddRack(service);
-            scanner = RackEquipmentTests.AddScanner(service, rack.LocationID, hwId);
+            Type manager = typeof(UICommandService).Assembly.GetType("ObnoLix.ScannerManager");
+            manager.GetMethod("AddScannerLicense", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(manager.GetProperty("Instance").GetValue(null), new object[] { hwId, (key ?? Guid.NewGuid()).ToString() });
+            scanner = (Scanner)service.AddRackEquipment(new Scanner { EquipType = (int)EquipmentType.Scanner, EquipName = "Scanner" + hwId,
+                Unum = 1, Usize = 1, NumOfPorts = 8, ScannerLicense = new ScannerLicense { ScannerHWID = hwId } }, rack.LocationID);
             int scannerId = scanner.EquipID;
             List<ScannerPort> scannerPorts;
             using (WebEntityWrapper wrapper = new WebEntityWrapper())
@@ -62,8 +67,6 @@ namespace ObnoLix.Tests
             Assert.True(pc.IsConnected && pc.IsDesigned);
             Assert.ThrowsAny<ArgumentException>(() => service.AttachPCs(new List<PatchCordWoValue> { Cord(panels[0][0], panels[1][1]) }, false));
 
-            service.DesignPatchCord(pc.Id, false);
-            service.ConfirmPatchCordsInScanner(scanner.EquipID, true);
             service.PatchCordScan(scanner.EquipID);
             service.RescanScannerPatchCords(scanner.EquipID);
             service.RescanPanelPatchCords(scanner.EquipID, 1, ScannerPortType.PP);
@@ -74,6 +77,28 @@ namespace ObnoLix.Tests
             service.AttachPCs(new List<PatchCordWoValue> { Cord(panels[0][2], panels[1][2], "cord by work order") }, true);
             Assert.Equal((int)PortConnection.ConnectionStatus.AttachedWO, service.GetPcByPanelPort(panels[0][2].PortId).Status);
             Assert.Contains(service.GetWorkOrders(0, 100), w => w is WorkOrderFF_SmartPatchCord && w.Details == "cord by work order");
+        }
+
+        // A patch cord that the scanner reports is designed, or confirmed with the others of its panel, by the scanner.
+        [Fact]
+        public void ReportedPatchCordIsDesignedThroughTheScanner()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Scanner scanner;
+            Guid key = Guid.NewGuid();
+            List<Port>[] panels = ScannedPanels(service, 660, out scanner, key);
+            PatchcordReport report = new PatchcordReport { m_scannerPpPort = 1, m_panelPpPort = 1, m_scannerCcPort = 1, m_panelCcPort = 1,
+                m_isConnected = true, m_type = PanelHWType.Copper };
+            Assert.Equal(0, new ScannerService().ScannerReport(660, key, report, ScannerProperties.CrossConnect | ScannerProperties.Size8));
+            PatchCord pc = service.GetPcByPanelPort(panels[0][0].PortId);
+            Assert.True(pc.IsConnected);
+            Assert.False(pc.IsDesigned);
+
+            service.DesignPatchCord(pc.Id, true);
+            service.ConfirmPatchCordsInPanel(panels[1][0].RackEquipment.EquipID, true);
+            service.ConfirmPatchCordsInScanner(scanner.EquipID, true);
+            Assert.Equal(3, WaitingCommands(scanner.EquipID).Count(c => c == "DesignPatchCordCommand"));
         }
 
         internal static Port EquipmentPort(UICommandService service, RackEquipment equipment)

@@ -126,6 +126,10 @@ namespace ObnoLix.Tests
             Assert.Equal(panel.EquipID, service.GetScannerPort(port.ScannerPortID).BasePanel.EquipID);
             Assert.Contains(service.GetScannerPort(port.ScannerPortID).WorkOrders, w => w.Details == "attach");
             Assert.Throws<InvalidOperationException>(() => service.AttachBasePanelToScanner(port.ScannerPortID, other.EquipID, 1, 1, "", true, true, true));
+            PassivePanel passive = (PassivePanel)service.AddRackEquipment(new PassivePanel { EquipType = (int)EquipmentType.PassivePanel,
+                NumOfPorts = 24, Architecture = 0 }, rack.LocationID);
+            Assert.Equal(ExceptionsResources.ScannerPort_CannotAttachPassivePanel, Assert.Throws<InvalidOperationException>(
+                () => service.AttachBasePanelToScanner(port.ScannerPortID, passive.EquipID, 1, 1, "", true, true, true)).Message);
 
             service.AttachBasePanelToScanner(port.ScannerPortID, panel.EquipID, 1, 1, "", false, false, false);
             Assert.Null(service.GetScannerPort(port.ScannerPortID).BasePanel);

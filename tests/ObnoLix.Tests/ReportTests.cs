@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Reflection;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.Threading;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
@@ -15,6 +19,16 @@ namespace ObnoLix.Tests
     [Collection("Database")]
     public class ReportTests
     {
+        [ServiceContract(Name = "UICommandService")]
+        public interface IUICommandService
+        {
+            [OperationContract] bool Authenticate(string username, string password);
+            [OperationContract] ReportTemplate AddReportTemplate(ReportTemplate reportTemplate);
+            [OperationContract] GeneratedReport GenerateReport(int reportTemplateId);
+        }
+
+        const string Site = "http://127.0.0.1:8080/";
+
         private static string Export(string reportName, ExportFormatType format)
         {
             ReportDocument report = ReportManager.Instance.GetReportTemplateBasedReport(new ReportDocument(), reportName);
@@ -41,7 +55,7 @@ namespace ObnoLix.Tests
             template.Name = "User log 2";
             service.UpdateReportTemplate(template);
             Assert.Equal("User log 2", service.GetReportTemplate(template.ReportTemplateID).Name);
-            Assert.Throws<System.InvalidOperationException>(() => service.DeleteReportTemplate(template.ReportTemplateID));
+            Assert.Throws<InvalidOperationException>(() => service.DeleteReportTemplate(template.ReportTemplateID));
             service.DeleteReportTemplateWithItsGeneratedReports(template.ReportTemplateID);
             Assert.DoesNotContain(service.GetAllReports(), r => r.GeneratedReportID == generated.GeneratedReportID);
             Assert.DoesNotContain(service.GetAllReportTemplates(), t => t.ReportTemplateID == template.ReportTemplateID);
@@ -84,6 +98,25 @@ namespace ObnoLix.Tests
             Assert.Equal(today.AddDays(14), next(SchedulingType.Weekly, 2, (int)today.DayOfWeek));
             Assert.Equal(today.AddDays(5), next(SchedulingType.Weekly, 1, ((int)today.DayOfWeek + 5) % 7));
             Assert.Equal(today.AddDays(1 - today.Day).AddMonths(3), next(SchedulingType.Monthly, 3, 1));
+        }
+
+        [Fact]
+        public void ReportPageServesStoredReportInEachFormat()
+        {
+            var factory = new ChannelFactory<IUICommandService>(new BasicHttpBinding { AllowCookies = true, MaxReceivedMessageSize = 1 << 26 }, Site + "UICommandService.svc");
+            IUICommandService service = factory.CreateChannel();
+            Assert.True(service.Authenticate("admin", "admin"));
+            ReportTemplate template = service.AddReportTemplate(new ReportTemplate { Name = "Web log " + Guid.NewGuid(), Category = (int)ReportTemplateCategory.LogReportTemplate });
+            string name = service.GenerateReport(template.ReportTemplateID).Name;
+
+            var web = new HttpClient(new HttpClientHandler { CookieContainer = factory.GetProperty<IHttpCookieContainerManager>().CookieContainer });
+            Func<string, HttpResponseMessage> page = format => web.GetAsync(Site + "ReportPage.aspx?ReportName=" + Uri.EscapeDataString(name) + "&Format=" + format).Result;
+            Assert.Contains("Template " + template.Name, page("Excel").Content.ReadAsStringAsync().Result);
+            Assert.StartsWith("{\\rtf1", page("WordForWindows").Content.ReadAsStringAsync().Result);
+            Assert.Equal("application/pdf", page("PortableDocFormat").Content.Headers.ContentType.MediaType);
+            Assert.Contains("<table class=\"crystalReport\">", page("CrystalReport").Content.ReadAsStringAsync().Result);
+            Assert.Equal(HttpStatusCode.InternalServerError, page("Unknown").StatusCode);
+            Assert.Contains("<table class=\"crystalReport\">", web.GetStringAsync(Site + "TempReport.aspx").Result);
         }
     }
 }

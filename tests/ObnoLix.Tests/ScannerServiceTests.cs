@@ -17,6 +17,7 @@ namespace ObnoLix.Tests
         const ScannerProperties Props = ScannerProperties.CrossConnect | ScannerProperties.Size8;
         readonly ScannerService scanners = new ScannerService();
         readonly UICommandService ui = new UICommandService();
+        Rack rack;
 
         public ScannerServiceTests()
         {
@@ -29,7 +30,7 @@ namespace ObnoLix.Tests
             Type manager = typeof(UICommandService).Assembly.GetType("ObnoLix.ScannerManager");
             manager.GetMethod("AddScannerLicense", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(manager.GetProperty("Instance").GetValue(null), new object[] { hwId, key.ToString() });
-            Rack rack = (Rack)ui.AddLocation(new Rack { Name = "Rack" + hwId, Type = (int)LocationType.Rack, NumberOfU = 42 });
+            rack = (Rack)ui.AddLocation(new Rack { Name = "Rack" + hwId, Type = (int)LocationType.Rack, NumberOfU = 42 });
             return (Scanner)ui.AddRackEquipment(new Scanner { EquipType = (int)EquipmentType.Scanner, EquipName = "Scanner" + hwId,
                 Unum = 1, Usize = 1, NumOfPorts = 8, ScannerLicense = new ScannerLicense { ScannerHWID = hwId } }, rack.LocationID);
         }
@@ -42,6 +43,10 @@ namespace ObnoLix.Tests
             Assert.Equal(-1, scanners.KeepAlive(701, key, Props));
             AddScanner(701, key);
             Assert.Contains(ui.GetScannerLicenses(), l => l.ScannerHWID == 701);
+            Assert.Equal(0, scanners.KeepAlive(701, key, Props));
+            // as at the program's start: the scanners are loaded from the database
+            Type manager = typeof(UICommandService).Assembly.GetType("ObnoLix.ScannerManager");
+            manager.GetMethod("LoadScanners", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(manager.GetProperty("Instance").GetValue(null), null);
             Assert.Equal(0, scanners.KeepAlive(701, key, Props));
             Assert.Equal(-1, scanners.KeepAlive(701, Guid.NewGuid(), Props));
             Assert.Null(scanners.GetWaitingCommands(701, Guid.NewGuid(), Props));
@@ -119,6 +124,34 @@ namespace ObnoLix.Tests
             Assert.Equal(-1, scanners.ScannerReport(799, Guid.NewGuid(), report, Props));
             Assert.Equal(-1, scanners.CommandAck(799, Guid.NewGuid(), "1_0", Status.Succeeded, Props));
             Assert.Null(scanners.ResetScannerFromServer(799, Guid.NewGuid(), Props));
+        }
+
+        [Fact]
+        public void WorkOrderReachesScannerAndCancelTakesItBack()
+        {
+            Guid key = Guid.NewGuid();
+            Scanner scanner = AddScanner(706, key);
+            ScannerPort port = scanner.ScannerPorts.First(p => p.Type == (int)ScannerPortType.PP && p.PortNum == 4);
+            SmartPanel panel = (SmartPanel)ui.AddRackEquipment(new SmartPanel { EquipType = (int)EquipmentType.SmartPanel, EquipName = "Panel706",
+                Unum = 2, Usize = 1, NumOfPorts = 24, PanelVersion = (int)PanelVersion.G1Smart, Architecture = (int)ConnectType.CrossConnect }, rack.LocationID);
+            ui.AttachBasePanelToScanner(port.ScannerPortID, panel.EquipID, 1, 1, "attach", true, true, true);
+            // the work-order thread hands current work orders to their scanners when the server runs online; behind that check:
+            typeof(WorkOrdersManager).GetMethod("CheckCurrent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(WorkOrdersManager.Instance, null);
+            ScannerPortScanCommand command = Assert.IsType<ScannerPortScanCommand>(Assert.Single(scanners.GetWaitingCommands(706, key, Props)));
+            Assert.True(command.m_isEnabled);
+            scanners.CommandAck(706, key, command.m_commandID, Status.Received, Props);
+            scanners.CommandAck(706, key, command.m_commandID, Status.Succeeded, Props);
+            WorkOrder wo = Assert.Single(ui.GetScannerPort(port.ScannerPortID).WorkOrders);
+            Assert.Equal((int)WoInScanner.InScanner, wo.StatusInScanner);
+
+            ui.CancelWorkOrder(wo.WoID);
+            command = Assert.IsType<ScannerPortScanCommand>(Assert.Single(scanners.GetWaitingCommands(706, key, Props)));
+            Assert.False(command.m_isEnabled);
+            scanners.CommandAck(706, key, command.m_commandID, Status.Received, Props);
+            scanners.CommandAck(706, key, command.m_commandID, Status.Succeeded, Props);
+            wo = ui.GetWorkOrder(wo.WoID);
+            Assert.Equal((int)WoStatus.Cancelled, wo.Status);
+            Assert.Equal((int)WoInScanner.NotInScanner, wo.StatusInScanner);
         }
 
         [Fact]

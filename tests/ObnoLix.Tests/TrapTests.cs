@@ -67,8 +67,9 @@ namespace ObnoLix.Tests
             service.RemoveTrapClient(taking.Id);
             Assert.Equal(new[] { "127.0.0.7" }, service.GetTrapClients().Where(c => c.Ip.StartsWith("127.0.0.")).Select(c => c.Ip));
             sent = TrapsTo("127.0.0.5").Length;
+            int moved = TrapsTo("127.0.0.7").Length;
             service.ValidateLicense();
-            WaitFor(() => TrapsTo("127.0.0.7").Length > 0);
+            WaitFor(() => TrapsTo("127.0.0.7").Length > moved);
             Assert.Equal(sent, TrapsTo("127.0.0.5").Length);
             Assert.Empty(TrapsTo("127.0.0.6"));
         }
