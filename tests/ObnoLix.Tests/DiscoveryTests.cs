@@ -45,6 +45,12 @@ namespace ObnoLix.Tests
             }
         }
 
+        // no network discovery runs (DiscoveryManager notes a running one in Configuration.xml)
+        internal static bool DiscoveryFinished()
+        {
+            return ConfigWrapper.Instance.Read("IsDiscoveryStarted") != "true";
+        }
+
         private static Switch AddSwitch(UICommandService service, int rackId, string name, int unum)
         {
             return (Switch)service.AddRackEquipment(new Switch { EquipType = (int)EquipmentType.Switch, EquipName = name,
@@ -73,6 +79,7 @@ namespace ObnoLix.Tests
             AddSubnet(service, "Office", "10.20.0.1", "10.20.0.254", "public", core, floor);
             Assert.Equal(2, service.GetDiscovery().Subnets.Single(s => s.Name == "Office").Switches.Count);
 
+            WaitFor(DiscoveryFinished);
             service.StartSpecificDiscovery();
             WaitFor(() => service.GetAllSwitches().Single(s => s.EquipID == floor.EquipID).IP == "10.20.0.3");
             Assert.Equal("10.20.0.2", service.GetAllSwitches().Single(s => s.EquipID == core.EquipID).IP);
@@ -120,8 +127,13 @@ namespace ObnoLix.Tests
             string message = PropertiesHelper.Resources.Alarms.AlarmsResources.Alarm_Discovery_DuplicateSwitch;
             int before = service.GetAlarms(0, 100).Alarms.Count(a => a.Message == message);
 
+            // one alarm for each name that more than one switch bears (here Dup-SW, and any other test's)
+            int duplicated = service.GetAllSwitches().GroupBy(s => s.EquipName.ToLower()).Count(g => g.Count() > 1);
+
+            WaitFor(DiscoveryFinished);
             service.StartSpecificDiscovery();
-            Assert.Equal(before + 1, service.GetAlarms(0, 100).Alarms.Count(a => a.Message == message));
+            Assert.Equal(before + duplicated, service.GetAlarms(0, 100).Alarms.Count(a => a.Message == message));
+            WaitFor(DiscoveryFinished);
         }
 
         [Fact]

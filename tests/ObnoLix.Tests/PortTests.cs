@@ -31,7 +31,7 @@ namespace ObnoLix.Tests
             service.UpdatePanelPort(panelPort);
             Assert.False(((CopperPort)service.GetPanelPort(panelPort.PortId)).EnableChannelScan);
 
-            SwitchPort switchPort = FirstPort<SwitchPort>(service, new Switch { EquipType = (int)EquipmentType.Switch, NumOfPorts = 2 }, rackId);
+            SwitchPort switchPort = FirstPort<SwitchPort>(service, new Switch { EquipType = (int)EquipmentType.Switch, EquipName = "Access-SW", NumOfPorts = 2 }, rackId);
             switchPort.Vlan = 7;
             service.UpdateSwitchPort(switchPort);
             Assert.Equal(7, service.GetSwitchPort(switchPort.PortId).Vlan);
@@ -65,7 +65,7 @@ namespace ObnoLix.Tests
         {
             DatabaseFixture.Login("admin", "admin");
             UICommandService service = new UICommandService();
-            Switch sw = (Switch)service.AddRackEquipment(new Switch { EquipType = (int)EquipmentType.Switch, NumOfPorts = 1 },
+            Switch sw = (Switch)service.AddRackEquipment(new Switch { EquipType = (int)EquipmentType.Switch, EquipName = "Edge-SW", NumOfPorts = 1 },
                 RackEquipmentTests.AddRack(service).LocationID);
             Subnet first = service.AddDiscoverySubnet(new Subnet { Name = "a", StartIp = "10.0.0.1", LastIp = "10.0.0.9", Community = "public" });
             Subnet second = service.AddDiscoverySubnet(new Subnet { Name = "b", StartIp = "10.0.1.1", LastIp = "10.0.1.9", Community = "public" });

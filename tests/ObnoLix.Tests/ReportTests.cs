@@ -43,18 +43,18 @@ namespace ObnoLix.Tests
             service.AddPermissionGroup(new PermGroup { Name = "Report group" });
             ReportTemplate template = service.AddReportTemplate(new ReportTemplate
             {
-                Name = "User log", Category = (int)ReportTemplateCategory.LogReportTemplate, Filtering = "Category=" + (int)LogCategory.User + ";"
+                Name = "Group changes", Category = (int)ReportTemplateCategory.LogReportTemplate, Filtering = "Category=" + (int)LogCategory.User + ";"
             });
 
             GeneratedReport generated = service.GenerateReport(template.ReportTemplateID);
-            Assert.Contains(service.GetAllReports(), r => r.GeneratedReportID == generated.GeneratedReportID && r.ReportTemplate.Name == "User log");
+            Assert.Contains(service.GetAllReports(), r => r.GeneratedReportID == generated.GeneratedReportID && r.ReportTemplate.Name == "Group changes");
             string csv = Export(generated.Name, ExportFormatType.Excel);
             Assert.Contains("Report group", csv);
-            Assert.DoesNotContain("User log", csv);
+            Assert.DoesNotContain("Group changes", csv);
 
-            template.Name = "User log 2";
+            template.Name = "Group changes 2";
             service.UpdateReportTemplate(template);
-            Assert.Equal("User log 2", service.GetReportTemplate(template.ReportTemplateID).Name);
+            Assert.Equal("Group changes 2", service.GetReportTemplate(template.ReportTemplateID).Name);
             Assert.Throws<InvalidOperationException>(() => service.DeleteReportTemplate(template.ReportTemplateID));
             service.DeleteReportTemplateWithItsGeneratedReports(template.ReportTemplateID);
             Assert.DoesNotContain(service.GetAllReports(), r => r.GeneratedReportID == generated.GeneratedReportID);

@@ -40,7 +40,7 @@ namespace ObnoLix.Tests
 
             service.UpdateSnmpAgent(agent);
             Assert.Equal("Server room 7", service.GetSnmpAgent().SysLocation);
-            string get = "<Request><MessageType>SNMP_GET</MessageType><IP>127.0.0.1</IP><ReadCommunity>public</ReadCommunity>"
+            string get = "<Request><MessageType>SNMP_GET</MessageType><IP>127.0.0.1</IP><Timeout>100</Timeout><ReadCommunity>public</ReadCommunity>"
                 + "<OidList><ListSize>1</ListSize><Oid>1.3.6.1.2.1.1.6.0</Oid></OidList><IsTable>False</IsTable><RequestId>1</RequestId></Request>";
             WaitFor(() => Ask("SnmpProxyPort", get).Contains("<VarValue>" + Encode("Server room 7") + "</VarValue>"));
         }

@@ -159,7 +159,7 @@ namespace SnmpProxy
                 Console.WriteLine("Queue is full. Element is rejected.");
                 return false;
             }
-            messageQueue.Enqueue(element);
+            lock (messageQueue) { messageQueue.Enqueue(element); }
             Console.WriteLine("New message added to queue");
 
             return true;
@@ -179,7 +179,8 @@ namespace SnmpProxy
                 try
                 {
                     Console.WriteLine("Reading the next message in queue");
-                    QueueElement currentMessage = messageQueue.Dequeue();
+                    QueueElement currentMessage;
+                    lock (messageQueue) { currentMessage = messageQueue.Dequeue(); }
 
                     Console.WriteLine("Building request from message...");
                     string request = requestBuilderImpl.HandleRequest(currentMessage);
