@@ -46,6 +46,19 @@ namespace ObnoLix.Tests
         }
 
         [Fact]
+        public void AgentValuesSetFromOutsideReachTheSettings()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            service.GetSnmpAgent();
+            string set = "<Request><MessageType>SNMP_SET</MessageType><IP>127.0.0.1</IP><ReadCommunity>private</ReadCommunity><Timeout>100</Timeout>"
+                + "<Retries>0</Retries><VarBindList><ListSize>1</ListSize><VarBind><Oid>1.3.6.1.2.1.1.4.0</Oid><VarType>STRING</VarType><VarValue>"
+                + Encode("Night desk") + "</VarValue></VarBind></VarBindList><RequestId>3</RequestId></Request>";
+            Ask("SnmpProxyPort", set);
+            WaitFor(() => service.GetSnmpAgent().SysContact == "Night desk");
+        }
+
+        [Fact]
         public void AlarmIsSentToEachTrapClientWhoseFilterTakesIt()
         {
             DatabaseFixture.Login("admin", "admin");

@@ -109,8 +109,22 @@ namespace ObnoLix
         {
         }
 
+        // the northbound agent's system values were set from its MIB
         public void OnAgentChange(SnmpVarBind[] varbinds)
         {
+            SnmpAgent current = Discovery.SnmpAgentManager.Instance.GetSnmpAgent();
+            SnmpAgent agent = new SnmpAgent { SysName = current.SysName, SysLocation = current.SysLocation, SysContact = current.SysContact };
+            foreach (SnmpVarBind varbind in varbinds)
+            {
+                if (varbind.Oid == "1.3.6.1.2.1.1.5.0")
+                    agent.SysName = varbind.Value.ToString();
+                else if (varbind.Oid == "1.3.6.1.2.1.1.6.0")
+                    agent.SysLocation = varbind.Value.ToString();
+                else if (varbind.Oid == "1.3.6.1.2.1.1.4.0")
+                    agent.SysContact = varbind.Value.ToString();
+            }
+            if (agent.SysName != current.SysName || agent.SysLocation != current.SysLocation || agent.SysContact != current.SysContact)
+                Discovery.SnmpAgentManager.Instance.UpdateSnmpAgent(agent, true);
         }
 
         // system details asked for a device (DiscoveryManager.SnmpGet(ip))
