@@ -12,6 +12,6 @@ if [ -n "$MISSING" ]; then
     export DEBIAN_FRONTEND=noninteractive
     echo "slapd slapd/no_configuration boolean true" | debconf-set-selections
     apt-get update -q
-    apt-get install -y -q --no-install-recommends $MISSING
+    apt-get install -y -q $MISSING
 fi
 command -v dotnet >/dev/null || { echo "dotnet SDK not found" >&2; exit 1; }
