@@ -175,5 +175,33 @@ namespace ObnoLix.Tests
                 Assert.Equal(new[] { "Floor 2", "noc@example.com", "48-port managed Ethernet switch" }, new[] { stored.SnmpLocation, stored.SnmpContact, stored.SnmpDesc });
             }
         }
+
+        // an address that no longer answers the ping ages out: its MacIp goes once the aging time is due
+        [Fact]
+        public void UnansweredIcmpRequestExpiresItsMacIp()
+        {
+            using (WebEntityWrapper wrapper = new WebEntityWrapper())
+            {
+                wrapper.Context.AddToMacIps(new MacIp("10.99.0.7", "00:11:22:33:44:57"));
+                wrapper.Context.SaveChanges();
+            }
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public
+                | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+            Type managerType = typeof(UICommandService).Assembly.GetType("ObnoLix.DiscoveryManager");
+            object manager = managerType.GetProperty("Instance", flags).GetValue(null);
+            managerType.GetMethod("StartIcmp", flags).Invoke(manager, new object[] { "10.99.0.7", 0, false });
+
+            // the listener gives the unanswered request the aging time; the test brings that time forward
+            object request = null;
+            WaitFor(() => (request = ((System.Collections.IEnumerable)managerType.GetField("m_requests", flags).GetValue(manager)).Cast<object>()
+                .FirstOrDefault(r => r.GetType().Name == "IcmpRequest" && (string)r.GetType().GetProperty("Ip").GetValue(r) == "10.99.0.7"
+                    && (DateTime)r.GetType().GetProperty("ActionTime").GetValue(r) != DateTime.MaxValue)) != null);
+            request.GetType().GetProperty("ActionTime").SetValue(request, DateTime.Now);
+            WaitFor(() =>
+            {
+                using (WebEntityWrapper wrapper = new WebEntityWrapper())
+                    return !wrapper.Context.MacIps.Any(m => m.IP == "10.99.0.7");
+            });
+        }
     }
 }
