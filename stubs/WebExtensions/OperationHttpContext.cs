@@ -2,8 +2,13 @@
 // HttpContext.Current, Mono's SvcHttpHandler runs it on another thread without it. This service behaviour (Web.config:
 // behaviorExtensions "operationHttpContext") sets it from the request context that carries it. It also registers the
 // EF resources (EntityResources) before the site's first request, as the site needs them before its first ObjectContext.
+// Mono's formatter of a synchronous operation drops the operation's [ServiceKnownType]s, which WCF passes to its
+// DataContractSerializer (KeepAlive's Change.RelatedObject): OperationKnownTypes hands them to it.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Configuration;
@@ -48,6 +53,13 @@ namespace WebExtensions
 
         public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
         {
+            foreach (OperationDescription operation in serviceDescription.Endpoints.SelectMany(e => e.Contract.Operations))
+            {
+                if (operation.KnownTypes.Count > 0 && operation.Behaviors.Find<DataContractSerializerOperationBehavior>() == null)
+                {
+                    operation.Behaviors.Add(new OperationKnownTypes(operation));
+                }
+            }
         }
 
         // Mono's HttpRequestContext.Context (AspNetHttpContextInfo).Source is the request's HttpContext
@@ -63,6 +75,21 @@ namespace WebExtensions
         public void AfterInvoke(object correlationState)
         {
             HttpContext.Current = (HttpContext)correlationState;
+        }
+    }
+
+    public class OperationKnownTypes : DataContractSerializerOperationBehavior
+    {
+        private readonly OperationDescription operation;
+
+        public OperationKnownTypes(OperationDescription operation) : base(operation)
+        {
+            this.operation = operation;
+        }
+
+        public override XmlObjectSerializer CreateSerializer(Type type, string name, string ns, IList<Type> knownTypes)
+        {
+            return base.CreateSerializer(type, name, ns, knownTypes.Concat(operation.KnownTypes).ToList());
         }
     }
 }

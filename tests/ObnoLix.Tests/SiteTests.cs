@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Net;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using System.Text;
 using System.Text.RegularExpressions;
 using PropertiesHelper.Resources.Alarms;
@@ -18,6 +21,11 @@ namespace ObnoLix.Tests
             [OperationContract] bool Authenticate(string username, string password);
             [OperationContract] NotifyManager.AlarmsData GetAlarms(int fromAlarmId, int count);
             [OperationContract] void ClearLogByUser(int userId);
+            [OperationContract] Location AddLocation(Location location);
+            [OperationContract] List<Location> GetLocations(int locationParentId, int levels, bool asTree);
+            [OperationContract, ServiceKnownType(typeof(Location))]
+            Change[] KeepAlive(DateTime requestTime, MonitoredObject[] monitoredObjects);
+            [OperationContract] void DeleteLocation(int locationId);
         }
 
         [ServiceContract(Name = "AuthenticationService", Namespace = "http://asp.net/ApplicationServices/v200")]
@@ -31,7 +39,10 @@ namespace ObnoLix.Tests
         static T Open<T>(string service)
         {
             var binding = new BasicHttpBinding { AllowCookies = true, MaxReceivedMessageSize = 1 << 26 };
-            return new ChannelFactory<T>(binding, Site + service).CreateChannel();
+            var factory = new ChannelFactory<T>(binding, Site + service);
+            foreach (OperationDescription operation in factory.Endpoint.Contract.Operations)
+                operation.Behaviors.Add(new WebExtensions.OperationKnownTypes(operation));
+            return factory.CreateChannel();
         }
 
         [Fact]
@@ -51,6 +62,23 @@ namespace ObnoLix.Tests
             Assert.ThrowsAny<FaultException>(() => service.ClearLogByUser(-1));
             Assert.True(service.Authenticate("admin", "admin"));
             service.ClearLogByUser(-1);
+        }
+
+        // J03, J04 over SOAP: an operation that the service declares internal, and the changes' entities, which only the
+        // operation's known types name.
+        [Fact]
+        public void LocationTreeAndChangesCrossTheWire()
+        {
+            IUICommandService service = Open<IUICommandService>("UICommandService.svc");
+            Assert.True(service.Authenticate("admin", "admin"));
+            DateTime since = DateTime.UtcNow.AddSeconds(-1);
+            Location site = service.AddLocation(new Location { Name = "Wired", Type = (int)LocationType.Site });
+            Location building = service.AddLocation(new Location { Name = "B", Type = (int)LocationType.Building, ParentID = site.LocationID });
+            Assert.Contains(service.GetLocations(site.LocationID, 2, false), l => l.LocationID == building.LocationID);
+            Change[] changes = service.KeepAlive(DateTime.Now, new[] { new MonitoredObject { EntityTypeName = "Location",
+                ObjectsToMonitor = MonitoringType.Table, TimeStamp = since, PreloadChanges = true } });
+            Assert.Equal("Wired", ((Location)changes.First(c => c.EntityID == site.LocationID).RelatedObject).Name);
+            service.DeleteLocation(site.LocationID);
         }
 
         [Fact]

@@ -8,9 +8,9 @@ namespace ObnoLix
     {
         private static ChannelNew m_channel;
         public ChannelManagerNew() { }
-        internal static ChannelNew GetChannel(ChannelType type, int id)
+        internal static Channel GetChannel(ChannelType type, int id)
         {
-            ChannelNew channel = new ChannelNew();
+            Channel channel = new Channel();
            
             switch (type)
             {

@@ -4,8 +4,10 @@ using System.Data.Objects.DataClasses;
 using System.Data.Objects;
 using System.Linq;
 using System.Runtime.Serialization;
+using ObnoLix.ExceptionHandling;
 using PropertiesHelper;
 using PropertiesHelper.Resources.Exceptions;
+using PropertiesHelper.Resources.ServiceMessages;
 using ObnoLix.SiteLicenseService;
 
 namespace ObnoLix

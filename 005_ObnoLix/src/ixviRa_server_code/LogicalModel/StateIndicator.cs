@@ -1,4 +1,6 @@
 using System;
+using ObnoLix.MapControlService;
+using ObnoLix.MapControlService.DiscoveryService;
 using ObnoLix.SiteLicenseService;
 
 namespace ObnoLix
@@ -39,7 +41,7 @@ namespace ObnoLix
             SwitchPort switchPort = null;
             if (panelPort == null)
             {
-                stateIndicator.Status = (int)OutletServerStatus.Undefined;
+                stateIndicator.Status = (int)OutletServerStatus.Invalid;
             }
             else
             {
@@ -51,19 +53,19 @@ namespace ObnoLix
                     {
                         case OutletStatus.Open:
                             {
-                                stateIndicator.Status = (int)OutletServerStatus.Unused;
+                                stateIndicator.Status = (int)OutletServerStatus.Dark;
                                 SetOutletOpenStatus(switchPort, panelPort, termainalEquip, stateIndicator);
                                 break;
                             }
                         case OutletStatus.Outlet:
                             {
-                                stateIndicator.Status = (int)OutletServerStatus.Undetected;
+                                stateIndicator.Status = (int)OutletServerStatus.NoDevice;
                                 SetOutletOpenStatus(switchPort, panelPort, termainalEquip, stateIndicator);
                                 break;
                             }
                         case OutletStatus.DeviceOrSwitch:
                             {
-                                stateIndicator.Status = (int)OutletServerStatus.Partial;
+                                stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
                                 SetDeviceOrSwitchStatus(switchPort, panelPort, termainalEquip, stateIndicator);
                                 break;
                             }
@@ -84,7 +86,7 @@ namespace ObnoLix
                             }
                         default:
                             {
-                                stateIndicator.Status = (int)OutletServerStatus.Undefined;
+                                stateIndicator.Status = (int)OutletServerStatus.Invalid;
                                 break;
                             }
                     }
@@ -101,15 +103,15 @@ namespace ObnoLix
             {
                 // Do discovery on switch or one mac
                 if ((status != OutletServerStatus.FullChannel && stateIndicator.Status == (int)OutletServerStatus.FullChannel)
-                    || (status != OutletServerStatus.Detected && stateIndicator.Status == (int)OutletServerStatus.Detected))
+                    || (status != OutletServerStatus.PartialOrFull && stateIndicator.Status == (int)OutletServerStatus.PartialOrFull))
                 {
                     DiscoveryManager.Instance.AddSwitchRequest(switchPort.Switch, RequestType.Manual);
                 }
                 else if (status == OutletServerStatus.FullChannel && stateIndicator.Status != (int)OutletServerStatus.FullChannel)
                 {
-                    foreach (MacIp ip in switchPort.MacIps)
+                    foreach (MacIp ip in switchPort.MacIp)
                     {
-                        DiscoveryManager.Instance.StartIcmp(ip.IP, switchPort.PortId, false);
+                        DiscoveryManager.Instance.StartIcmp(ip.IP, switchPort.SwPortID, false);
                     }
                 }
             }
@@ -125,14 +127,14 @@ namespace ObnoLix
                     if (panelPort.IsInterconnect && panelPort.IsNotUsed && LicensingManager.Instance.IsServerOnlineMode()) // When connecting interconnect panel ports doesn't set states
                         return;
 
-                    stateIndicator.Status = (int)OutletServerStatus.Partial;
+                    stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
                 }
             }
             else if (switchPort == null && terminalEquip != null)
             {
                 if (!terminalEquip.IsCompatible || !LicensingManager.Instance.IsServerOnlineMode())
                 {
-                    stateIndicator.Status = (int)OutletServerStatus.Partial;
+                    stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
                 }
             }
             else if (switchPort != null && terminalEquip != null)
@@ -145,17 +147,17 @@ namespace ObnoLix
                     if (panelPort.IsInterconnect && panelPort.IsNotUsed) // When connecting interconnect panel ports doesn't set states
                         return;
 
-                    stateIndicator.Status = (int)OutletServerStatus.Partial;
+                    stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
                 }
                 else if ((bool)switchPort.IsCompatible && !terminalEquip.IsCompatible && LicensingManager.Instance.IsServerOnlineMode())
                 {
-                    stateIndicator.Status = (int)OutletServerStatus.Partial;
+                    stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
                 }
                 else if ((!(bool)switchPort.IsCompatible && !terminalEquip.IsCompatible) || !LicensingManager.Instance.IsServerOnlineMode())
                 {
                     if (panelPort.IsInterconnect && panelPort.IsNotUsed && LicensingManager.Instance.IsServerOnlineMode())
                     {
-                        stateIndicator.Status = (int)OutletServerStatus.Partial;
+                        stateIndicator.Status = (int)OutletServerStatus.PartialChannel;
                         return;
                     }
 
@@ -183,8 +185,8 @@ namespace ObnoLix
             }
             else if (switchPort != null && terminalEquip == null)
             {
-                if (((((bool?)switchPort.IsCompatible).HasValue ? !switchPort.IsCompatible : !switchPort.Switch.IsCompatible) && (panelPort.IsUnknown && panelPort.IsInterconnect || !panelPort.IsInterconnect)) || !LicensingManager.Instance.IsServerOnlineMode())
-                    stateIndicator.Status = (int)OutletServerStatus.Detected;
+                if (((switchPort.IsCompatible.HasValue ? !switchPort.IsCompatible.Value : !switchPort.Switch.IsCompatible) && (panelPort.IsUnknown && panelPort.IsInterconnect || !panelPort.IsInterconnect)) || !LicensingManager.Instance.IsServerOnlineMode())
+                    stateIndicator.Status = (int)OutletServerStatus.PartialOrFull;
             }
         }
     }

@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Objects.DataClasses;
 using System.Linq;
 using System.Runtime.Serialization;
+using DorretorPM.WFCommon;
 using ObnoLix.SiteLicenseService;
 using PropertiesHelper.Resources.Messages;
 

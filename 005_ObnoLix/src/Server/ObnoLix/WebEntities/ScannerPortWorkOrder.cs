@@ -165,7 +165,7 @@ namespace ObnoLix
                 WebEntities.LoadReference(ScannerPort.ScannerReference);
                 ScannerPortAttachCommand attachCommand = new ScannerPortAttachCommand(ScannerPort.PortNum, (ScannerPortType)ScannerPort.Type, IsConnect.Value, architecture, Scanner);
                 var result = attachCommand.AddToLicenseSite();
-                if (result != ObnoLix.SiteLicenseService.LicenseResponseResult.Ack)
+                if (result != ObnoLix.SiteLicenseService.LicenseResponseResult.OK)
                 {
                     throw new LicensingException(result);
                 }

@@ -227,7 +227,7 @@ namespace ObnoLix
             PanelPort pp = PanelPorts.FirstOrDefault(p => p.LedStatus == true);
             if (pp != null)
             {
-                PanelManager.Instance.SetPanelPortLed(pp.PanelPortID, false); 
+                PanelManager.SetPanelPortLed(pp.PanelPortID, false); 
             }
             
         }

@@ -121,7 +121,7 @@ namespace ObnoLix.WebServices
         #region Locations
 
         [OperationContract, FaultContract(typeof(Exception))]
-        internal List<Location> GetLocations(int locationParentId, int levels, bool asTree)
+        public List<Location> GetLocations(int locationParentId, int levels, bool asTree)
         {
             try
             {
