@@ -226,12 +226,32 @@ namespace ObnoLix
         }
 
         /// <summary>
+        /// Sets the LED of a port that has one (smart and contact panel ports); false for a port without a LED
+        /// </summary>
+        internal bool SetLedStatus(bool ledState)
+        {
+            if (this is SmartPanelPort)
+            {
+                (this as SmartPanelPort).LedStatus = ledState;
+            }
+            else if (this is ContactPanelPort)
+            {
+                (this as ContactPanelPort).LedStatus = ledState;
+            }
+            else
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
         /// trap details of the patch cord on the front of the port, or of the port itself
         /// </summary>
         internal string GetPcTrapDetails()
         {
             PortConnection pc = GetPortConnection(Side.Front);
-            return pc != null ? pc.GetPcTrapDetails() : ParentName + ", " + PortLabel;
+            return pc != null ? pc.GetPcTrapDetails() : PortConnection.GetPortTrapDetails(this);
         }
 
         /// <summary>

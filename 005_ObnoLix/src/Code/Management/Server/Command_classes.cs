@@ -777,15 +777,7 @@ namespace ObnoLix
                 {
                     int panelId = port.BasePanel.EquipID;
                     BasePanelPort panelPort = dc.Ports.OfType<BasePanelPort>().FirstOrDefault(p => p.RackEquipment.EquipID == panelId && p.PortNum == m_panelPortNum);
-                    if (panelPort is SmartPanelPort)
-                    {
-                        (panelPort as SmartPanelPort).LedStatus = m_ledState;
-                    }
-                    else if (panelPort is ContactPanelPort)
-                    {
-                        (panelPort as ContactPanelPort).LedStatus = m_ledState;
-                    }
-                    else
+                    if (panelPort == null || !panelPort.SetLedStatus(m_ledState))
                     {
                         return;
                     }

@@ -390,7 +390,7 @@ namespace ObnoLix
 			return GetPortTrapDetails(Port1) + " - " + GetPortTrapDetails(Port2);
 		}
 
-		private static string GetPortTrapDetails(Port port)
+		internal static string GetPortTrapDetails(Port port)
 		{
 			return port.ParentName + ", " + port.PortLabel;
 		}

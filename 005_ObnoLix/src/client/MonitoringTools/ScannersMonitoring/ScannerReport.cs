@@ -310,15 +310,7 @@ namespace ObnoLix
             {
                 WebEntities context = wew.Context;
                 BasePanelPort port = GetPanelPort(scanner, context);
-                if (port is SmartPanelPort)
-                {
-                    (port as SmartPanelPort).LedStatus = m_ledState;
-                }
-                else if (port is ContactPanelPort)
-                {
-                    (port as ContactPanelPort).LedStatus = m_ledState;
-                }
-                else
+                if (port == null || !port.SetLedStatus(m_ledState))
                 {
                     return;
                 }
