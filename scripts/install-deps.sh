@@ -1,9 +1,9 @@
 #!/bin/sh
 # Installs, from Debian's packages, what a fresh machine lacks to build, test and run the back end:
 # Mono (runtime and framework libraries), fastcgi-mono-server4, nginx, SQLite, the LDAP server (slapd, answered no
-# initial directory by debconf) and the SMTP server (aiosmtpd). Idempotent, needs no input.
+# initial directory by debconf), the SMTP server (aiosmtpd) and gcc (for stubs/kernel32). Idempotent, needs no input.
 set -e
-PACKAGES="mono-complete mono-fastcgi-server4 nginx-light sqlite3 libsqlite3-0 slapd ldap-utils python3-aiosmtpd"
+PACKAGES="mono-complete mono-fastcgi-server4 nginx-light sqlite3 libsqlite3-0 slapd ldap-utils python3-aiosmtpd gcc"
 MISSING=""
 for p in $PACKAGES; do
     dpkg -s "$p" >/dev/null 2>&1 || MISSING="$MISSING $p"

@@ -30,9 +30,9 @@ wait_port() {
     echo "nothing listens on $1" >&2; return 1
 }
 
-# site NAME PORT: one fastcgi-mono-server4 on PORT+1000, nginx serves PORT
+# site NAME PORT: one fastcgi-mono-server4 on PORT+1000 (native libraries from the site's bin/), nginx serves PORT
 site() {
-    MONO_TRACE_LISTENER=Console.Out fastcgi-mono-server4 /applications=/:"$RUN/$1" /socket=tcp:127.0.0.1:$(($2 + 1000)) \
+    LD_LIBRARY_PATH="$RUN/$1/bin" MONO_TRACE_LISTENER=Console.Out fastcgi-mono-server4 /applications=/:"$RUN/$1" /socket=tcp:127.0.0.1:$(($2 + 1000)) \
         /logfile="$RUN/$1.fastcgi.log" > "$RUN/$1.out" 2>&1 &
     echo $! > "$RUN/$1.pid"
     wait_port $(($2 + 1000))
@@ -120,6 +120,8 @@ http {
 CONF
 stage main "$ROOT/005_ObnoLix/bin/Debug" "$ROOT/005_ObnoLix/src"
 cp "$ROOT/005_ObnoLix/src/Configuration.xml" "$RUN/main/"
+# kernel32's stand-in, for ScannerService.GetServerZone
+gcc -shared -fPIC -o "$RUN/main/bin/libkernel32.so" "$ROOT/stubs/kernel32/kernel32.c"
 mkdir -p "$RUN/main/Reports" && cp "$ROOT"/005_ObnoLix/src/Reports/*.rpt "$RUN/main/Reports/"
 mkdir -p "$RUN/main/Backup"
 site main 8080

@@ -7,6 +7,8 @@ using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Web.Services;
+using System.Web.Services.Protocols;
 using PropertiesHelper.Resources.Alarms;
 using Xunit;
 
@@ -32,6 +34,16 @@ namespace ObnoLix.Tests
         public interface IAuthenticationService
         {
             [OperationContract] bool Login(string username, string password, string customCredential, bool isPersistent);
+        }
+
+        [WebServiceBinding(Namespace = "http://localhost/ScannerWebService")]
+        public class ScannerClient : SoapHttpClientProtocol
+        {
+            [SoapDocumentMethod("http://localhost/ScannerWebService/GetServerZone")]
+            public ScannerService.webTIME_ZONE_INFORMATION GetServerZone()
+            {
+                return (ScannerService.webTIME_ZONE_INFORMATION)Invoke("GetServerZone", new object[0])[0];
+            }
         }
 
         const string Site = "http://127.0.0.1:8080/";
@@ -87,6 +99,15 @@ namespace ObnoLix.Tests
             IAuthenticationService service = Open<IAuthenticationService>("AuthenticationService.svc");
             Assert.False(service.Login("admin", "wrong", null, false));
             Assert.True(service.Login("admin", "admin", null, false));
+        }
+
+        // J31: a scanner's time sync reads the machine's zone (kernel32's GetTimeZoneInformation).
+        [Fact]
+        public void ScannerServiceAnswersTheServerZone()
+        {
+            ScannerService.webTIME_ZONE_INFORMATION zone = new ScannerClient { Url = Site + "ScannerService.asmx" }.GetServerZone();
+            Assert.Equal(-(int)TimeZoneInfo.Local.BaseUtcOffset.TotalMinutes, zone.Bias);
+            Assert.NotEmpty(zone.StandardName);
         }
 
         [Fact]
