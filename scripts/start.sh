@@ -10,10 +10,12 @@ RUN=$ROOT/run
 dotnet build "$ROOT/Backend.sln" -nologo -v q
 mkdir -p "$RUN/tmp"
 
-# stage NAME BIN SRC...: markup and Web.config of the SRC folders into run/NAME, the built assemblies into its bin/
+# stage NAME BIN SRC...: markup and Web.config of the SRC folders into run/NAME, the built assemblies into its bin/;
+# what the site wrote there and keeps, as an installed site does (its Configuration.xml and Backup/), stays
 stage() {
     name=$1; bin=$2; shift 2
-    rm -rf "$RUN/$name"; mkdir -p "$RUN/$name/bin"
+    mkdir -p "$RUN/$name/bin"
+    find "$RUN/$name" -mindepth 1 ! -path "$RUN/$name/bin" ! -path "$RUN/$name/Backup*" ! -path "$RUN/$name/Configuration.xml" -delete
     for src in "$@"; do
         find "$src" -path '*/bin*' -prune -o -path '*/obj*' -prune -o \( -name '*.aspx' -o -name '*.svc' -o -name '*.asmx' \
             -o -name '*.ascx' -o -name '*.asax' -o -name 'Web.config' \) -exec cp {} "$RUN/$name/" \;
@@ -119,7 +121,7 @@ http {
     fastcgi_read_timeout 300;
 CONF
 stage main "$ROOT/005_ObnoLix/bin/Debug" "$ROOT/005_ObnoLix/src"
-cp "$ROOT/005_ObnoLix/src/Configuration.xml" "$RUN/main/"
+[ -f "$RUN/main/Configuration.xml" ] || cp "$ROOT/005_ObnoLix/src/Configuration.xml" "$RUN/main/"
 mkdir -p "$RUN/main/Reports" && cp "$ROOT"/005_ObnoLix/src/Reports/*.rpt "$RUN/main/Reports/"
 mkdir -p "$RUN/main/Backup"
 site main 8080

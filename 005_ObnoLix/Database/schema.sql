@@ -1,6 +1,6 @@
 -- The ObnoLix database (SQLite dialect), one table per entity set of WebEntities (see WebEntities.ssdl).
 CREATE TABLE Address (
-    AddressID INTEGER PRIMARY KEY,
+    AddressID INTEGER PRIMARY KEY AUTOINCREMENT,
     Country nvarchar,
     City nvarchar,
     State nvarchar,
@@ -22,11 +22,11 @@ CREATE TABLE Change (
     PRIMARY KEY (EntityType, EntityID, ParentEntityType, ParentID, OldParentID, Status)
 );
 CREATE TABLE Cluster (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     Name nvarchar
 );
 CREATE TABLE ScannerCommands (
-    ID INTEGER PRIMARY KEY,
+    ID INTEGER PRIMARY KEY AUTOINCREMENT,
     TimeStamp nvarchar,
     Status int,
     CommandXml nvarchar,
@@ -34,7 +34,7 @@ CREATE TABLE ScannerCommands (
     ScannerID int
 );
 CREATE TABLE Dashboard (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     Url nvarchar,
     UpdatePeriod int,
     ConfigTimestamp datetime,
@@ -42,19 +42,19 @@ CREATE TABLE Dashboard (
     VirtualPath nvarchar
 );
 CREATE TABLE DashboardAlarm (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     Message nvarchar,
     CreateDate datetime,
     SendStatus int,
     Parameters nvarchar
 );
 CREATE TABLE DashboardAlarmsDictionary (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     Name nvarchar,
     IsCritical bit
 );
 CREATE TABLE DataHistory (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     ObjectType nvarchar,
     State nvarchar,
     Value int,
@@ -63,23 +63,23 @@ CREATE TABLE DataHistory (
     Category2 nvarchar
 );
 CREATE TABLE Domain (
-    ID INTEGER PRIMARY KEY,
+    ID INTEGER PRIMARY KEY AUTOINCREMENT,
     DomainName nvarchar
 );
 CREATE TABLE General (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     DBVersion nvarchar,
     RetryPeriod int,
     License varbinary
 );
 CREATE TABLE GeneratedReport (
-    GeneratedReportID INTEGER PRIMARY KEY,
+    GeneratedReportID INTEGER PRIMARY KEY AUTOINCREMENT,
     Name nvarchar,
     CreationDate datetime,
     ReportTemplateID int
 );
 CREATE TABLE Location (
-    LocationID INTEGER PRIMARY KEY,
+    LocationID INTEGER PRIMARY KEY AUTOINCREMENT,
     Name nvarchar,
     ParentID int,
     Type int,
@@ -100,7 +100,7 @@ CREATE TABLE Location (
     PictureID int
 );
 CREATE TABLE Log (
-    LogID INTEGER PRIMARY KEY,
+    LogID INTEGER PRIMARY KEY AUTOINCREMENT,
     Type int,
     Category int,
     Severity int,
@@ -109,27 +109,27 @@ CREATE TABLE Log (
     UserID int
 );
 CREATE TABLE MsgTable (
-    Id INTEGER PRIMARY KEY
+    Id INTEGER PRIMARY KEY AUTOINCREMENT
 );
 CREATE TABLE PermGroup (
-    GrpID INTEGER PRIMARY KEY,
+    GrpID INTEGER PRIMARY KEY AUTOINCREMENT,
     Name nvarchar,
     Description nvarchar,
     Type int
 );
 CREATE TABLE PermTree (
-    TreeID INTEGER PRIMARY KEY,
+    TreeID INTEGER PRIMARY KEY AUTOINCREMENT,
     Name nvarchar,
     ParentID int
 );
 CREATE TABLE Picture (
-    ID INTEGER PRIMARY KEY,
+    ID INTEGER PRIMARY KEY AUTOINCREMENT,
     Image varbinary,
     FileName nvarchar,
     Description nvarchar
 );
 CREATE TABLE Port (
-    PortId INTEGER PRIMARY KEY,
+    PortId INTEGER PRIMARY KEY AUTOINCREMENT,
     HwType int,
     ConnectorType int,
     PortNum int,
@@ -159,7 +159,7 @@ CREATE TABLE Port (
     TerminalEquipmentDataID int
 );
 CREATE TABLE RackEquipment (
-    EquipID INTEGER PRIMARY KEY,
+    EquipID INTEGER PRIMARY KEY AUTOINCREMENT,
     EquipType int,
     EquipName nvarchar,
     Unum int,
@@ -196,12 +196,12 @@ CREATE TABLE RackEquipment (
     ClusterID int
 );
 CREATE TABLE ReportData (
-    ReportDataID INTEGER PRIMARY KEY,
+    ReportDataID INTEGER PRIMARY KEY AUTOINCREMENT,
     Data varbinary,
     GeneratedReportID int
 );
 CREATE TABLE ReportTemplate (
-    ReportTemplateID INTEGER PRIMARY KEY,
+    ReportTemplateID INTEGER PRIMARY KEY AUTOINCREMENT,
     Name nvarchar,
     Category int,
     Filtering nvarchar,
@@ -215,7 +215,7 @@ CREATE TABLE ScannerLicense (
     PRIMARY KEY (ScannerHWID)
 );
 CREATE TABLE ScannerPort (
-    ScannerPortID INTEGER PRIMARY KEY,
+    ScannerPortID INTEGER PRIMARY KEY AUTOINCREMENT,
     PortNum int,
     Type int,
     IsActive bit,
@@ -234,7 +234,7 @@ CREATE TABLE ScannerPort (
     ScannerID int
 );
 CREATE TABLE ScheduledBackup (
-    BackupID INTEGER PRIMARY KEY,
+    BackupID INTEGER PRIMARY KEY AUTOINCREMENT,
     Type int,
     Frequency int,
     MonthInYear int,
@@ -244,7 +244,7 @@ CREATE TABLE ScheduledBackup (
     JobName nvarchar
 );
 CREATE TABLE SmtpConfig (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     ServerAddress nvarchar,
     AccountUsername nvarchar,
     AccountPassword nvarchar,
@@ -254,7 +254,7 @@ CREATE TABLE SmtpConfig (
     FromDisplayName nvarchar
 );
 CREATE TABLE Subnet (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     StartIp nvarchar,
     LastIp nvarchar,
     Community nvarchar,
@@ -264,13 +264,13 @@ CREATE TABLE Subnet (
     Name nvarchar
 );
 CREATE TABLE TrapClient (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     Ip nvarchar,
     IsEnabled bit,
     Filtering varbinary
 );
 CREATE TABLE User (
-    UserID INTEGER PRIMARY KEY,
+    UserID INTEGER PRIMARY KEY AUTOINCREMENT,
     FirstName nvarchar,
     LastName nvarchar,
     Login nvarchar,
@@ -289,12 +289,12 @@ CREATE TABLE User (
     PermGroupID int
 );
 CREATE TABLE UserGroupAlarms (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     CategoryId int,
     PermGroupID int
 );
 CREATE TABLE WorkOrder (
-    WoID INTEGER PRIMARY KEY,
+    WoID INTEGER PRIMARY KEY AUTOINCREMENT,
     Status int,
     StatusInScanner int,
     StartDate datetime,
@@ -312,18 +312,18 @@ CREATE TABLE WorkOrder (
     PortConnectionID int
 );
 CREATE TABLE MacIp (
-    ID INTEGER PRIMARY KEY,
+    ID INTEGER PRIMARY KEY AUTOINCREMENT,
     IP nvarchar,
     Mac nvarchar
 );
 CREATE TABLE TempReport (
-    ReportID INTEGER PRIMARY KEY,
+    ReportID INTEGER PRIMARY KEY AUTOINCREMENT,
     Report nvarchar,
     ScannerPortID int,
     ScannerID int
 );
 CREATE TABLE DashboardGraph (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     X int,
     Y int,
     Width int,
@@ -336,7 +336,7 @@ CREATE TABLE DashboardGraph (
     DashboardID int
 );
 CREATE TABLE PortConnection (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     Port1Side int,
     Port2Side int,
     Status int,
@@ -352,7 +352,7 @@ CREATE TABLE PortConnection (
     ScannerID int
 );
 CREATE TABLE Cassette (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     Type int,
     Orientation int,
     Usize float,
@@ -364,11 +364,11 @@ CREATE TABLE Cassette (
     RackEquipmentID int
 );
 CREATE TABLE MPO (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     CassetteID int
 );
 CREATE TABLE TerminalEquipmentData (
-    Id INTEGER PRIMARY KEY,
+    Id INTEGER PRIMARY KEY AUTOINCREMENT,
     SnmpName nvarchar,
     SnmpContact nvarchar,
     SnmpDesc nvarchar,
@@ -377,7 +377,7 @@ CREATE TABLE TerminalEquipmentData (
     MAC nvarchar
 );
 CREATE TABLE Alarm (
-    AlarmID INTEGER PRIMARY KEY,
+    AlarmID INTEGER PRIMARY KEY AUTOINCREMENT,
     Date datetime,
     Details nvarchar,
     CompletionDate datetime,

@@ -1226,14 +1226,14 @@ namespace SqlServer
             }
         }
 
-        // The kind of each column name that has one kind in every table of the database.
+        // The kind of each column name that has one kind in every table of the database, SQLite's sqlite_sequence aside.
         private Dictionary<string, string> ColumnKinds()
         {
             if (_columnKinds == null)
             {
                 _columnKinds = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                 HashSet<string> mixed = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-                using (SqliteCommand command = new SqliteCommand("SELECT p.name, p.type FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table'", _db))
+                using (SqliteCommand command = new SqliteCommand("SELECT p.name, p.type FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table' AND m.name NOT LIKE 'sqlite%'", _db))
                 using (SqliteDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())

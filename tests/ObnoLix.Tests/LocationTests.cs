@@ -73,5 +73,30 @@ namespace ObnoLix.Tests
             service.DeletePicture(picture.ID);
             Assert.Throws<System.InvalidOperationException>(() => service.GetPicture(picture.ID));
         }
+
+        [Fact]
+        public void PngPictureIsAddedAndOthersRefused()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            int id = service.AddPicture("floor.png", "floor", new byte[] { 137, 80, 78, 71 });
+            Assert.Equal(new byte[] { 137, 80, 78, 71 }, service.GetPicture(id).Image);
+            Assert.Equal("floor", service.GetPicture(id).Description);
+            Assert.Equal(0, service.AddPicture("floor.gif", "floor", new byte[] { 71, 73, 70 }));
+            service.DeletePicture(id);
+        }
+
+        // Identity columns as SQL Server's IDENTITY: a deleted row's id is not handed out again.
+        [Fact]
+        public void DeletedLocationIdIsNotReused()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            int deleted = Add(service, "Gone", LocationType.Site, null).LocationID;
+            service.DeleteLocation(deleted);
+            Location next = Add(service, "Next", LocationType.Site, null);
+            Assert.True(next.LocationID > deleted);
+            service.DeleteLocation(next.LocationID);
+        }
     }
 }

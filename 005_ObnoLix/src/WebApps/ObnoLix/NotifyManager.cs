@@ -41,7 +41,7 @@ namespace ObnoLix
         private void AddAlarm(Alarm alarm, WebEntities context)
         {
 
-            alarm.Date = DateTime.Now;
+            if (alarm.Date == DateTime.MinValue) alarm.Date = DateTime.Now;
             alarm.Status = 0;
             if (alarm.Message != "")
             {

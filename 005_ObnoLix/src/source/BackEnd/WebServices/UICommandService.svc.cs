@@ -1682,6 +1682,21 @@ namespace ObnoLix.WebServices
 
         #region Picture
         [OperationContract, FaultContract(typeof(Exception))]
+        public int AddPicture(string fileName, string description, byte[] imageBytes)
+        {
+            try
+            {
+                Authentication.CheckUserAuthentication();
+                return LocationManager.Instance.AddPicture(fileName, description, imageBytes);
+            }
+            catch (Exception ex)
+            {
+                LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
+                throw ex;
+            }
+        }
+
+        [OperationContract, FaultContract(typeof(Exception))]
         public List<Picture> GetAllPicture()
         {
             try
