@@ -101,6 +101,42 @@ namespace ObnoLix.Tests
             Assert.Equal(3, WaitingCommands(scanner.EquipID).Count(c => c == "DesignPatchCordCommand"));
         }
 
+        // Scanner reports complete the patch-cord work orders: a report of the cord that a work order attached, and an
+        // outlet report on the panel port of another.
+        [Fact]
+        public void ScannerReportsCompletePatchCordWorkOrders()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Scanner scanner;
+            Guid key = Guid.NewGuid();
+            List<Port>[] panels = ScannedPanels(service, 670, out scanner, key);
+            service.AttachPCs(new List<PatchCordWoValue> { Cord(panels[0][0], panels[1][0], "cord 670"),
+                Cord(panels[0][1], panels[1][1], "outlet 670") }, true);
+            PatchcordReport cord = new PatchcordReport { m_scannerPpPort = 1, m_panelPpPort = 1, m_scannerCcPort = 1, m_panelCcPort = 1,
+                m_isConnected = true, m_type = PanelHWType.Copper };
+            OutletReport outlet = new OutletReport { m_scannerPortType = ScannerPortType.PP, m_scannerPortNum = 1, m_panelPortNum = 2, m_status = OutletStatus.Outlet };
+            Assert.Equal(0, new ScannerService().MultiScannerReport(670, key, new List<ScannerReport> { cord, outlet }, ScannerProperties.CrossConnect | ScannerProperties.Size8));
+            Assert.Equal(new[] { (int)WoStatus.Done, (int)WoStatus.Done },
+                service.GetWorkOrders(0, 100).Where(w => w.Details != null && w.Details.EndsWith(" 670")).Select(w => w.Status));
+        }
+
+        // Detach PP1-CC1, attach PP1-CC7: the panel port's patch cord is the attached one.
+        [Fact]
+        public void PanelPortGivesItsAttachedPatchCord()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Scanner scanner;
+            List<Port>[] panels = ScannedPanels(service, 680, out scanner);
+            PatchCordWoValue detach = Cord(panels[0][0], panels[1][0]);
+            detach.IsConnect = false;
+            service.AttachPCs(new List<PatchCordWoValue> { Cord(panels[0][0], panels[1][0]) }, false);
+            service.AttachPCs(new List<PatchCordWoValue> { detach }, false);
+            service.AttachPCs(new List<PatchCordWoValue> { Cord(panels[0][0], panels[1][6]) }, false);
+            Assert.Equal(panels[1][6].PortId, service.GetPatchCord(service.GetPcByPanelPort(panels[0][0].PortId).Id).Port2.PortId);
+        }
+
         internal static Port EquipmentPort(UICommandService service, RackEquipment equipment)
         {
             RackEquipment added = service.AddRackEquipment(equipment, RackEquipmentTests.AddRack(service).LocationID);

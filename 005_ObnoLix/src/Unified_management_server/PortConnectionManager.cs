@@ -343,8 +343,8 @@ namespace ObnoLix
             using (WebEntityWrapper context = new WebEntityWrapper())
             {
                 WebEntities entities = context.Context;
-                return entities.PortConnections.OfType<PatchCord>().FirstOrDefault(p => p.Port1.PortId == portID ||
-                    p.Port2.PortId == portID);
+                return entities.PortConnections.OfType<PatchCord>().FirstOrDefault(p => (p.Port1.PortId == portID ||
+                    p.Port2.PortId == portID) && p.Status != (int)PortConnection.ConnectionStatus.Detached);
             }
         }
 

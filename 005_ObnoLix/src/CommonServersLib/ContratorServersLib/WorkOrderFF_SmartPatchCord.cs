@@ -220,7 +220,7 @@ namespace ObnoLix
                 using (WebEntityWrapper context = new WebEntityWrapper())
                 {
                     var woexec = context.Context.WorkOrders.OfType<WorkOrderFF_SmartPatchCord>().Include("PortConnection").FirstOrDefault(
-                        wo => ((wo.PPPort.PortId == panelPort.PortId || wo.CCPort.PortId == panelPort.PortId) &&
+                        wo => ((wo.PortConnection.Port1.PortId == panelPort.PortId || wo.PortConnection.Port2.PortId == panelPort.PortId) &&
                                (wo.Status == (int) WoStatus.Prospective || wo.Status == (int) WoStatus.Current ||
                                 wo.Status == (int) WoStatus.PastDue) && wo.IsConnect == isConnected));
                     if (woexec != null)

@@ -200,9 +200,9 @@ namespace ObnoLix
                     LogManager.AddLog(Category.General, LogCategory.ScannerPort, "Patch cord report: panel ports are not found", null, TraceEventType.Warning);
                     return;
                 }
-                PatchCord pc = m_isConnected
-                    ? PortConnectionManager.GetPatchCord(PortConnectionManager.AddPatchCordByScannerReport(scanner.EquipID, m_scannerPpPort, m_panelPpPort, m_scannerCcPort, m_panelCcPort).Id, context)
-                    : PortConnectionManager.GetPatchCord(ppPort.BasePanel.EquipID, ccPort.BasePanel.EquipID, m_panelPpPort, m_panelCcPort, context);
+                // a new cord, or else the one that the ports already have
+                PatchCord pc = (m_isConnected ? PortConnectionManager.AddPatchCordByScannerReport(scanner.EquipID, m_scannerPpPort, m_panelPpPort, m_scannerCcPort, m_panelCcPort) : null)
+                    ?? PortConnectionManager.GetPatchCord(ppPort.BasePanel.EquipID, ccPort.BasePanel.EquipID, m_panelPpPort, m_panelCcPort, context);
                 if (pc == null)
                 {
                     return;
