@@ -201,8 +201,10 @@ namespace ObnoLix
                     return;
                 }
                 // a new cord, or else the one that the ports already have
-                PatchCord pc = (m_isConnected ? PortConnectionManager.AddPatchCordByScannerReport(scanner.EquipID, m_scannerPpPort, m_panelPpPort, m_scannerCcPort, m_panelCcPort) : null)
-                    ?? PortConnectionManager.GetPatchCord(ppPort.BasePanel.EquipID, ccPort.BasePanel.EquipID, m_panelPpPort, m_panelCcPort, context);
+                PatchCord added = m_isConnected ? PortConnectionManager.AddPatchCordByScannerReport(scanner.EquipID, m_scannerPpPort, m_panelPpPort, m_scannerCcPort, m_panelCcPort) : null;
+                PatchCord pc = added != null
+                    ? PortConnectionManager.GetPatchCord(added.Id, context)
+                    : PortConnectionManager.GetPatchCord(ppPort.BasePanel.EquipID, ccPort.BasePanel.EquipID, m_panelPpPort, m_panelCcPort, context);
                 if (pc == null)
                 {
                     return;
