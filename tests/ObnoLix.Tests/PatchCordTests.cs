@@ -30,7 +30,7 @@ namespace ObnoLix.Tests
             foreach (ScannerPortType type in new[] { ScannerPortType.PP, ScannerPortType.CC })
             {
                 SmartPanel panel = (SmartPanel)service.AddRackEquipment(new SmartPanel { EquipType = (int)EquipmentType.SmartPanel,
-                    EquipName = type + " panel", Unum = 2, Usize = 1, NumOfPorts = 24, PanelVersion = (int)PanelVersion.G1Smart,
+                    EquipName = type + " panel", Unum = 2 + (int)type, Usize = 1, NumOfPorts = 24, PanelVersion = (int)PanelVersion.G1Smart,
                     Architecture = (int)ConnectType.CrossConnect, PanelType = (int)type }, rack.LocationID);
                 service.AttachBasePanelToScanner(scannerPorts.First(p => p.Type == (int)type).ScannerPortID, panel.EquipID, 1, 1, "", true, true, true);
                 panels[(int)type - (int)ScannerPortType.PP] = ((SmartPanel)service.GetEquipment(panel.EquipID)).Ports.OrderBy(p => p.PortNum).ToList();

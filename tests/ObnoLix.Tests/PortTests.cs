@@ -61,6 +61,20 @@ namespace ObnoLix.Tests
         }
 
         [Fact]
+        public void ContactPortConnectorIsChangedAlone()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            ContactPanelPort port = FirstPort<ContactPanelPort>(service, new ContactPanel { EquipType = (int)EquipmentType.ContactPanel,
+                NumOfPorts = 2, Architecture = 0 }, RackEquipmentTests.AddRack(service).LocationID);
+            port.HwType = (int)PanelHWType.FiberOptics;
+            port.ConnectorType = 3;
+            service.UpdateContactPort(port);
+            Assert.Equal(3, service.GetContactPort(port.PortId).ConnectorType);
+            Assert.Equal((int)PanelHWType.FiberOptics, service.GetContactPort(port.PortId).HwType);
+        }
+
+        [Fact]
         public void SwitchSubnetsAreReplaced()
         {
             DatabaseFixture.Login("admin", "admin");

@@ -31,10 +31,10 @@ namespace ObnoLix.Tests
                 Unum = 1, Usize = 1, NumOfPorts = 8, ScannerLicense = new ScannerLicense { ScannerHWID = hwId } }, rackId);
         }
 
-        internal static SmartPanel AddPanel(UICommandService service, int rackId, PanelVersion version = PanelVersion.G1Smart)
+        internal static SmartPanel AddPanel(UICommandService service, int rackId, PanelVersion version = PanelVersion.G1Smart, int unum = 2)
         {
             return (SmartPanel)service.AddRackEquipment(new SmartPanel { EquipType = (int)EquipmentType.SmartPanel, EquipName = "Panel",
-                Unum = 2, Usize = 1, NumOfPorts = 24, PanelVersion = (int)version, Architecture = (int)ConnectType.CrossConnect }, rackId);
+                Unum = unum, Usize = 1, NumOfPorts = 24, PanelVersion = (int)version, Architecture = (int)ConnectType.CrossConnect }, rackId);
         }
 
         internal static ScannerPort FirstPort(Scanner scanner)
@@ -108,6 +108,43 @@ namespace ObnoLix.Tests
                 NumOfPorts = 8, ScannerLicense = new ScannerLicense { ScannerHWID = 611 } }, scanner.Rack.LocationID));
         }
 
+        [Fact]
+        public void TwoItemsDoNotShareAU()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Rack rack = AddRack(service);
+            SmartPanel panel = AddPanel(service, rack.LocationID);
+            Server server = (Server)service.AddRackEquipment(new Server { EquipType = (int)EquipmentType.Server, Unum = 4, Usize = 2,
+                NumOfPorts = 1 }, rack.LocationID);
+            Assert.Equal("U num 2 is not available in rack Rack", Assert.Throws<InvalidOperationException>(() => service.AddRackEquipment(
+                new RackEquipment { EquipType = (int)EquipmentType.Spacer, Unum = 2, Usize = 1 }, rack.LocationID)).Message);
+            Assert.Throws<InvalidOperationException>(() => service.MoveRackEquipment(panel.EquipID, 4));
+            service.MoveRackEquipment(server.EquipID, 3);
+            Assert.Equal(new int?[] { 2, 3 }, service.GetRackEquipment(rack.LocationID).Select(e => e.Unum));
+        }
+
+        // A licence holds one scanner; deleting the scanner takes its scanner ports and frees the licence.
+        [Fact]
+        public void ScannerTakesAFreeLicenceAndLeavesNoPorts()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            Rack rack = AddRack(service);
+            Scanner scanner = AddScanner(service, rack.LocationID, 621);
+            Func<Scanner> second = () => new Scanner { EquipType = (int)EquipmentType.Scanner, Unum = 9, Usize = 1, NumOfPorts = 8,
+                ScannerLicense = new ScannerLicense { ScannerHWID = 621 } };
+            Assert.Equal(ExceptionsResources.ScannerLicense_NotExists, Assert.Throws<InvalidOperationException>(
+                () => service.AddRackEquipment(second(), rack.LocationID)).Message);
+            service.DeleteRackEquipment(scanner.EquipID);
+            using (WebEntityWrapper db = new WebEntityWrapper())
+            {
+                Assert.Empty(db.Context.ScannerPorts.Where(p => p.Scanner.EquipID == scanner.EquipID));
+            }
+            int secondId = service.AddRackEquipment(second(), rack.LocationID).EquipID;
+            Assert.Equal(secondId, service.GetScannerLicenses().Single(l => l.ScannerHWID == 621).Scanner.EquipID);
+        }
+
         // J09: a panel is attached to a scanner port by a work order (the port has not reported it yet) and detached again.
         [Fact]
         public void PanelIsAttachedToScannerPortAndDetached()
@@ -116,7 +153,7 @@ namespace ObnoLix.Tests
             UICommandService service = new UICommandService();
             Rack rack = AddRack(service);
             Scanner scanner = AddScanner(service, rack.LocationID, 620);
-            SmartPanel panel = AddPanel(service, rack.LocationID), other = AddPanel(service, rack.LocationID);
+            SmartPanel panel = AddPanel(service, rack.LocationID), other = AddPanel(service, rack.LocationID, unum: 3);
             ScannerPort port = FirstPort(scanner);
             // the port has not reported this kind of panel
             Assert.Equal(ExceptionsResources.Panel_CannotAttachInvalidTypes, Assert.Throws<InvalidOperationException>(

@@ -26,6 +26,8 @@ namespace ObnoLix.Tests
             [OperationContract, ServiceKnownType(typeof(Location))]
             Change[] KeepAlive(DateTime requestTime, MonitoredObject[] monitoredObjects);
             [OperationContract] void DeleteLocation(int locationId);
+            [OperationContract] DevicePort GetDevicePort(int portId);
+            [OperationContract] DevicePort UpdateDevicePort(DevicePort port);
         }
 
         [ServiceContract(Name = "AuthenticationService", Namespace = "http://asp.net/ApplicationServices/v200")]
@@ -79,6 +81,24 @@ namespace ObnoLix.Tests
                 ObjectsToMonitor = MonitoringType.Table, TimeStamp = since, PreloadChanges = true } });
             Assert.Equal("Wired", ((Location)changes.First(c => c.EntityID == site.LocationID).RelatedObject).Name);
             service.DeleteLocation(site.LocationID);
+        }
+
+        // J10 as the UI does it: a device port read, renamed and written back, twice.
+        [Fact]
+        public void DevicePortIsRenamedTwice()
+        {
+            IUICommandService service = Open<IUICommandService>("UICommandService.svc");
+            Assert.True(service.Authenticate("admin", "admin"));
+            Device device = new Device { Name = "PC", Type = (int)LocationType.Device };
+            device.Ports.Add(DevicePort.CreateDevicePort(0, 0, 0, 1, 0, true));
+            int portId = service.AddLocation(device).Ports.Single().PortId;
+            foreach (string name in new[] { "pc-1", "pc-2" })
+            {
+                DevicePort port = service.GetDevicePort(portId);
+                port.MachineName = name;
+                service.UpdateDevicePort(port);
+                Assert.Equal(name, service.GetDevicePort(portId).MachineName);
+            }
         }
 
         [Fact]

@@ -82,10 +82,10 @@ namespace ObnoLix {
         #region public functions
          /* Check if a specific rack has free space
          * for adding new device.  
-         * in: the first unum to insert to, the number of U the device needs.
+         * in: the first unum to insert to, the number of U the device needs, the device if it moves (not counted).
          * out: True if new device can be inserted
          */
-        public bool CheckUnum(int? uNum, int? uSize)
+        public bool CheckUnum(int? uNum, int? uSize, RackEquipment moving = null)
         {
             uSize = uSize - 1;
 
@@ -108,7 +108,7 @@ namespace ObnoLix {
 
             if (RackEquipment.Where(
                     r =>
-                    r.Unum >= uNum && r.Unum <= uNum + uSize).Count() > 0)
+                    r != moving && r.Unum >= uNum && r.Unum <= uNum + uSize).Count() > 0)
             {
                 uSize = uSize + 1;
                 if (uSize == 2)

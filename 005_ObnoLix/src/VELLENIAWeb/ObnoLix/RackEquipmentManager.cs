@@ -63,11 +63,12 @@ namespace ObnoLix
             {
                 WebEntities context = wrapper.Context;
                 Rack rack = (Rack)Location.GetLocationById(rackId, context);
+                rack.CheckUnum(equipment.Unum, equipment.Usize);
                 Scanner scanner = equipment as Scanner;
                 if (scanner != null)
                 {
                     int hwId = scanner.ScannerLicense.ScannerHWID;
-                    scanner.ScannerLicense = context.ScannerLicenses.FirstOrDefault(l => l.ScannerHWID == hwId);
+                    scanner.ScannerLicense = context.ScannerLicenses.FirstOrDefault(l => l.ScannerHWID == hwId && l.Scanner == null);
                     if (scanner.ScannerLicense == null)
                     {
                         throw new InvalidOperationException(String.Format(ExceptionsResources.ScannerLicense_NotExists, hwId));
@@ -136,26 +137,26 @@ namespace ObnoLix
 
         internal static void DeleteRackEquipment(int equipId)
         {
-            RackEquipment equipment = GetEquipment(equipId);
-            if (equipment is Scanner)
-            {
-                ScannerManager.Instance.DeleteScanner(equipId, false);
-            }
-            else if (equipment is SmartPanel)
-            {
-                PanelManager.Instance.DeletePanel(equipId);
-            }
-            else if (equipment is ContactPanel)
-            {
-                ContactPanelManager.Instance.DeletePanel(equipId);
-            }
-            else if (equipment is Server)
-            {
-                ServerManager.DeleteServer(equipId);
-            }
-
             using (var wrapper = new WebEntityWrapper())
             {
+                RackEquipment equipment = GetEquipment(equipId);
+                if (equipment is Scanner)
+                {
+                    ScannerManager.Instance.DeleteScanner(equipId, false);
+                }
+                else if (equipment is SmartPanel)
+                {
+                    PanelManager.Instance.DeletePanel(equipId);
+                }
+                else if (equipment is ContactPanel)
+                {
+                    ContactPanelManager.Instance.DeletePanel(equipId);
+                }
+                else if (equipment is Server)
+                {
+                    ServerManager.DeleteServer(equipId);
+                }
+
                 WebEntities context = wrapper.Context;
                 RackEquipment attached = context.RackEquipment.Include("Rack").Include("Ports").FirstOrDefault(r => r.EquipID == equipId);
                 if (attached == null)
@@ -189,6 +190,8 @@ namespace ObnoLix
                 {
                     throw new InvalidOperationException(String.Format(ExceptionsResources.RackEquip_NotExists, equipId));
                 }
+                WebEntities.LoadReference(attached.RackReference);
+                attached.Rack.CheckUnum(newUnum, attached.Usize, attached);
                 int? oldUnum = attached.Unum;
                 attached.Unum = newUnum;
                 ChangeMonitor.Instance.SetChange(context, attached, ChangeStatus.Move);

@@ -254,10 +254,10 @@ namespace ObnoLix
                 p.ConnectorType = this.ConnectorType;
 
                 db.ApplyCurrentValues<ContactPanelPort>("Ports", p);
+                db.SaveChanges();
 
                 if (updatingEnablePort)
                 {
-                    db.SaveChanges();
                     LogManager.AddLog(
                             Category.User,
                             LogCategory.ContactPort,

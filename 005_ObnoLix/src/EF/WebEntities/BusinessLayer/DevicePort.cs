@@ -309,9 +309,14 @@ namespace ObnoLix
                         String.Format(PropertiesHelper.Resources.Exceptions.ExceptionsResources.Device_NotExists, Location.LocationID));
                 }
 
-                device.MAC = this.MAC;
-                device.IP = this.IP;
+                // the port comes detached (from the client): its MAC and IP only as far as it carries them
+                if (this.TerminalEquipmentData != null)
+                {
+                    device.MAC = this.TerminalEquipmentData.MAC;
+                    device.IP = this.TerminalEquipmentData.IP;
+                }
                 device.SnmpName = MachineName;
+                device.MachineName = MachineName;
                 device.IsCompatible = this.IsCompatible;
 
                 context.ApplyCurrentValues("Ports", device);
