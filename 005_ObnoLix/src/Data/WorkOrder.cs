@@ -488,7 +488,7 @@ namespace ObnoLix
 
             if (wo is ScannerPortPanelWorkOrder)
                 wo.ScannerPortReference.Load();
-            else
+            else if (wo != null)
             {
                 wo.PortConnectionReference.Load();
                 wo.PortConnection.Port1Reference.Load();
@@ -584,18 +584,11 @@ namespace ObnoLix
                         PortConnection.Status = ((bool)IsConnect) ? (int)PortConnection.ConnectionStatus.AttachedWO : (int)PortConnection.ConnectionStatus.DetachedWO;
                     break;
                 case WoStatus.Done:
-                    if (PortConnection.Status != (int) PortConnection.ConnectionStatus.AttachedWO &&
-                        PortConnection.Status != (int) PortConnection.ConnectionStatus.DetachedWO)
-                        PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.AttachedWO : (int) PortConnection.ConnectionStatus.DetachedWO;
+                    PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.Attached : (int) PortConnection.ConnectionStatus.Detached;
                     break;
                 case WoStatus.Cancelled: //leave status if it's connect or disconnect
-                    if (PortConnection.Status != (int)PortConnection.ConnectionStatus.AttachedWO && PortConnection.Status != (int)PortConnection.ConnectionStatus.DetachedWO)
-                    {
-                        if (isMixed)
-                            PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.DetachedWO : (int) PortConnection.ConnectionStatus.AttachedWO;
-                        else
-                            PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.AttachedWO : (int) PortConnection.ConnectionStatus.DetachedWO;
-                    }
+                    if (PortConnection.Status != (int)PortConnection.ConnectionStatus.Attached && PortConnection.Status != (int)PortConnection.ConnectionStatus.Detached)
+                        PortConnection.Status = ((bool) IsConnect) ? (int) PortConnection.ConnectionStatus.Detached : (int) PortConnection.ConnectionStatus.Attached;
                     break;
 
             }

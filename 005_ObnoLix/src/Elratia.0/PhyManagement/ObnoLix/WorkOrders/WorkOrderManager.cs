@@ -370,7 +370,7 @@ namespace ObnoLix
                 context = wrapper.Context;
 
                 var ids = workOrdersIds.Select(i => i.Id).Distinct().ToList();
-                workOrders = context.WorkOrders.Include("PortConnection").Where(wo => ids.Contains(wo.WoID)).ToList();
+                workOrders = context.WorkOrders.Include("PortConnection").Include("ScannerPort").Where(wo => ids.Contains(wo.WoID)).ToList();
 
                 DeleteWorkOrders(workOrders, context);
             }
@@ -777,6 +777,13 @@ namespace ObnoLix
                 }
             }
 
+            if (source is SmartPanelPort && target is SmartPanelPort &&
+                sourcePortSide == Port.Side.Front && targetPortSide == Port.Side.Front)
+            {
+                CreateWorkOrderFF_SmartPatchCord(source, target, start, end, createdUserId, assignedUserId, details, isAttach);
+                return;
+            }
+
             if (source is BasePanelPort && target is BasePanelPort && 
                 sourcePortSide == Port.Side.Front && targetPortSide == Port.Side.Front)
             {
@@ -848,6 +855,26 @@ namespace ObnoLix
                     context.SaveChanges();
                 }
  
+        }
+
+        // a patch cord between smart panels, made as AttachPCs makes it
+        private static void CreateWorkOrderFF_SmartPatchCord(Port sourcePort, Port targetPort, DateTime start,
+            DateTime end, int createdUserId, int assignedUserId, string details, bool isAttach)
+        {
+            bool isSourcePP = (sourcePort as SmartPanelPort).SmartPanel.PanelType == (int)ScannerPortType.PP;
+            using (var wrapper = new WebEntityWrapper())
+            {
+                var context = wrapper.Context;
+                WorkOrder workOrder = new WorkOrderFF_SmartPatchCord(new PatchCordWoValue { PpId = isSourcePP ? sourcePort.PortId : targetPort.PortId,
+                    CcId = isSourcePP ? targetPort.PortId : sourcePort.PortId, IsConnect = isAttach, Start = start, End = end,
+                    CreatedUserId = createdUserId, AssignedUserId = assignedUserId, Details = details }, context);
+
+                context.AddToWorkOrders(workOrder);
+                context.SaveChanges();
+
+                workOrder.SetChanges(context, ChangeStatus.Insert);
+                context.SaveChanges();
+            }
         }
 
         private static void CreateWorkOrderBB_PanelPanel(Port sourcePort, Port targetPort, 
