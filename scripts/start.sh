@@ -78,14 +78,15 @@ echo $! > "$RUN/smtp.pid"
 wait_port 2525
 
 # The Active Directory (Debian's slapd; Configuration.xml's ADDomain localhost:3890), loaded anew from
-# scripts/directory.ldif.
+# scripts/directory.ldif. sAMAccountName gets the equality match that AD gives it, so that a login can be searched.
 rm -rf "$RUN/ldap" && mkdir -p "$RUN/ldap/data"
+sed "/NAME 'sAMAccountName'/a\\	EQUALITY caseIgnoreMatch" /etc/ldap/schema/msuser.schema > "$RUN/ldap/msuser.schema"
 cat > "$RUN/ldap/slapd.conf" <<CONF
 include /etc/ldap/schema/core.schema
 include /etc/ldap/schema/cosine.schema
 include /etc/ldap/schema/inetorgperson.schema
 include /etc/ldap/schema/nis.schema
-include /etc/ldap/schema/msuser.schema
+include $RUN/ldap/msuser.schema
 modulepath /usr/lib/ldap
 moduleload back_mdb
 pidfile $RUN/slapd.pid

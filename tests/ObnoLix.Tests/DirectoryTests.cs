@@ -1,4 +1,5 @@
 using System.Linq;
+using ObnoLix.Security;
 using ObnoLix.WebServices;
 using Xunit;
 
@@ -26,6 +27,19 @@ namespace ObnoLix.Tests
             Assert.Null(service.ExecuteAdSNow());
             Assert.Equal(new[] { "carol" }, service.GetAllUsers().Where(u => u.IsActiveDirectoryUser).Select(u => u.Login));
             service.SetADGroup("");
+        }
+
+        [Fact]
+        public void DirectoryUserLogsInWithItsDirectoryPassword()
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            service.SetADGroup("ObnoLixUsers");
+            Assert.Null(service.ExecuteAdSNow());
+            service.SetADGroup("");
+            Assert.True(UserManager.ValidateUser("alice", "alice-pw"));
+            Assert.False(UserManager.ValidateUser("alice", "carol-pw"));
+            Assert.False(UserManager.ValidateUser("alice", ""));
         }
     }
 }

@@ -24,11 +24,22 @@ namespace ObnoLix.Security
                 }
                 if (user.IsActiveDirectoryUser)
                 {
+                    // an empty password would bind anonymously
+                    if (String.IsNullOrEmpty(password))
+                    {
+                        return false;
+                    }
                     try
                     {
-                        using (var entry = new DirectoryEntry("LDAP://" + user.Domain.DomainName, user.Domain.DomainName + "\\" + login, password))
+                        string path = "LDAP://" + user.Domain.DomainName;
+                        using (var searcher = new DirectorySearcher(new DirectoryEntry(path), "(&(objectClass=user)(sAMAccountName=" + login + "))"))
                         {
-                            return entry.NativeObject != null;
+                            // binds as the user's DN, the part of its path after the domain
+                            using (var entry = new DirectoryEntry(path, searcher.FindOne().Path.Substring(path.Length + 1), password))
+                            {
+                                entry.RefreshCache();
+                                return true;
+                            }
                         }
                     }
                     catch (Exception)
