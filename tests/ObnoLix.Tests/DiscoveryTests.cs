@@ -76,12 +76,15 @@ namespace ObnoLix.Tests
             int rackId = RackEquipmentTests.AddRack(service).LocationID;
             Switch core = AddSwitch(service, rackId, "Core-SW1", 1);
             Switch floor = AddSwitch(service, rackId, "Floor-SW2", 2);
+            Switch lab = AddSwitch(service, rackId, "Lab-SW3", 3);
             AddSubnet(service, "Office", "10.20.0.1", "10.20.0.254", "public", core, floor);
+            AddSubnet(service, "Lab B", "10.30.0.1", "10.30.0.20", "lab", lab);
             Assert.Equal(2, service.GetDiscovery().Subnets.Single(s => s.Name == "Office").Switches.Count);
 
             WaitFor(DiscoveryFinished);
             service.StartSpecificDiscovery();
-            WaitFor(() => service.GetAllSwitches().Single(s => s.EquipID == floor.EquipID).IP == "10.20.0.3");
+            WaitFor(() => service.GetAllSwitches().Single(s => s.EquipID == lab.EquipID).IP == "10.30.0.2");
+            Assert.Equal("10.20.0.3", service.GetAllSwitches().Single(s => s.EquipID == floor.EquipID).IP);
             Assert.Equal("10.20.0.2", service.GetAllSwitches().Single(s => s.EquipID == core.EquipID).IP);
             Assert.Equal(new[] { "00:50:56:A1:00:01/10.20.0.11", "00:50:56:A1:00:02/10.20.0.12", "00:50:56:A1:00:05/", "00:50:56:A2:00:03/10.20.0.21" },
                 service.GetMacIps().Where(m => m.Mac.StartsWith("00:50:56:A1") || m.Mac.StartsWith("00:50:56:A2"))

@@ -46,7 +46,6 @@ namespace ObnoLix
             {
                 return;
             }
-            string community = GetCommunity(request);
             lock (m_switchesData)
             {
                 if (!m_switchesData.ContainsKey(requestId))
@@ -67,7 +66,7 @@ namespace ObnoLix
             }
             foreach (string ip in ips)
             {
-                DiscoveryManager.Instance.SnmpGet(ip, community, new string[] { SYS_NAME_OID }, false, requestId);
+                DiscoveryManager.Instance.SnmpGet(ip, GetCommunity(ip), new string[] { SYS_NAME_OID }, false, requestId);
             }
             CompleteIfFinished(request);
         }
@@ -155,15 +154,21 @@ namespace ObnoLix
             }
         }
 
-        private static string GetCommunity(DiscoveryRequest request)
+        // the community of the enabled subnet whose range holds the address
+        private static string GetCommunity(string ip)
         {
-            List<int> ids = request.Switches.Select(s => s.EquipID).ToList();
             using (WebEntityWrapper wrapper = new WebEntityWrapper())
             {
-                Subnet subnet = wrapper.Context.Subnets.Where(s => s.IsEnabled == true && s.Switches.Any(sw => ids.Contains(sw.EquipID))).FirstOrDefault();
+                Subnet subnet = wrapper.Context.Subnets.Where(s => s.IsEnabled == true).ToList()
+                    .FirstOrDefault(s => IpNumber(s.StartIp) <= IpNumber(ip) && IpNumber(ip) <= IpNumber(s.LastIp));
                 string community = subnet == null ? "public" : subnet.Community;
                 return community.IndexOf('@') > 0 ? community.Substring(0, community.IndexOf('@')) : community;
             }
+        }
+
+        private static long IpNumber(string ip)
+        {
+            return ip.Split('.').Aggregate(0L, (number, part) => number * 256 + long.Parse(part));
         }
 
         // stores the MAC/IP addresses found on the switch ports when all subnets and switch names have answered
