@@ -19,8 +19,8 @@ namespace MultiTouch.Controls.Silverlight.Behaviors
         [Category("Target Properties")]
         public bool TouchDragEnabled
         {
-            get { return _touchDragEnabled; }
-            set { _touchDragEnabled = value; }
+            get { return (bool)GetValue(TouchDragEnabledProperty); }
+            set { SetValue(TouchDragEnabledProperty, value); }
         }
         #endregion Dependency Properties
 
@@ -74,6 +74,10 @@ namespace MultiTouch.Controls.Silverlight.Behaviors
 
         private void AssociatedObjectTouchDown(object sender, TouchFrameEventArgs e)
         {
+            Point ptDown = e.GetPrimaryTouchPoint(AssociatedObject).Position;
+            if (ptDown.X < 0 || ptDown.Y < 0 || ptDown.X > AssociatedObject.ActualWidth || ptDown.Y > AssociatedObject.ActualHeight)
+                return;
+
             _touchDown = true;
             AssociatedObject.Opacity = 0.75;
 
@@ -94,9 +98,9 @@ namespace MultiTouch.Controls.Silverlight.Behaviors
         {
             if (_touchDown)
             {
-                Point ptPoint = e.GetPrimaryTouchPoint(AssociatedObject.Parent as FrameworkElement).Position;
-                _translateTransform.X = (ptPoint.X - _ptOrigin.X);
-                _translateTransform.Y = (ptPoint.Y - _ptOrigin.Y);
+                Point ptPoint = e.GetPrimaryTouchPoint(AssociatedObject).Position;
+                _translateTransform.X += (ptPoint.X - _ptOrigin.X);
+                _translateTransform.Y += (ptPoint.Y - _ptOrigin.Y);
             }
         }
 
