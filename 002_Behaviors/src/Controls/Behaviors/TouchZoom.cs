@@ -22,8 +22,8 @@ namespace MultiTouch.Controls.Silverlight.Behaviors
         [Category("Target Properties")]
         public bool TouchZoomEnabled
         {
-            get { return _touchZoomEnabled; }
-            set { _touchZoomEnabled = value; }
+            get { return (bool)GetValue(TouchDragEnabledProperty); }
+            set { SetValue(TouchDragEnabledProperty, value); }
         }
         #endregion Dependency Properties
 
@@ -46,6 +46,17 @@ namespace MultiTouch.Controls.Silverlight.Behaviors
                     + (point1.Y - point2.Y) * (point1.Y - point2.Y));
             }
             catch { return Double.NaN; }
+        }
+
+        private bool IsWithinAssociatedObject(UIElement element)
+        {
+            DependencyObject current = element;
+            while (current != null)
+            {
+                if (current == AssociatedObject) return true;
+                current = VisualTreeHelper.GetParent(current);
+            }
+            return false;
         }
 
         private Point MidPoint(Point point1, Point point2)
@@ -90,7 +101,8 @@ namespace MultiTouch.Controls.Silverlight.Behaviors
                             AssociatedObjectTouchMove(sender, e);
                             break;
                         case TouchAction.Down:
-                            AssociatedObjectTouchDown(sender, e);
+                            if (IsWithinAssociatedObject(tp.TouchDevice.DirectlyOver))
+                                AssociatedObjectTouchDown(sender, e);
                             break;
                     }
                 });
