@@ -36,6 +36,14 @@ namespace ObnoLix.Tests
         }
 
         [Fact]
+        public void FailedOpenOfLicenceStoreLeavesItUsable()
+        {
+            Assert.ThrowsAny<Exception>(() => new SiteLicenseServer.DataContext());
+            System.Threading.Tasks.Task other = System.Threading.Tasks.Task.Run(() => Record.Exception(() => new SiteLicenseServer.DataContext()));
+            Assert.True(other.Wait(5000), "the licence store stays locked after a failed open");
+        }
+
+        [Fact]
         public void LicenceViewShowsNoLicenceAndRefusesCorruptedFile()
         {
             HttpClient http = new HttpClient();

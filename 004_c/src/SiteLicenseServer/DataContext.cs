@@ -19,19 +19,27 @@ namespace SiteLicenseServer
         public DataContext()
         {
             Monitor.Enter(s_lock);
-            if (s_dataSet == null)
+            try
             {
-                SiteLicenseDataSet dataSet = new SiteLicenseDataSet();
-                if (File.Exists(FilePath))
+                if (s_dataSet == null)
                 {
-                    dataSet.ReadXml(FilePath);
+                    SiteLicenseDataSet dataSet = new SiteLicenseDataSet();
+                    if (File.Exists(FilePath))
+                    {
+                        dataSet.ReadXml(FilePath);
+                    }
+                    foreach (DataTable table in dataSet.Tables)
+                    {
+                        table.RowChanged += delegate { s_changed = true; };
+                        table.RowDeleted += delegate { s_changed = true; };
+                    }
+                    s_dataSet = dataSet;
                 }
-                foreach (DataTable table in dataSet.Tables)
-                {
-                    table.RowChanged += delegate { s_changed = true; };
-                    table.RowDeleted += delegate { s_changed = true; };
-                }
-                s_dataSet = dataSet;
+            }
+            catch
+            {
+                Monitor.Exit(s_lock);
+                throw;
             }
             DataSet = s_dataSet;
         }
