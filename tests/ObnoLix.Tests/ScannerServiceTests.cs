@@ -118,6 +118,17 @@ namespace ObnoLix.Tests
         }
 
         [Fact]
+        public void ReceivedCommandIsResentOnce()
+        {
+            Guid key = Guid.NewGuid();
+            Scanner scanner = AddScanner(707, key);
+            ui.PanelScan(scanner.EquipID);
+            ScannerCommand command = Assert.Single(scanners.GetWaitingCommands(707, key, Props));
+            scanners.CommandAck(707, key, command.m_commandID, Status.Received, Props);
+            Assert.Equal(1, scanners.ResendCommands(707, key, Props));
+        }
+
+        [Fact]
         public void UnknownScannerIsRefused()
         {
             ScannerPortReport report = new ScannerPortReport { m_type = ScannerPortType.PP, m_number = 1, m_isConnected = true };

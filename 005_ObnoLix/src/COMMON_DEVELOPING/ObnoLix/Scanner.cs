@@ -524,7 +524,9 @@ namespace ObnoLix
                                  select s;
                 foreach (var c in dbCommands)
                 {
-                    m_waitingCommands.Add(c.DeserializeCommand(c.CommandXml));
+                    if (!m_sentCommands.Any(sc => Command.GetId(sc.m_commandID) == c.ID &&
+                                                  Command.GetTimeStamp(sc.m_commandID) == c.TimeStamp))
+                        m_waitingCommands.Add(c.DeserializeCommand(c.CommandXml));
                 }
                 m_waitingCommands.InsertRange(0, m_sentCommands);
                 m_sentCommands.Clear();
@@ -921,7 +923,7 @@ namespace ObnoLix
             {
                 PreviousNewInstall = true;
             }
-            else if (state != ScannerState.Off && (state != ScannerState.NewInstallation || state != ScannerState.QuickNewInstallation))
+            else if (state != ScannerState.Off && (state != ScannerState.NewInstallation && state != ScannerState.QuickNewInstallation))
             {
                 PreviousNewInstall = false;
             }
