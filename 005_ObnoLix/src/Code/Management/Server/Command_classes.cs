@@ -253,8 +253,9 @@ namespace ObnoLix
                 {
                     WebEntities dc = wrapper.Context;
 
-                    var wo = dc.WorkOrders.OfType<ScannerPortPanelWorkOrder>().Include("ScannerPort.BasePanel").FirstOrDefault(
-                         w => w.ScannerPort != null && w.ScannerPort.PortNum == m_number && w.ScannerPort.Type == (int)m_scannerPortType && w.StatusInScanner == (int)WoInScanner.InScanner);
+                    ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)(byte)m_scannerPortType, scannerID, dc);
+                    var wo = dc.WorkOrders.OfType<ScannerPortPanelWorkOrder>().Include("ScannerPort.BasePanel").Where(
+                         w => w.ScannerPort != null && w.ScannerPort.PortNum == m_number && w.ScannerPort.Type == (int)m_scannerPortType && w.StatusInScanner == (int)WoInScanner.InScanner).AsEnumerable().FirstOrDefault(w => w.ScannerPort == port);
                     if(wo != null)
                     {
                         wo.StatusInScanner = (int)WoInScanner.NotInScanner;
