@@ -57,6 +57,13 @@ namespace CrystalDecisions.CrystalReports.Engine
             }
         }
 
+        public void Close()
+        {
+            m_definition.Sections.Clear();
+            m_subreports.Clear();
+            Rows.Clear();
+        }
+
         public Stream ExportToStream(ExportFormatType formatType)
         {
             return new MemoryStream(ReportWriter.Write(this, formatType));

@@ -16,8 +16,10 @@ namespace ObnoLix.Reports
         {
             ReportGenerator generator = new AlarmReportGenerator();
             var file = generator.Generate("", "");
-            var tempFileName = Path.GetTempFileName();
+            var tempFileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString() + ".rpt");
             file.ExportToDisk(CrystalDecisions.Shared.ExportFormatType.CrystalReport, tempFileName);
+            file.Close();
+            file.Dispose();
             CrystalReportSource1.ReportDocument.Load(tempFileName);
             File.Delete(tempFileName);
 
