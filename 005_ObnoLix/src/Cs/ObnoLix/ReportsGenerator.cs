@@ -225,6 +225,8 @@ namespace ObnoLix.Reports
         string CreateFilterText(ChannelsFilters channelsFilters)
         {
             StringBuilder sb = new StringBuilder();
+            if (channelsFilters == null)
+                return sb.ToString();
             CreateFilterTextEnum(sb, PropertiesHelper.Resources.Captions.CaptionsResources.PANELHWTYPE, channelsFilters.HWTypes, typeof(PanelHWType));
             CreateFilterTextEnum(sb, PropertiesHelper.Resources.Captions.CaptionsResources.STATUSES, channelsFilters.StatusIds, typeof(OutletServerStatus));
             CreateFilterTextIntList(sb, PropertiesHelper.Resources.Captions.CaptionsResources.SCANNERSLIST, channelsFilters.ScannerIds);
