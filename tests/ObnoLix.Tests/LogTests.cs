@@ -10,6 +10,12 @@ namespace ObnoLix.Tests
     public class LogTests
     {
         [Fact]
+        public void DebugLogTakesBracesWithoutArguments()
+        {
+            CommonServersLib.LogDebug.WriteError("Unexpected token { in report");
+        }
+
+        [Fact]
         public void LogRecordsAreReadAndCleared()
         {
             DatabaseFixture.Login("admin", "admin");

@@ -19,7 +19,7 @@ namespace CommonServersLib
         {
             if (ConfigurationManager.Instance.IsDebugLogEnabled)
             {
-                string strErr = string.Format(message, args);
+                string strErr = args == null || args.Length == 0 ? message : string.Format(message, args);
                 Logger.Write(strErr, "Debug", 0, 0, severity);
             }
         }
