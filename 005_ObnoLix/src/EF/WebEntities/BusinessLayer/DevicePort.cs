@@ -349,7 +349,7 @@ namespace ObnoLix
             if (outletPort.GetPortConnection(Port.Side.Front, isPreloaded) != null)
             {
                 throw new System.ArgumentNullException(
-                    String.Format(PropertiesHelper.Resources.Exceptions.ExceptionsResources.Outlet_AttachedToDeviceAlready, OutletPort.Outlet.LocationID));
+                    String.Format(PropertiesHelper.Resources.Exceptions.ExceptionsResources.Outlet_AttachedToDeviceAlready, ((OutletPort)outletPort).Outlet.LocationID));
             }
             PortConnectionManager.AttachPorts(this, Port.Side.Front, outletPort, Port.Side.Front, isWo,false);
 
