@@ -30,6 +30,7 @@ namespace ObnoLix.Tests
             Location b2 = Add(service, "B2", LocationType.Building, site.LocationID);
             Location floor = Add(service, "F1", LocationType.Floor, b1.LocationID);
             Assert.Equal(2, b2.SequentialNum);
+            Assert.Equal(site.SequentialNum + 1, Add(service, "Site 2", LocationType.Site, null).SequentialNum);
 
             b1.Name = "Main";
             service.UpdateLocation(b1);

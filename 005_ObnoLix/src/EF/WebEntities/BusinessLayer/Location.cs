@@ -337,11 +337,11 @@ namespace ObnoLix
 
         internal static int GetSequential(WebEntities context, int? parentId)
         {
-            if (context.Locations.Count(l => l.ParentID == parentId) == 0)
+            if (context.Locations.Count(l => (parentId == null && l.ParentID == null) || l.ParentID == parentId) == 0)
             {
                 return 1;
             }
-            return 1 + (context.Locations.Where(l => l.ParentID == parentId).Max(l1 => l1.SequentialNum));
+            return 1 + (context.Locations.Where(l => (parentId == null && l.ParentID == null) || l.ParentID == parentId).Max(l1 => l1.SequentialNum));
         }
 
         internal int GetSequential(WebEntities context)
