@@ -124,14 +124,14 @@ namespace ObnoLix
                         {
                             CheckCurrent();
                         }
-
-                        Thread.Sleep(3000);
                     }
                 }
                 catch (Exception ex)
                 {
                     CommonServersLib.LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
                 }
+
+                Thread.Sleep(3000);
             }
         }
 
@@ -450,6 +450,7 @@ namespace ObnoLix
                 catch (Exception e)
                 {
                     CommonServersLib.LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, e);
+                    throw;
                 }
                 finally
                 {
