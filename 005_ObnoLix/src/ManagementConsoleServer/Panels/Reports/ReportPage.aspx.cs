@@ -66,8 +66,19 @@ namespace ObnoLix.Reports
                 case CrystalDecisions.Shared.ExportFormatType.PortableDocFormat:
                 case CrystalDecisions.Shared.ExportFormatType.Excel:
                 case CrystalDecisions.Shared.ExportFormatType.WordForWindows:
-                    ReportManager.Instance.GetReportTemplateBasedReport(report, reportName);
-                    report.ExportToHttpResponse(outputFormat, Response, true, reportName);
+                    try
+                    {
+                        ReportManager.Instance.GetReportTemplateBasedReport(report, reportName);
+                        report.ExportToHttpResponse(outputFormat, Response, true, reportName);
+                    }
+                    finally
+                    {
+                        report.Close();
+                        report.Dispose();
+                    }
+                    break;
+                default:
+                    report.Dispose();
                     break;
             }
         }
