@@ -262,7 +262,7 @@ using System.Xml.Serialization;
         /// </summary>
         public bool SupportsPortUse
         {
-            get { return IsPortUseSupported((PanelVersion)PanelVersion.Value, (PanelHWType)HwType); }
+            get { return PanelVersion.HasValue && IsPortUseSupported((PanelVersion)PanelVersion.Value, (PanelHWType)HwType); }
         }
 
         /// <summary>
@@ -279,12 +279,12 @@ using System.Xml.Serialization;
 
         public virtual bool SupportsPatchCords
         {
-            get { return IsPatchCordSupported((PanelVersion)PanelVersion.Value, (PanelHWType)HwType); }
+            get { return PanelVersion.HasValue && IsPatchCordSupported((PanelVersion)PanelVersion.Value, (PanelHWType)HwType); }
         }
 
         public virtual bool SupportsOutletScan
         {
-            get { return IsOutletScanSupported((PanelVersion)PanelVersion.Value, (PanelHWType)HwType); }
+            get { return PanelVersion.HasValue && IsOutletScanSupported((PanelVersion)PanelVersion.Value, (PanelHWType)HwType); }
         }
         #endregion
 
@@ -427,6 +427,7 @@ using System.Xml.Serialization;
                      catch (Exception exc)
                     {
                         CommonServersLib.LogDebug.Write(ObnoLix.ConfigurationManager.Instance.IsDebugLogEnabled, exc);
+                        throw;
                     }
                     finally
                     {
