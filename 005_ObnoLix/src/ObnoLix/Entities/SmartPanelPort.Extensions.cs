@@ -351,7 +351,7 @@ namespace ObnoLix
 
         internal static FiberPort GetFiberPanelPort(int panelID, int portNum, int portType, WebEntities context)
         {
-            return context.Ports.OfType<SmartPanelPort>().OfType<FiberPort>().Include("RackEquipment").FirstOrDefault(p => p.PortNum == portNum && p.SmartPanel.PanelType == portType && p.SmartPanel.EquipID == panelID);
+            return context.Ports.OfType<SmartPanelPort>().OfType<FiberPort>().Include("RackEquipment").FirstOrDefault(p => p.PortNum == portNum && (p.RackEquipment as SmartPanel).PanelType == portType && p.RackEquipment.EquipID == panelID);
         }
 
 
@@ -414,6 +414,7 @@ namespace ObnoLix
                     catch
                     {
                         ChangeMonitor.Instance.DeleteDuplicateChanges(context);
+                        throw;
                     }
 
                     LogManager.AddLog(Category.User, LogCategory.SmartPanelPort, String.Format(Resources.LogsResources.Log_PanelPortUpdated, PortNum, pp.PortId, pp.RackEquipment.EquipID),
@@ -438,8 +439,8 @@ namespace ObnoLix
                 {
                     pp.EnablePortUse = true;
 
-                    pp.EnablePortUseScan((this as IScannedPort).EnablePortUse);
-                    context.PanelPortUpdatePortUse(pp.PortId, (this as IScannedPort).EnablePortUse, (pp as IScannedPort).IsConnected);
+                    pp.EnablePortUseScan((pp as IScannedPort).EnablePortUse);
+                    context.PanelPortUpdatePortUse(pp.PortId, (pp as IScannedPort).EnablePortUse, (pp as IScannedPort).IsConnected);
 
                     try
                     {
@@ -449,6 +450,7 @@ namespace ObnoLix
                     catch
                     {
                         ChangeMonitor.Instance.DeleteDuplicateChanges(context);
+                        throw;
                     }
 
                     LogManager.AddLog(Category.User, LogCategory.SmartPanelPort, String.Format(Resources.LogsResources.Log_PanelPortUpdated, PortNum, pp.PortId, pp.RackEquipment.EquipID),
