@@ -518,7 +518,10 @@ namespace ObnoLix
                 }
                 foreach (Device device in devices)
                 {
-                    locationDict[device.LocationID] = device;
+                    if (locationDict.ContainsKey(device.LocationID))
+                    {
+                        locationDict[device.LocationID] = device;
+                    }
                 }
             }
         }
