@@ -251,15 +251,23 @@ namespace ObnoLix
                     {
                         string methodName = "Calculate" + channelData.Type + "_S" + scannerChannelState + "_U" + GetUserChannelState(channelData);
                         Type type = System.Reflection.MethodBase.GetCurrentMethod().DeclaringType;
-                        type.InvokeMember(methodName, System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static, null, null,
+                        try
+                        {
+                            type.InvokeMember(methodName, System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static, null, null,
                                                 new object[] { channelData, channel, smartPort });
+                        }
+                        catch (Exception ex)
+                        {
+                            LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
+                        }
                     }
                 }
 
                 AddPortsAlerts(channel, isSmartOnline);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
             }
         }
 
