@@ -92,7 +92,10 @@ namespace ObnoLix
                         {
                             PatchCord patchCord = context.PatchCord.FirstOrDefault(pc => pc.PPPort.PanelPortID == wo.PpId && pc.CCPort.PanelPortID == wo.CcId);
 
-                            DeletePatchCord(patchCord.PatchCordID);
+                            if (patchCord != null)
+                            {
+                                DeletePatchCord(patchCord.PatchCordID);
+                            }
                         }
                     }
                 }
@@ -317,6 +320,7 @@ namespace ObnoLix
                 catch (Exception ex)
                 {
                     LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
+                    throw;
                 }
                 finally
                 {
