@@ -183,7 +183,7 @@ namespace ObnoLix.Reports
             context.Users.ToList();
             context.RackEquipment.ToList();
 
-            IQueryable<Alarm> q = context.Alarms.Include("ScannerPort").Include("Port").Include("Location").Include("WorkOrder").Include("PortConnection").OrderByDescending(a => a.Date).Take(20000);
+            IQueryable<Alarm> q = context.Alarms.Include("ScannerPort").Include("Port").Include("Location").Include("WorkOrder").Include("PortConnection");
 
             // Filtering common fields for all alarms' categories
             q = QueryBy(q, alarmFilters.OpenDateFrom, a => a.Date >= alarmFilters.OpenDateFrom);
@@ -251,7 +251,7 @@ namespace ObnoLix.Reports
                         break;
                 }
 
-            return q;
+            return q.OrderByDescending(a => a.Date).Take(20000);
         }
 
         /// <summary>
@@ -298,6 +298,9 @@ namespace ObnoLix.Reports
         private static string CreateFilterText(AlarmFilters alarmFilters, WebEntities context)
         {
             StringBuilder filtersStringBuilder = new StringBuilder();
+
+            if (alarmFilters == null)
+                return filtersStringBuilder.ToString();
 
             CreateFilterTextDate(filtersStringBuilder, CaptionsResources.OPENDATE, alarmFilters.OpenDateFrom, alarmFilters.OpenDateTo);
             CreateFilterTextDate(filtersStringBuilder, CaptionsResources.COMPLETIONDATE, alarmFilters.CompDateFrom, alarmFilters.CompDateTo);
