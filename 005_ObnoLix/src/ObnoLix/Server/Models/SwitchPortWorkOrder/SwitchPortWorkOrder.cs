@@ -106,7 +106,7 @@ namespace ObnoLix
             {
                 if (panelPort.Panel.PanelType == (int)eChannelType.PP)
                 {
-                    if (panelPort.Architecture.Value == (int)eArchitecture.CC)
+                    if (panelPort.Architecture == (int)eArchitecture.CC)
                     {
                         throw new InvalidOperationException(ExceptionsResources.WO_SwitchPort_CrossConnectPP);
                     }
@@ -133,7 +133,7 @@ namespace ObnoLix
                     }
                 }
                 SwitchPort = switchPort;
-                if (panelPort.Architecture.Value == (int)eArchitecture.CC)
+                if (panelPort.Architecture == (int)eArchitecture.CC)
                     Status = (int)eWorkOrderStatus.Current;
                 else
                     Status = (int)eWorkOrderStatus.Prospective;
@@ -219,8 +219,8 @@ namespace ObnoLix
             {
                 //нельзя связать, если на порту уже есть другой заказ-наряд на свитч
                 if (PPPort.PPWorkOrders.FirstOrDefault(wo => wo.WoID != this.WoID 
-                    && wo is SwitchPortWorkOrder && (wo.Status != (int)eWorkOrderStatus.Current ||
-                    wo.Status != (int)eWorkOrderStatus.Prospective || wo.Status != (int)eWorkOrderStatus.PastDue))
+                    && wo is SwitchPortWorkOrder && (wo.Status == (int)eWorkOrderStatus.Current ||
+                    wo.Status == (int)eWorkOrderStatus.Prospective || wo.Status == (int)eWorkOrderStatus.PastDue))
                     != null)
                         return false;
             }
@@ -228,8 +228,8 @@ namespace ObnoLix
             if (CCPort != null)
             {
                 if (CCPort.CCWorkOrders.FirstOrDefault(wo => wo.WoID != this.WoID
-                    && wo is SwitchPortWorkOrder && (wo.Status != (int)eWorkOrderStatus.Current ||
-                    wo.Status != (int)eWorkOrderStatus.Prospective || wo.Status != (int)eWorkOrderStatus.PastDue))
+                    && wo is SwitchPortWorkOrder && (wo.Status == (int)eWorkOrderStatus.Current ||
+                    wo.Status == (int)eWorkOrderStatus.Prospective || wo.Status == (int)eWorkOrderStatus.PastDue))
                     != null)
                     return false;
             }
@@ -237,8 +237,8 @@ namespace ObnoLix
             if (SwitchPort != null)
             {
                 if (SwitchPort.WorkOrder.FirstOrDefault(wo => wo.WoID != this.WoID
-                    && wo is SwitchPortWorkOrder && (wo.Status != (int)eWorkOrderStatus.Current ||
-                    wo.Status != (int)eWorkOrderStatus.Prospective || wo.Status != (int)eWorkOrderStatus.PastDue))
+                    && wo is SwitchPortWorkOrder && (wo.Status == (int)eWorkOrderStatus.Current ||
+                    wo.Status == (int)eWorkOrderStatus.Prospective || wo.Status == (int)eWorkOrderStatus.PastDue))
                     != null)
                     return false;
             }
