@@ -188,7 +188,7 @@ namespace ObnoLix
                            }
                            else
                            {
-                               if (dbPort.OutletReference.EntityKey != null || dbPort.CCWorkOrders.OfType<SwitchPortWorkOrder>().Count() > 0)
+                               if (dbPort.OutletReference.EntityKey != null || dbPort.CCWorkOrders.OfType<SwitchPortWorkOrder>().Count(wo => wo.Status != (int)StatusType.Confirmed && wo.Status != (int)StatusType.Rejected) > 0)
                                {
                                    throw new InvalidOperationException(ExceptionsResources.Panel_UpdateFailed_DetachOutletFromCC);
                                }
