@@ -168,7 +168,7 @@ namespace ObnoLix.Reports
         {
             if (deviceParent.Type == (int)LocationType.Room ||
                 deviceParent.Type == (int)LocationType.NetworkRoom ||
-                deviceParent.Type != (int)LocationType.DataCenterRoom)
+                deviceParent.Type == (int)LocationType.DataCenterRoom)
             {
                 deviceEntry.RoomName = deviceParent.Name;
                 deviceEntry.FloorName = deviceParent.Parent.Name;
