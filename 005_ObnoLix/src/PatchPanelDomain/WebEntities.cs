@@ -2980,9 +2980,9 @@ namespace ObnoLix
 
         private void FillChangesWithPermGroups(Dictionary<int, List<Change>> permGroupsDict, int[] groupIds)
         {
-            PermGroup.Include("Members").Include("Permissions").Where(BuildContainsExpression<PermGroup, int>(gr => gr.GrpID, groupIds));
+            IQueryable<PermGroup> groups = PermGroup.Include("Members").Include("Permissions").Where(BuildContainsExpression<PermGroup, int>(gr => gr.GrpID, groupIds));
 
-            foreach (PermGroup gr in PermGroup)
+            foreach (PermGroup gr in groups)
             {
                 if (permGroupsDict.ContainsKey(gr.GrpID))
                 {
