@@ -447,7 +447,10 @@ namespace ObnoLix
         /// <param name="portsData">New ports data</param>
         internal void AddPortData(SwitchPortData[] portsData)
         {
-            PortsData.AddRange(portsData);
+            lock (PortsData)
+            {
+                PortsData.AddRange(portsData);
+            }
         }
 
         /// <summary>
@@ -455,7 +458,10 @@ namespace ObnoLix
         /// </summary>
         internal void ClearPortData()
         {
-            PortsData.Clear();
+            lock (PortsData)
+            {
+                PortsData.Clear();
+            }
         }
 
         /// <summary>
@@ -523,6 +529,8 @@ namespace ObnoLix
                         break;
                     }
                 }
+            if (subnet == null)
+                return null;
             if (subnet.Community.IndexOf('@') > 0)
             {
                 int tmp = subnet.Community.IndexOf('@');
