@@ -93,17 +93,17 @@ namespace ObnoLix
             }
             if (Outlet.WorkOrders.FirstOrDefault(wo => 
                     wo.WoID != this.WoID && wo is OutletDeviceWorkOrder 
-                    && (wo.Status != WorkOrderStatus.Active 
-                        || wo.Status != WorkOrderStatus.Prospective 
-                        || wo.Status != 2)) != null)
+                    && (wo.Status == WorkOrderStatus.Active 
+                        || wo.Status == WorkOrderStatus.Prospective 
+                        || wo.Status == 2)) != null)
             {
                 return false;
             }
             if (Device.WorkOrder.FirstOrDefault(wo =>
                     wo.WoID != this.WoID && wo is OutletDeviceWorkOrder
-                    && (wo.Status != WorkOrderStatus.Active
-                        || wo.Status != WorkOrderStatus.Prospective
-                        || wo.Status != 2)) != null)
+                    && (wo.Status == WorkOrderStatus.Active
+                        || wo.Status == WorkOrderStatus.Prospective
+                        || wo.Status == 2)) != null)
             {
                 return false;
             }
