@@ -77,9 +77,10 @@ namespace ObnoLix
                                      IsConnect = IsConnect.Value,
                                      FullDisconnect = false,
                                      Start = StartDate,
-                                     End = DueDate.Value,
-                                     AssignedUserId = AssignedUser.UserID
+                                     End = DueDate.Value
                                  };
+                    if (AssignedUser != null)
+                        wo.AssignedUserId = AssignedUser.UserID;
                     PatchCordManager.AttachPCs(new List<PatchCordWoValue> {wo}, false);
                 }
 
@@ -175,21 +176,23 @@ namespace ObnoLix
             {
                 WorkOrder mixedWo = null;
 
-                if (PPPort.PPWorkOrders.Count(wo => wo.Status == (int) WoStatus.Current ||
+                if (PPPort.PPWorkOrders.Count(wo => wo is PatchCordWorkOrder &&
+                                                    (wo.Status == (int) WoStatus.Current ||
                                                     wo.Status == (int) WoStatus.OutStanding ||
-                                                    wo.Status == (int) WoStatus.PastDue) > 1)
+                                                    wo.Status == (int) WoStatus.PastDue)) > 1)
                     mixedWo =
-                        PPPort.PPWorkOrders.FirstOrDefault(wo =>
+                        PPPort.PPWorkOrders.FirstOrDefault(wo => wo is PatchCordWorkOrder &&
                                                            (wo.Status == (int) WoStatus.Current ||
                                                             wo.Status == (int) WoStatus.OutStanding ||
                                                             wo.Status == (int) WoStatus.PastDue) &&
                                                            wo.WoID != WoID && wo.IsConnect == true);
-                else if (CCPort.CCWorkOrders.Count(wo => wo.Status == (int) WoStatus.Current ||
+                else if (CCPort.CCWorkOrders.Count(wo => wo is PatchCordWorkOrder &&
+                                                         (wo.Status == (int) WoStatus.Current ||
                                                          wo.Status == (int) WoStatus.OutStanding ||
-                                                         wo.Status == (int) WoStatus.PastDue) > 1)
+                                                         wo.Status == (int) WoStatus.PastDue)) > 1)
                     mixedWo =
                         CCPort.CCWorkOrders.FirstOrDefault(
-                            wo =>
+                            wo => wo is PatchCordWorkOrder &&
                             (wo.Status == (int) WoStatus.Current || wo.Status == (int) WoStatus.OutStanding||
                              wo.Status == (int) WoStatus.PastDue) &&
                             wo.WoID != WoID && wo.IsConnect == true);
