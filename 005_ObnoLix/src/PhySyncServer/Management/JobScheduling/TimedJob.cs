@@ -59,9 +59,23 @@ namespace ObnoLix
                     StopScheduler();
                     ThreadPool.QueueUserWorkItem(x =>
                     {
-                        ConfigurationManager.Instance.SetCulture(Thread.CurrentThread);
-                        Execute();
-                        StartScheduler();
+                        try
+                        {
+                            ConfigurationManager.Instance.SetCulture(Thread.CurrentThread);
+                            Execute();
+                        }
+                        catch (Exception ex)
+                        {
+                            CommonServersLib.LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
+                        }
+                        try
+                        {
+                            StartScheduler();
+                        }
+                        catch (Exception ex)
+                        {
+                            CommonServersLib.LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
+                        }
                     });
                 }
             }
