@@ -32,6 +32,10 @@ namespace ObnoLix.Tests
 
             Assert.Throws<InvalidOperationException>(() => service.DeletePermissionGroup(group.GrpID));
             service.RemoveUserFromGroup(user.UserID, group.GrpID);
+            service.UpdateUser(new User { UserID = user.UserID, FirstName = "Tom", LastName = "Tech", Login = "tom", Active = true,
+                PermGroup = new PermGroup { GrpID = group.GrpID } }, null);
+            Assert.Equal("Technicians", service.GetUser("tom").PermGroup.Name);
+            service.RemoveUserFromGroup(user.UserID, group.GrpID);
             service.DeleteUser(user.UserID);
             Assert.Null(service.GetUser("tom"));
             service.RemovePermissionFromGroup(group.GrpID, root.TreeID);

@@ -144,7 +144,7 @@ namespace ObnoLix.Security
                 {
                     throw new InvalidOperationException(ExceptionsResources.User_SameLoginExists);
                 }
-                if (user.PermGroup != null && attached.PermGroup.GrpID != user.PermGroup.GrpID)
+                if (user.PermGroup != null && (attached.PermGroup == null || attached.PermGroup.GrpID != user.PermGroup.GrpID))
                 {
                     if (current != null && current.UserID == user.UserID)
                     {
