@@ -661,7 +661,7 @@ namespace ObnoLix
 
             if (backPort is ContactPanelPort || backPort is SmartPanelPort)
             {
-                backPort.RackEquipmentReference.CreateSourceQuery().Include("ScannerPort");
+                backPort.RackEquipmentReference.CreateSourceQuery().OfType<BasePanel>().Include("ScannerPort").ToList();
             }
         }
 
