@@ -181,7 +181,7 @@ namespace ObnoLix
 
             }
 
-            if (Outlet.WorkOrders.FirstOrDefault(wo => (wo.WoID != WoID
+            if (PassivePort.WorkOrders.FirstOrDefault(wo => (wo.WoID != WoID
                 && wo is PortPassiveWorkOrder
                 && (wo.Status == (int)DialogResources.WorkOrders.Open 
                     || wo.Status == (int)DialogResources.WorkOrders.Unfinished 
@@ -263,7 +263,8 @@ namespace ObnoLix
         {
             if ((isConnected && PassivePort != null
                 && (PassivePort.ScannerStatus == (int)OutletStatus.Outlet || PassivePort.ScannerStatus == (int)OutletStatus.DeviceAndSwitch))
-                || (PassivePort.ScannerStatus == (int)OutletStatus.Outlet))
+                || (!isConnected && PassivePort != null
+                    && PassivePort.ScannerStatus != (int)OutletStatus.Outlet && PassivePort.ScannerStatus != (int)OutletStatus.DeviceAndSwitch))
             {
                 MakeDone();
             }
