@@ -82,7 +82,7 @@ namespace ObnoLix
             {
                 return false;
             }
-            if (ScannerPort.WorkOrders.FirstOrDefault(wo => (wo.WoID != WoID) && (wo.Status != (int)Connect.Status.Pending || wo.Status != (int)Connect.Status.InProgress || wo.Status == (int)Connect.Status.Complete)) != null)
+            if (ScannerPort.WorkOrders.FirstOrDefault(wo => (wo.WoID != WoID) && (wo.Status == (int)Connect.Status.Pending || wo.Status == (int)Connect.Status.InProgress)) != null)
             {
                 return false;
             }
@@ -125,10 +125,13 @@ namespace ObnoLix
                         workOrder.CheckToComplete(true);
                         ChangeMonitor.Instance.SetChange(context, workOrder, ChangeStatus.Update);
                         ChangeMonitor.Instance.SetChange(context, workOrder.ScannerPort, ChangeStatus.Update);
-                        ChangeMonitor.Instance.SetChange(context, workOrder.ScannerPort.Panel, ChangeStatus.Update);
+                        if (workOrder.ScannerPort.Panel != null)
+                        {
+                            ChangeMonitor.Instance.SetChange(context, workOrder.ScannerPort.Panel, ChangeStatus.Update);
+                        }
                         context.SaveChanges();
                         NotifyManager.Instance.RaiseWoAlarm(port.Scanner.EquipID, workOrder, context);
-                        if (workOrder.ScannerPort.Panel.PanelVersion == (int)Panel.Version.SL)
+                        if (workOrder.ScannerPort.Panel != null && workOrder.ScannerPort.Panel.PanelVersion == (int)Panel.Version.SL)
                         {
                             context.UpdatePanelSwitchPortsChanges(workOrder.ScannerPort.Panel.EquipID);
                         }
