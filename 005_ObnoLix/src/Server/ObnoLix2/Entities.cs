@@ -598,6 +598,10 @@ namespace ObnoLix
             internal string GetAlarmObjectTrapDetails()
             {
                 string trapDetails = String.Empty;
+                if (!CategoryID.HasValue)
+                {
+                    return trapDetails;
+                }
                 AlarmsCategory category = (AlarmsCategory)CategoryID.Value;
                 switch (category)
                 {
