@@ -143,12 +143,12 @@ namespace ObnoLix
 
         public void DeleteAllFromTable(string tableName)
         {
-            ExecuteNonQuery(m_connectionString, "DELETE FROM [" + tableName + "]");
+            ExecuteNonQuery(m_connectionString, "DELETE FROM [" + tableName.Replace("]", "]]") + "]");
         }
 
         public DbInfo CreateNewDatabase(string dbName)
         {
-            ExecuteNonQuery(GetConnectionString(MASTER_DB), "CREATE DATABASE [" + dbName + "]");
+            ExecuteNonQuery(GetConnectionString(MASTER_DB), "CREATE DATABASE [" + dbName.Replace("]", "]]") + "]");
             return GetDbInfo(dbName);
         }
 
@@ -167,7 +167,7 @@ namespace ObnoLix
 
         public void DeleteDatabase(string dbName)
         {
-            ExecuteNonQuery(GetConnectionString(MASTER_DB), "DROP DATABASE [" + dbName + "]");
+            ExecuteNonQuery(GetConnectionString(MASTER_DB), "DROP DATABASE [" + dbName.Replace("]", "]]") + "]");
         }
 
         /// <summary>
