@@ -100,7 +100,8 @@ namespace ObnoLix.Reports
 
             CreateFilterTextLocation(filterText, _ancestor);
 
-            CreateFilterTextEnum(filterText, CaptionsResources.RACKEQTYPE, equipFilters.EquipTypeIds, typeof(EquipmentType));
+            if (equipFilters != null)
+                CreateFilterTextEnum(filterText, CaptionsResources.RACKEQTYPE, equipFilters.EquipTypeIds, typeof(EquipmentType));
 
             return filterText.ToString();
         }
