@@ -300,7 +300,7 @@ namespace ObnoLix
                     context.DeleteObject(tepd);
                 }
             }
-            ChangeMonitor.Instance.SetChange(context, this, ChangeStatus.Delete);
+            ChangeMonitor.Instance.SetChange(context, this, toExclude == null ? ChangeStatus.Delete : ChangeStatus.Update);
             context.SaveChanges();
         }
     }
