@@ -413,7 +413,7 @@ namespace ObnoLix
             }
             if (pp is CopperPort) // PoE test without DB save 
             {
-                CheckPanelPoE(pp as CopperPort, (PoeMode)PoeType.Value);
+                CheckPanelPoE(pp as CopperPort, PoeType.HasValue ? (PoeMode)PoeType.Value : PoeMode.Default);
             }
 
             PortConnectionManager.AttachPorts(this, Side.Front, pp, portSide, isWo, false);
@@ -422,7 +422,7 @@ namespace ObnoLix
             {
                 CompleteDataOnAttachFront(pp, portSide, context, isPreloaded);
             }
-            SetPoE((PoeMode)PoeType.Value, true);
+            SetPoE(PoeType.HasValue ? (PoeMode)PoeType.Value : PoeMode.Default, true);
 
             context.SaveChanges();
         }
