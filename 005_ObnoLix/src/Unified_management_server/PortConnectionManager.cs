@@ -434,7 +434,7 @@ namespace ObnoLix
                 pc.CableLength = patchCord.CableLength;
                 pc.CableType = patchCord.CableType;
 
-                entities.ApplyCurrentValues("PatchCord", pc);
+                entities.ApplyCurrentValues("PortConnections", pc);
 
                 ChangeMonitor.Instance.SetChange(entities, pc.Port1, ChangeStatus.Update);
                 ChangeMonitor.Instance.SetChange(entities, pc.Port2, ChangeStatus.Update);
