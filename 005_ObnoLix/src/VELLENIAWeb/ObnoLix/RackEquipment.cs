@@ -585,7 +585,7 @@ namespace ObnoLix
 
         private void AssignPortsToMPOFront(Cassette cst, WebEntities context)
         {
-            List<Port> cstPorts = Ports.Where(p => p.Cassette.Id == cst.Id).OrderBy(p => p.PortNum).ToList();
+            List<Port> cstPorts = Ports.Where(p => p.Cassette != null && p.Cassette.Id == cst.Id).OrderBy(p => p.PortNum).ToList();
             int firstPortNum = cstPorts.First().PortNum;
             int nextPortNum = firstPortNum;
             for (int mpoCount = 0; mpoCount < cst.NumOfMPOsFront; mpoCount++)
@@ -614,7 +614,7 @@ namespace ObnoLix
 
         private void AssignPortsToMPOBack(Cassette cst, WebEntities context)
         {
-            List<Port> cstPorts = Ports.Where(p => p.Cassette.Id == cst.Id).OrderBy(p => p.PortNum).ToList();
+            List<Port> cstPorts = Ports.Where(p => p.Cassette != null && p.Cassette.Id == cst.Id).OrderBy(p => p.PortNum).ToList();
             int firstPortNum = cstPorts.First().PortNum;
             int nextPortNum = firstPortNum;
             for (int mpoCount = 0; mpoCount < cst.NumOfMPOsBack; mpoCount++)
