@@ -290,8 +290,8 @@ namespace ObnoLix
                 if (p != null)
                 {
                     p.EnablePortUse = true;
-                    p.EnablePortUseScan(this.EnablePortUse);
-                    db.PanelPortUpdatePortUse(this.PortId, this.EnablePortUse, this.IsConnected);
+                    p.EnablePortUseScan(true);
+                    db.PanelPortUpdatePortUse(this.PortId, true, this.IsConnected);
                     db.SaveChanges();
                     LogManager.AddLog(
                         Category.User,
