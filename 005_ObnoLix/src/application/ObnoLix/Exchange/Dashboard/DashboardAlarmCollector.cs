@@ -55,12 +55,19 @@ namespace ObnoLix.Backup
                     }
                     foreach (Dashboard dashboard in context.Dashboards.Where(d => d.Authorized == true).ToList())
                     {
-                        DashboardService.DashboardServiceClient client = DashboardManager.CreateClient(dashboard);
-                        int[] received = client.AlarmUpdates(DashboardManager.ServerName, alarms);
-                        client.Close();
-                        foreach (DashboardAlarm alarm in alarms.Where(a => received.Contains(a.Id)))
+                        try
                         {
-                            alarm.SendStatus = STATUS_SENT;
+                            DashboardService.DashboardServiceClient client = DashboardManager.CreateClient(dashboard);
+                            int[] received = client.AlarmUpdates(DashboardManager.ServerName, alarms);
+                            client.Close();
+                            foreach (DashboardAlarm alarm in alarms.Where(a => received.Contains(a.Id)))
+                            {
+                                alarm.SendStatus = STATUS_SENT;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            CommonServersLib.LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
                         }
                     }
                     context.SaveChanges();
