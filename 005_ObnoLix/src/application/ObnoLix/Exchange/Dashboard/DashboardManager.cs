@@ -72,7 +72,9 @@ namespace ObnoLix
 
         internal static DashboardServiceClient CreateClient(Dashboard dashboard)
         {
-            return new DashboardServiceClient(new BasicHttpBinding(), new EndpointAddress(dashboard.Url.TrimEnd('/') + "/" + (dashboard.VirtualPath ?? "").TrimStart('/')));
+            var address = new EndpointAddress(dashboard.Url.TrimEnd('/') + "/" + (dashboard.VirtualPath ?? "").TrimStart('/'));
+            var binding = new BasicHttpBinding(address.Uri.Scheme == Uri.UriSchemeHttps ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
+            return new DashboardServiceClient(binding, address);
         }
 
         internal static string ServerName
