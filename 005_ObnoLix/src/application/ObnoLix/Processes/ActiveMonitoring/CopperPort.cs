@@ -142,7 +142,7 @@ namespace ObnoLix
             if (this.SmartPanel != null)
                 this.SmartPanel.ScannerPortReference.CreateSourceQuery().Include("Scanner").ToList();
 
-            ScannerPort scannerPort = this.SmartPanel.ScannerPort;
+            ScannerPort scannerPort = this.SmartPanel != null ? this.SmartPanel.ScannerPort : null;
 
             if (scannerPort != null)
             {
@@ -175,7 +175,7 @@ namespace ObnoLix
                 if (this.SmartPanel != null)
                     this.SmartPanel.ScannerPortReference.CreateSourceQuery().Include("Scanner").ToList();
 
-                ScannerPort scannerPort = this.SmartPanel.ScannerPort;
+                ScannerPort scannerPort = this.SmartPanel != null ? this.SmartPanel.ScannerPort : null;
                 if (scannerPort != null)
                 {
                     EnableOutletCommand msg = new EnableOutletCommand(scannerPort.PortNum, (ScannerPortType)scannerPort.Type, (byte)this.PortNum, false);
