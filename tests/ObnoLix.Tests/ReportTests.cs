@@ -98,6 +98,7 @@ namespace ObnoLix.Tests
             Assert.Equal(today.AddDays(14), next(SchedulingType.Weekly, 2, (int)today.DayOfWeek));
             Assert.Equal(today.AddDays(5), next(SchedulingType.Weekly, 1, ((int)today.DayOfWeek + 5) % 7));
             Assert.Equal(today.AddDays(1 - today.Day).AddMonths(3), next(SchedulingType.Monthly, 3, 1));
+            Assert.Equal(2, ((DateTime)calculate.Invoke(new ScheduledBackup { Type = (int)SchedulingType.Yearly, Frequency = 1, MonthInYear = 2, DayInMonth = 29, Hour = 0 }, null)).Month);
         }
 
         [Fact]

@@ -576,7 +576,7 @@ namespace ObnoLix
                     scheduledDate = new DateTime(scheduledDate.Year, scheduledDate.Month, scheduledDate.Day, Hour, 0, 0);
                     break;
                 case (int)SchedulingType.Monthly:
-                    scheduledDate = new DateTime(now.Year, now.Month, (int)DayInMonth, Hour, 0, 0);
+                    scheduledDate = new DateTime(now.Year, now.Month, Math.Min((int)DayInMonth, DateTime.DaysInMonth(now.Year, now.Month)), Hour, 0, 0);
                     if (now > scheduledDate)
                     {
                         scheduledDate = scheduledDate.AddMonths(Frequency);
@@ -585,7 +585,7 @@ namespace ObnoLix
                 case (int)SchedulingType.Yearly:
 
                     DateTime cur = DateTime.Now;
-                    scheduledDate = new DateTime(cur.Year, (int)MonthInYear, (int)DayInMonth, Hour, 0, 0);
+                    scheduledDate = new DateTime(cur.Year, (int)MonthInYear, Math.Min((int)DayInMonth, DateTime.DaysInMonth(cur.Year, (int)MonthInYear)), Hour, 0, 0);
                     if (now > scheduledDate)
                     {
                         scheduledDate = scheduledDate.AddYears(Frequency);
