@@ -75,8 +75,10 @@ namespace ObnoLix.Tests
         [Fact]
         public void DatabaseIsBackedUpScheduledAndHistoryCleared()
         {
-            DatabaseFixture.Login("admin", "admin");
             WebServices.UICommandService service = new WebServices.UICommandService();
+            System.Threading.Thread.CurrentPrincipal = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity(""), new string[0]);
+            Assert.Throws<System.Security.SecurityException>(() => service.BackupDatabase());
+            DatabaseFixture.Login("admin", "admin");
             string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Backup");
             Directory.CreateDirectory(folder);
             Array.ForEach(Directory.GetFiles(folder), File.Delete);

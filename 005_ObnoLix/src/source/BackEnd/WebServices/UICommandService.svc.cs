@@ -724,6 +724,7 @@ namespace ObnoLix.WebServices
         {
             try
             {
+                Authentication.CheckUserAuthentication();
                 BackupManager.Instance.BackupNow();
             }
             catch (Exception ex)
@@ -739,6 +740,7 @@ namespace ObnoLix.WebServices
         {
             try
             {
+                Authentication.CheckUserAuthentication();
                 CleanupManager.Instance.UpdateSchedulingTime(type, frequency, monthInYear, dayOfWeek, dayInMonth, hour);
             }
             catch (Exception ex)
@@ -2700,6 +2702,7 @@ namespace ObnoLix.WebServices
         {
             try
             {
+                Authentication.CheckUserAuthentication();
                 PortConnectionManager.AttachPorts(portsToAttach, createdUserId, assignedUserId, details, isWo);
             }
             catch (Exception ex)
@@ -2715,6 +2718,7 @@ namespace ObnoLix.WebServices
         {
             try
             {
+                Authentication.CheckUserAuthentication();
                 PortConnectionManager.DetachPorts(portsToDetach, createdUserId, assignedUserId, details, isWo);
             }
             catch (Exception ex)
