@@ -54,7 +54,7 @@ namespace PropertiesHelper
                 return Enum.Parse(enumType, value, false);
             }
             string valueName = null;
-            var resSet = PropertyResources.ResourceManager.GetResourceSet(System.Threading.Thread.CurrentThread.CurrentCulture, false, false);
+            var resSet = PropertyResources.ResourceManager.GetResourceSet(System.Threading.Thread.CurrentThread.CurrentCulture, true, true);
             foreach (var item in resSet.Cast<System.Collections.DictionaryEntry>().Where(de => de.Key.ToString().StartsWith(enumType.Name + "_")))
             {
                 var itemValue = item.Value as string;
