@@ -68,6 +68,8 @@ namespace SilverlightClient
 
         void client_GetCountriesCompleted(object sender, GetCountriesCompletedEventArgs e)
         {
+            if (e.Error != null)
+                return;
             ComboBoxEditorSettings settings = new ComboBoxEditorSettings();
             settings.ItemsSource = e.Result;
             ((GridViewDataColumn)RadGridView1.Columns[0]).EditorSettings = settings;
@@ -85,6 +87,8 @@ namespace SilverlightClient
 
         void client_GetCustomersCompleted(object sender, GetCustomersCompletedEventArgs e)
         {
+            if (e.Error != null)
+                return;
             RadGridView1.ItemsSource = e.Result;
             InitializeColumnEditorSettings();
         }
