@@ -198,8 +198,11 @@ namespace SnmpProxy
             bool result = this.AddMessage(element);
             if (pollingRate > 0)
             {
-                messagesPollingRateTable.Add(element, pollingRate);
-                scheduledMessageTable.Add(element, System.DateTime.Now.Add(new TimeSpan(0,0,pollingRate)));
+                lock (scheduledMessageTable)
+                {
+                    messagesPollingRateTable.Add(element, pollingRate);
+                    scheduledMessageTable.Add(element, System.DateTime.Now.Add(new TimeSpan(0,0,pollingRate)));
+                }
             }
             return result;
         }
@@ -210,7 +213,8 @@ namespace SnmpProxy
         {
             while (true)
             {
-                ArrayList messageList = new ArrayList(this.scheduledMessageTable.Keys);
+                ArrayList messageList;
+                lock (scheduledMessageTable) { messageList = new ArrayList(this.scheduledMessageTable.Keys); }
                 for (int i = 0; i < messageList.Count; i++)
                 {
                     QueueElement message = (QueueElement)messageList[i];
@@ -219,7 +223,7 @@ namespace SnmpProxy
                     if (compareRes >= 0 && !MessageQueueContainsMessage(message.MessageString))
                     {
                         this.AddMessage(message);
-                        this.scheduledMessageTable[message] = System.DateTime.Now.AddSeconds((int)messagesPollingRateTable[message]);
+                        lock (scheduledMessageTable) { this.scheduledMessageTable[message] = System.DateTime.Now.AddSeconds((int)messagesPollingRateTable[message]); }
                     }
                 }
 
@@ -253,6 +257,9 @@ namespace SnmpProxy
         public void Stop()
         {
             this.messageQueueHandler.Abort();
+            this.trapsPoller.Abort();
+            this.snmpPoller.Abort();
+            this.agentPoller.Abort();
             this.commClientImpl.Disconnect();
         }
 
@@ -312,12 +319,15 @@ namespace SnmpProxy
         private bool MessageQueueContainsMessage(String messageString)
         {
             bool found = false;
-            foreach (QueueElement el in this.messageQueue)
+            lock (messageQueue)
             {
-                if (el.MessageString.Equals(messageString))
+                foreach (QueueElement el in this.messageQueue)
                 {
-                    found = true;
-                    break;
+                    if (el.MessageString.Equals(messageString))
+                    {
+                        found = true;
+                        break;
+                    }
                 }
             }
             return found;
