@@ -144,6 +144,7 @@ namespace SnmpProxy
         public void Stop()
         {
             this.messageQueueHandler.Abort();
+            this.agentPoller.Abort();
             this.commClientImpl.Disconnect();
         }
 
