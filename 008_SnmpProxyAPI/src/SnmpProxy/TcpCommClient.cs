@@ -77,6 +77,10 @@ namespace SnmpProxy
             if(!IsConnected())
             {
                 socket = CreateAndConnectSocket(snmpServerAddress, snmpServerPort);
+                if (socket == null)
+                {
+                    throw new InvalidOperationException("Unable to connect to " + snmpServerAddress + ":" + snmpServerPort);
+                }
             }
 
             byte[] reqInBytes = Encoding.ASCII.GetBytes(request + END_OF_MESSAGE);
