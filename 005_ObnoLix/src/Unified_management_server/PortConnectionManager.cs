@@ -297,6 +297,7 @@ namespace ObnoLix
                 catch (Exception ex)
                 {
                     LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
+                    throw;
                 }
                 finally
                 {

@@ -840,6 +840,7 @@ namespace ObnoLix
                 catch (Exception ex)
                 {
                     CommonServersLib.LogDebug.Write(ConfigurationManager.Instance.IsDebugLogEnabled, ex);
+                    throw;
                 }
                 finally
                 {
