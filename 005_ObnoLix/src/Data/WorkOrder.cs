@@ -693,7 +693,7 @@ namespace ObnoLix
             if (panelPort.RackEquipment == null || outletPort.Outlet == null)
                 throw new InvalidOperationException(ExceptionsResources.WO_OutletPort_CannotCreate);
             if (panelPort is SmartPanelPort && panelPort.Panel.PanelType == (int)ScannerPortType.CC &&
-                panelPort.Architecture.Value == (int)ConnectType.CrossConnect)
+                panelPort.Architecture == (int)ConnectType.CrossConnect)
                 throw new InvalidOperationException(ExceptionsResources.WO_Outlet_CrossConnectCC);
 
             Scanner scanner=null;

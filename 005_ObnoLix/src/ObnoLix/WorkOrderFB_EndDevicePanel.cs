@@ -119,12 +119,12 @@ namespace ObnoLix
             {
                 if ((endDevicePort is SwitchPort) && (panelPort is SmartPanelPort))
                 {
-                    if ((panelPort.Panel.PanelType == (byte)ScannerPortType.PP) && ((byte)panelPort.Architecture == 0))
+                    if ((panelPort.Panel.PanelType == (byte)ScannerPortType.PP) && (panelPort.Architecture == 0))
                     {
                         // cross connect Endport and SmartPatch not allowed
                         throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.WO_SwitchPort_CrossConnectPP);
                     }
-                    if ((byte)panelPort.Architecture == 1)
+                    if (panelPort.Architecture == 1)
                     {
                         // connection ArchitecturePassThroughConnected ModularPanelPort  <=> EndDevicePort not allowed
                         throw new InvalidOperationException(PropertiesHelper.Resources.Exceptions.ExceptionsResources.PortConnections_InvalidPortAttachment);

@@ -68,7 +68,7 @@ namespace ObnoLix
             }
             else
             {
-                if ((Byte)panelPort.Architecture.Value == 0)
+                if (panelPort.Architecture == 0)
                 {
                     throw new InvalidOperationException(ExceptionsResources.WO_PassivePort_CrossConnectCC);
                 }
