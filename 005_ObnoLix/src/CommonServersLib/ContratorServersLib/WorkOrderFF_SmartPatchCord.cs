@@ -342,13 +342,13 @@ namespace ObnoLix
             {
                 WorkOrder mixedWO = null;
                 // find echo wo
-                if (PPPort.GetActiveWorkOrders().Count > 1)
+                if (PPPort.GetActiveWorkOrders().Count(wo => wo is WorkOrderFF_SmartPatchCord) > 1)
                 {
-                    mixedWO = PPPort.GetActiveWorkOrders().FirstOrDefault(wo => wo.WoID != WoID && wo.IsConnect == true);
+                    mixedWO = PPPort.GetActiveWorkOrders().FirstOrDefault(wo => wo is WorkOrderFF_SmartPatchCord && wo.WoID != WoID && wo.IsConnect == true);
                 }
-                else if (CCPort.GetActiveWorkOrders().Count > 1)
+                else if (CCPort.GetActiveWorkOrders().Count(wo => wo is WorkOrderFF_SmartPatchCord) > 1)
                 {
-                    mixedWO = CCPort.GetActiveWorkOrders().FirstOrDefault(wo => wo.WoID != WoID && wo.IsConnect == true);
+                    mixedWO = CCPort.GetActiveWorkOrders().FirstOrDefault(wo => wo is WorkOrderFF_SmartPatchCord && wo.WoID != WoID && wo.IsConnect == true);
                 }
 
                 
