@@ -163,11 +163,14 @@ namespace ObnoLix
                 try
                 {
                     wo.CheckToComplete(null, context, false);
-                    ChangeMonitor.Instance.SetChange(context, (RackEquipment)wo.ScannerPort.BasePanel, ChangeStatus.Update);
+                    if (wo.ScannerPort.BasePanel != null)
+                    {
+                        ChangeMonitor.Instance.SetChange(context, (RackEquipment)wo.ScannerPort.BasePanel, ChangeStatus.Update);
+                    }
                     context.SaveChanges();
                     NotifyManager.Instance.RaiseWoAlarm(port.Scanner.EquipID, wo, context);
 
-                    if (wo.ScannerPort.BasePanel.PanelVersion == (int)PanelVersion.G2Smart)
+                    if (wo.ScannerPort.BasePanel != null && wo.ScannerPort.BasePanel.PanelVersion == (int)PanelVersion.G2Smart)
                     {
                         context.UpdatePanelSwitchPortsChanges(wo.ScannerPort.BasePanel.EquipID);
                     }
