@@ -59,7 +59,7 @@ namespace ObnoLix
             }
 
             // Delete report temp files created more than an hour ago
-            string[] tempFiles = Directory.GetFiles(Path.GetTempPath(), "report_*.tmp");
+            string[] tempFiles = Directory.GetFiles(Path.GetTempPath(), "report_*.rpt");
             foreach (string file in tempFiles)
             {
                 try

@@ -404,7 +404,7 @@ namespace ObnoLix.Managers
                 // create temporary file, and copy content from repotData.
                 // the reportDocument can not be sent by webservices, therefore this file is required. 
                 // it is a short lived file.
-                string fileName = Path.GetTempFileName();
+                string fileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString() + ".rpt");
                 FileStream fileStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.Write);
                 fileStream.Write(report.ReportData.Data, 0, report.ReportData.Data.Length);
                 fileStream.Close();
@@ -442,6 +442,8 @@ namespace ObnoLix.Managers
             string fileName = GetImmediateReportFileName(guid);
             ReportDocument reportDocument = reportGenerator.Generate(filtering, null);
             reportDocument.ExportToDisk(ExportFormatType.CrystalReport, fileName);
+            reportDocument.Close();
+            reportDocument.Dispose();
             crystalReportsDocument.Load(fileName);
             return crystalReportsDocument;
         }
@@ -477,7 +479,7 @@ namespace ObnoLix.Managers
                 throw new ArgumentException(ExceptionsResources.Report_Corrupted, "guid");
             }
 
-            return Path.Combine(Path.GetTempPath(), string.Format("report_{0}.tmp", guid));
+            return Path.Combine(Path.GetTempPath(), string.Format("report_{0}.rpt", guid));
         }
 
         #endregion Report Functions
@@ -513,7 +515,10 @@ namespace ObnoLix.Managers
             }
             
             ReportDocument reportDocument = reportGenerator.Generate(filtering, charts);
-            return reportGenerator.GetData();
+            byte[] data = reportGenerator.GetData();
+            reportDocument.Close();
+            reportDocument.Dispose();
+            return data;
         }
 
         #endregion Log Report Functions
