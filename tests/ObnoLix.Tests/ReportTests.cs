@@ -85,6 +85,18 @@ namespace ObnoLix.Tests
             service.DeleteReportTemplateWithItsGeneratedReports(template.ReportTemplateID);
         }
 
+        [Theory]
+        [InlineData(ReportTemplateCategory.AlarmsReportTemplate)]
+        [InlineData(ReportTemplateCategory.ChannelsReportTemplate)]
+        [InlineData(ReportTemplateCategory.RackEquipmentReportTemplate)]
+        public void ReportWithUnknownFilterKeyIsGenerated(ReportTemplateCategory category)
+        {
+            DatabaseFixture.Login("admin", "admin");
+            UICommandService service = new UICommandService();
+            service.AttachPorts(PatchCordTests.SwitchToPanel(service), 1, 1, "", false);
+            Assert.NotEmpty(ReportManager.Instance.GenerateReportData((int)category, "Unknown=1;", null));
+        }
+
         [Fact]
         public void NextRunFollowsDailyWeeklyAndMonthlySchedules()
         {

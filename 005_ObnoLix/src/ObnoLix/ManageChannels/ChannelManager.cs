@@ -2486,6 +2486,8 @@ namespace ObnoLix
         internal static List<Channel> GetReportChannels(Reports.ChannelsFilters filter)
         {
             var res = new List<Channel>();
+            if (filter == null)
+                return res;
             using (var w = new WebEntityWrapper())
             {
                 var entries = new List<int>();
