@@ -127,7 +127,7 @@ namespace ObnoLix.Reports
         private void SetEquipLocationPath(RackEquipment equip, Location rackParent, RackEquipmentReportEntry equipEntry)
         {
             equipEntry.RackName = " / " + equip.Rack.Name;
-            if (rackParent.Type == 5 || rackParent.Type == 6 || rackParent.Type != 10)
+            if (rackParent.Type == 5 || rackParent.Type == 6 || rackParent.Type == 10)
             {
                 equipEntry.RoomName = rackParent.Name;
                 equipEntry.FloorName = rackParent.Parent.Name;
