@@ -39,7 +39,7 @@ namespace ObnoLix.Discovery
 
         public Trap(Alarm alarm)
         {
-            switch ((AlarmsCategory)(alarm.CategoryID.Value))
+            switch ((AlarmsCategory?)alarm.CategoryID)
             {
                 case AlarmsCategory.Scanner:
                     m_oid = BrandConfManager.Instance.Read("ScannerTrapOID");
