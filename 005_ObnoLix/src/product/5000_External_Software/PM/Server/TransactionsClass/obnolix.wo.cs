@@ -163,11 +163,14 @@ namespace ObnoLix
                 try
                 {
                     wo.CheckToComplete(null, context, false);
-                    ChangeMonitor.Instance.SetChange(context, (RackEquipment)wo.ScannerPort.BasePanel, ChangeStatus.Update);
+                    if (wo.ScannerPort.BasePanel != null)
+                    {
+                        ChangeMonitor.Instance.SetChange(context, (RackEquipment)wo.ScannerPort.BasePanel, ChangeStatus.Update);
+                    }
                     context.SaveChanges();
                     NotifyManager.Instance.RaiseWoAlarm(port.Scanner.EquipID, wo, context);
 
-                    if (wo.ScannerPort.BasePanel.PanelVersion == (int)PanelVersion.G2Smart)
+                    if (wo.ScannerPort.BasePanel != null && wo.ScannerPort.BasePanel.PanelVersion == (int)PanelVersion.G2Smart)
                     {
                         context.UpdatePanelSwitchPortsChanges(wo.ScannerPort.BasePanel.EquipID);
                     }
@@ -576,7 +579,7 @@ namespace ObnoLix
                     scheduledDate = new DateTime(scheduledDate.Year, scheduledDate.Month, scheduledDate.Day, Hour, 0, 0);
                     break;
                 case (int)SchedulingType.Monthly:
-                    scheduledDate = new DateTime(now.Year, now.Month, (int)DayInMonth, Hour, 0, 0);
+                    scheduledDate = new DateTime(now.Year, now.Month, Math.Min((int)DayInMonth, DateTime.DaysInMonth(now.Year, now.Month)), Hour, 0, 0);
                     if (now > scheduledDate)
                     {
                         scheduledDate = scheduledDate.AddMonths(Frequency);
@@ -585,7 +588,7 @@ namespace ObnoLix
                 case (int)SchedulingType.Yearly:
 
                     DateTime cur = DateTime.Now;
-                    scheduledDate = new DateTime(cur.Year, (int)MonthInYear, (int)DayInMonth, Hour, 0, 0);
+                    scheduledDate = new DateTime(cur.Year, (int)MonthInYear, Math.Min((int)DayInMonth, DateTime.DaysInMonth(cur.Year, (int)MonthInYear)), Hour, 0, 0);
                     if (now > scheduledDate)
                     {
                         scheduledDate = scheduledDate.AddYears(Frequency);
