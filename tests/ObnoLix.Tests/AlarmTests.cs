@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J16: alarms that NotifyManager raises (here: the site licence server cannot be reached), handled by the UI.
+    // Alarms that NotifyManager raises (here: the site licence server cannot be reached), handled by the UI.
     [Collection("Database")]
     public class AlarmTests
     {

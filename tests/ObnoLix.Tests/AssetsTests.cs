@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J27: the catalogue of assets and port connections that the server supports.
+    // The catalogue of assets and port connections that the server supports.
     [Collection("Database")]
     public class AssetsTests
     {

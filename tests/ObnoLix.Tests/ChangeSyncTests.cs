@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J03: the client's change sync: KeepAlive hands back what other operations recorded (ChangeMonitor, GetChanges);
+    // The client's change sync: KeepAlive hands back what other operations recorded (ChangeMonitor, GetChanges);
     // the actions the user's group allows.
     [Collection("Database")]
     public class ChangeSyncTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J14: channels (the ports joined by connections) and outlet states through UICommandService.
+    // Channels (the ports joined by connections) and outlet states through UICommandService.
     [Collection("Database")]
     public class ChannelTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J19: server configuration and databases, J25: backup, schedules and data history, as UICommandService hands them out.
+    // Server configuration and databases; backup, schedules and data history, as UICommandService hands them out.
     [Collection("Database")]
     public class ConfigurationTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J26: the dashboard feed. Its key comes with the site licence, which this server lacks (the central licence service
+    // The dashboard feed. Its key comes with the site licence, which this server lacks (the central licence service
     // refuses), so sending stops at the licence gate: the dashboard server (stand-in on 127.0.0.1:8084) is not called.
     [Collection("Database")]
     public class DashboardTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J24: users of an Active Directory group, read from the LDAP server that the start command runs on 127.0.0.1:3890
+    // Users of an Active Directory group, read from the LDAP server that the start command runs on 127.0.0.1:3890
     // (slapd serving scripts/directory.ldif; Configuration.xml's ADDomain names it).
     [Collection("Database")]
     public class DirectoryTests

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J21 network discovery and J34 its pump, against the SNMP proxy stand-in (stubs/SnmpProxy, its network.xml).
+    // Network discovery and its pump, against the SNMP proxy stand-in (stubs/SnmpProxy, its network.xml).
     [Collection("Database")]
     public class DiscoveryTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J20, J35-J37: the site licence server (004) as the start command hosts it (SiteLicenseIP, 127.0.0.1:8081) and the
+    // The site licence server (004) as the start command hosts it (SiteLicenseIP, 127.0.0.1:8081) and the
     // central licence service's stand-in (127.0.0.1:8083). No licence is made: every check refuses, and the tests follow
     // what the program does then.
     [Collection("Database")]

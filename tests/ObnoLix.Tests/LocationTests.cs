@@ -4,7 +4,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J04 location tree and addresses, J05 floor-plan pictures, through UICommandService.
+    // Location tree and addresses, floor-plan pictures, through UICommandService.
     [Collection("Database")]
     public class LocationTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J17: the activity log that the managers write, read and cleared through UICommandService.
+    // The activity log that the managers write, read and cleared through UICommandService.
     [Collection("Database")]
     public class LogTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J23: e-mail through the SMTP server that the start command runs on 127.0.0.1:2525 (it keeps each message in run/mail).
+    // E-mail through the SMTP server that the start command runs on 127.0.0.1:2525 (it keeps each message in run/mail).
     [Collection("Database")]
     public class MailTests
     {

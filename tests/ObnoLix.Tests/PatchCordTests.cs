@@ -7,11 +7,11 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J11 patch cords, J12 attached and detached port connections, through UICommandService.
+    // Patch cords, attached and detached port connections, through UICommandService.
     [Collection("Database")]
     public class PatchCordTests
     {
-        // Two smart panels on the PP and CC ports of a scanner, each attached by a work order (J09).
+        // Two smart panels on the PP and CC ports of a scanner, each attached by a work order.
         internal static List<Port>[] ScannedPanels(UICommandService service, int hwId, out Scanner scanner, Guid? key = null)
         {
             Rack rack = RackEquipmentTests.AddRack(service);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J10: port edits of panels, switches, servers, passive and contact panels, outlets and devices.
+    // Port edits of panels, switches, servers, passive and contact panels, outlets and devices.
     [Collection("Database")]
     public class PortTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J06 rack equipment, J07 scanner licences, J09 panels attached to scanner ports, through UICommandService.
+    // Rack equipment, scanner licences, panels attached to scanner ports, through UICommandService.
     [Collection("Database")]
     public class RackEquipmentTests
     {
@@ -145,7 +145,7 @@ namespace ObnoLix.Tests
             Assert.Equal(secondId, service.GetScannerLicenses().Single(l => l.ScannerHWID == 621).Scanner.EquipID);
         }
 
-        // J09: a panel is attached to a scanner port by a work order (the port has not reported it yet) and detached again.
+        // A panel is attached to a scanner port by a work order (the port has not reported it yet) and detached again.
         [Fact]
         public void PanelIsAttachedToScannerPortAndDetached()
         {

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J18 report templates and generated reports through UICommandService; J32 the scheduled jobs they run on.
+    // Report templates and generated reports through UICommandService; the scheduled jobs they run on.
     [Collection("Database")]
     public class ReportTests
     {

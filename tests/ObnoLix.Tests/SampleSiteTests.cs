@@ -7,7 +7,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J39: the 003 sample site as the start command hosts it (nginx + fastcgi-mono-server4 on 127.0.0.1:8082).
+    // The 003 sample site as the start command hosts it (nginx + fastcgi-mono-server4 on 127.0.0.1:8082).
     public class SampleSiteTests
     {
         [ServiceContract(Namespace = "", Name = "SampleService")]

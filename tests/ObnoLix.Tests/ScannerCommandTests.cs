@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J08: the UI's scanner and panel commands, queued for the scanner in the Commands table.
+    // The UI's scanner and panel commands, queued for the scanner in the Commands table.
     [Collection("Database")]
     public class ScannerCommandTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J28-J31: a scanner's calls to ScannerService.asmx, and the commands that J07-J13 and J33 queue for it through UICommandService.
+    // A scanner's calls to ScannerService.asmx, and the commands that the UI's operations queue for it through UICommandService.
     [Collection("Database")]
     public class ScannerServiceTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J01, J02: the main site as the start command hosts it (nginx + fastcgi-mono-server4 on 127.0.0.1:8080).
+    // The main site as the start command hosts it (nginx + fastcgi-mono-server4 on 127.0.0.1:8080).
     public class SiteTests
     {
         [ServiceContract(Name = "UICommandService")]
@@ -79,7 +79,7 @@ namespace ObnoLix.Tests
             service.ClearLogByUser(-1);
         }
 
-        // J03, J04 over SOAP: an operation that the service declares internal, and the changes' entities, which only the
+        // Change sync and locations over SOAP: an operation that the service declares internal, and the changes' entities, which only the
         // operation's known types name.
         [Fact]
         public void LocationTreeAndChangesCrossTheWire()
@@ -96,7 +96,7 @@ namespace ObnoLix.Tests
             service.DeleteLocation(site.LocationID);
         }
 
-        // J10 as the UI does it: a device port read, renamed and written back, twice.
+        // Port edits as the UI does them: a device port read, renamed and written back, twice.
         [Fact]
         public void DevicePortIsRenamedTwice()
         {
@@ -122,7 +122,7 @@ namespace ObnoLix.Tests
             Assert.True(service.Login("admin", "admin", null, false));
         }
 
-        // J31: a scanner's time sync reads the machine's zone (kernel32's GetTimeZoneInformation).
+        // A scanner's time sync reads the machine's zone (kernel32's GetTimeZoneInformation).
         [Fact]
         public void ScannerServiceAnswersTheServerZone()
         {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J38: SnmpApi's requests go over TcpCommClient to a loopback socket that plays the SNMP proxy; its replies reach the listener.
+    // SnmpApi's requests go over TcpCommClient to a loopback socket that plays the SNMP proxy; its replies reach the listener.
     public class SnmpApiTests
     {
         class Listener : SnmpApiListener

@@ -7,7 +7,7 @@ using static ObnoLix.Tests.DiscoveryTests;
 
 namespace ObnoLix.Tests
 {
-    // J22 the northbound SNMP agent and the trap clients, against the SNMP proxy stand-in (stubs/SnmpProxy).
+    // The northbound SNMP agent and the trap clients, against the SNMP proxy stand-in (stubs/SnmpProxy).
     [Collection("Database")]
     public class TrapTests
     {

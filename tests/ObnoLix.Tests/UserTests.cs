@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J15: users, permission groups and the permission tree through UICommandService.
+    // Users, permission groups and the permission tree through UICommandService.
     [Collection("Database")]
     public class UserTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace ObnoLix.Tests
 {
-    // J13: work orders that a port attachment asks for, handled through UICommandService.
+    // Work orders that a port attachment asks for, handled through UICommandService.
     [Collection("Database")]
     public class WorkOrderTests
     {
@@ -50,7 +50,7 @@ namespace ObnoLix.Tests
             Assert.DoesNotContain(service.GetWorkOrders(0, 100), w => w.WoID == first.WoID || w.WoID == second.WoID);
         }
 
-        // J12: a done work order leaves its connection attached or detached, a cancelled one as it was before the work order.
+        // A done work order leaves its connection attached or detached, a cancelled one as it was before the work order.
         [Fact]
         public void EndedWorkOrdersFreeTheirPorts()
         {
@@ -69,7 +69,7 @@ namespace ObnoLix.Tests
             service.AttachPorts(ports, 1, 1, "", false);
         }
 
-        // J12: between two smart panels' front ports the work order is a patch cord's, done once the cord is.
+        // Between two smart panels' front ports the work order is a patch cord's, done once the cord is.
         [Fact]
         public void SmartPanelPortsAreAttachedByPatchCordWorkOrder()
         {
@@ -85,7 +85,7 @@ namespace ObnoLix.Tests
             Assert.Equal((int)PortConnection.ConnectionStatus.Attached, service.GetPcByPanelPort(panels[0][0].PortId).Status);
         }
 
-        // J09: the open work orders that attach panels to scanner ports are deleted.
+        // The open work orders that attach panels to scanner ports are deleted.
         [Fact]
         public void OpenScannerPortWorkOrdersAreDeleted()
         {
@@ -99,7 +99,7 @@ namespace ObnoLix.Tests
             Assert.All(ids, id => Assert.Null(service.GetWorkOrderNoRef(id)));
         }
 
-        // J13: a work order id that isn't there is left to the managers' own checks.
+        // A work order id that isn't there is left to the managers' own checks.
         [Fact]
         public void UnknownWorkOrderIsLeftAlone()
         {
