@@ -29,8 +29,6 @@ namespace MultiTouch.Controls.Silverlight.Behaviors
 
         private Point _ptOrigin;
         private TranslateTransform _translateTransform;
-
-        private Boolean _touchDragEnabled = false;
         #endregion Private Fields
 
         #region Overrides

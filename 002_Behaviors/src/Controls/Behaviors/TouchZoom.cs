@@ -33,8 +33,6 @@ namespace MultiTouch.Controls.Silverlight.Behaviors
         private TouchPointCollection _tpInitialPoints;
         private ScaleTransform _scaleTransform;
 
-        private Boolean _touchZoomEnabled = false;
-
         #endregion Private Fields
 
         #region Private Methods
