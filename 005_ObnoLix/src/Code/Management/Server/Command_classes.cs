@@ -53,7 +53,7 @@ namespace ObnoLix
             using (WebEntityWrapper wrapper = new WebEntityWrapper())
             {
                 WebEntities dc = wrapper.Context;
-                ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)(byte)m_scannerPortType, scannerID, dc);
+                ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)m_scannerPortType, scannerID, dc);
                 if (port != null)
                 {
                     WebEntities.LoadReference(port.BasePanelReference);
@@ -93,7 +93,7 @@ namespace ObnoLix
             using (WebEntityWrapper wrapper = new WebEntityWrapper())
             {
                 WebEntities dc = wrapper.Context;
-                ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)(byte)m_scannerPortType, scannerID, dc);
+                ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)m_scannerPortType, scannerID, dc);
 
                 ClearPort(port);
 
@@ -178,7 +178,7 @@ namespace ObnoLix
             using (WebEntityWrapper wrapper = new WebEntityWrapper())
             {
                 WebEntities dc = wrapper.Context;
-                ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)(byte)m_scannerPortType, scannerID, dc);
+                ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)m_scannerPortType, scannerID, dc);
                 if (port != null) 
                 {
                     WebEntities.LoadReference(port.BasePanelReference);
@@ -253,7 +253,7 @@ namespace ObnoLix
                 {
                     WebEntities dc = wrapper.Context;
 
-                    ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)(byte)m_scannerPortType, scannerID, dc);
+                    ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)m_scannerPortType, scannerID, dc);
                     var wo = dc.WorkOrders.OfType<ScannerPortPanelWorkOrder>().Include("ScannerPort.BasePanel").Where(
                          w => w.ScannerPort != null && w.ScannerPort.PortNum == m_number && w.ScannerPort.Type == (int)m_scannerPortType && w.StatusInScanner == (int)WoInScanner.InScanner).AsEnumerable().FirstOrDefault(w => w.ScannerPort == port);
                     if(wo != null)
@@ -295,7 +295,7 @@ namespace ObnoLix
             using (WebEntityWrapper wrapper = new WebEntityWrapper())
             {
                 WebEntities dc = wrapper.Context;
-                ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)(byte)m_scannerPortType, scannerID, dc);
+                ScannerPort port = ScannerPort.GetScannerPort((int)m_number, (int)m_scannerPortType, scannerID, dc);
                 if (port != null)
                 {
                     WebEntities.LoadReference(port.BasePanelReference);
@@ -773,7 +773,7 @@ namespace ObnoLix
             using (WebEntityWrapper wrapper = new WebEntityWrapper())
             {
                 WebEntities dc = wrapper.Context;
-                ScannerPort port = ScannerPort.GetScannerPort((int)m_scannerPortNum, (int)(byte)m_scannerPortType, scannerID, dc);
+                ScannerPort port = ScannerPort.GetScannerPort((int)m_scannerPortNum, (int)m_scannerPortType, scannerID, dc);
                 if (port != null && port.BasePanel != null)
                 {
                     int panelId = port.BasePanel.EquipID;

@@ -252,7 +252,7 @@ namespace ObnoLix
 
             if (!setInScannerOnly)
             {
-                this.PoeType = (int)(byte)mode;
+                this.PoeType = (int)mode;
             }
         }
 
