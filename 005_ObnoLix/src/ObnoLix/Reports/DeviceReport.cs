@@ -1,335 +1,308 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Text;
-using CrystalDecisions.CrystalReports.Engine;
-using PropertiesHelper.Resources.Captions;
-using System.Data.Objects.SqlClient;
-using System.Data.Objects.DataClasses;
+namespace ObnoLix.Reports {
+    using System;
+    using CrystalDecisions.CrystalReports.Engine;
+    using System.Drawing;
+    using CrystalDecisions.Shared;
+    using CrystalDecisions.ReportSource;
+    using System.ComponentModel;
 
-namespace ObnoLix.Reports
-{
-    class EquipmentFilters
-    {
-        #region Public Fields
+    public class DeviceReport : ReportClass {
+        
+        public DeviceReport() {
+        }
+        
+        public override string ResourceName {
+            get {
+                return "DeviceReport.rpt";
+            }
+            set {
+                // do nothing
+            }
+        }
+        
+        public override bool NewGenerator {
+            get {
+                return true;
+            }
+            set {
+                // do nothing
+            }
+        }
+        
+        public override string FullResourceName {
+            get {
+                return "ObnoLix.Reports.DeviceReport.rpt";
+            }
+            set {
+                // do nothing
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section ZENMEZOHeader {
+            get {
+                return this.ReportDefinition.Sections[0];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section PrirotecHeader {
+            get {
+                return this.ReportDefinition.Sections[1];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section ATTHeader {
+            get {
+                return this.ReportDefinition.Sections[2];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section Header {
+            get {
+                return this.ReportDefinition.Sections[3];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section ReportHeaderStatisticsSection {
+            get {
+                return this.ReportDefinition.Sections[4];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesRelative {
+            get {
+                return this.ReportDefinition.Sections[5];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAbsolute {
+            get {
+                return this.ReportDefinition.Sections[6];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndRoomsRelative {
+            get {
+                return this.ReportDefinition.Sections[7];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndRoomsAbsolute {
+            get {
+                return this.ReportDefinition.Sections[8];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndFloorsRelative {
+            get {
+                return this.ReportDefinition.Sections[9];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndFloorsAbsolute {
+            get {
+                return this.ReportDefinition.Sections[10];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndBuildingsRelative {
+            get {
+                return this.ReportDefinition.Sections[11];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndBuildingsAbsolute {
+            get {
+                return this.ReportDefinition.Sections[12];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndSitesRelative {
+            get {
+                return this.ReportDefinition.Sections[13];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndSitesAbsolute {
+            get {
+                return this.ReportDefinition.Sections[14];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndStatusesRelative {
+            get {
+                return this.ReportDefinition.Sections[15];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section SectionDeviceByTypesAndStatusesAbsolute {
+            get {
+                return this.ReportDefinition.Sections[16];
+            }
+        }
 
-        public List<int> DescendantIds;
-        public List<int> EquipTypeIds;
-
-        #endregion Public Fields
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section ReportHeaderEntriesSection {
+            get {
+                return this.ReportDefinition.Sections[17];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section Section2 {
+            get {
+                return this.ReportDefinition.Sections[18];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section Section3 {
+            get {
+                return this.ReportDefinition.Sections[19];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section Section4 {
+            get {
+                return this.ReportDefinition.Sections[20];
+            }
+        }
+        
+        [Browsable(false)]
+        [DesignerSerializationVisibilityAttribute(DesignerSerializationVisibility.Hidden)]
+        public Section Section5 {
+            get {
+                return this.ReportDefinition.Sections[21];
+            }
+        }
     }
-    /// <summary>
-    /// Report generator for the Device Report
-    /// </summary>
-    public partial class DeviceReportGenerator : ReportGenerator
-    {
-        #region Private Fields
-
-        private DeviceReport _deviceReportDocument;
-        private Location _ancestor;
-
-        #endregion Private Fields
-
-        #region Public Constructors
-
-        public DeviceReportGenerator()
-        {
-            _category = ReportTemplateCategory.DevicesReportTemplate;
-            _deviceReportDocument = new DeviceReport();
-            _deviceReportDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports\\DeviceReport.rpt"));
-            _deviceReportDocument.ReportDefinition.Sections[_brandHeaderName].SectionFormat.EnableSuppress = false;
-        }
-
-        #endregion Public Constructors
-
-        #region Public Properties
-        public override ReportDocument ReportDocument
-        {
-            get { return _deviceReportDocument; }
-        }
-
-        #endregion Public Properties
-
-        #region Protected Methods
-
-        /// <summary>
-        ///  Generates the content of the report
-        /// </summary>
-        /// <param name="filters">The filters applied on report</param>
-        /// <param name="charts">The custmization of graphs</param>
-        protected override ReportDocument Generate(Dictionary<string, string> filters, Dictionary<string, string> charts)
-        {
-            List<DeviceReportEntry> deviceList = null;
-            using (var contextHolder = new WebEntityWrapper())
-            {
-                WebEntities _WebEntities = contextHolder.Context;
-                var locations = LocationManager.Instance.GetLocations(0, (int)LocationType.Room, false);
-
-                var deviceFiltes = ParseFilters(filters, locations);
-
-                var devicesFromDB = CreateQuery(deviceFiltes, _WebEntities);
-
-                deviceList = EvaluateQuery(devicesFromDB, locations);
+}
+namespace ObnoLix.Reports {
+    using System;
+    using CrystalDecisions.CrystalReports.Engine;
+    using System.Drawing;
+    using CrystalDecisions.Shared;
+    using CrystalDecisions.ReportSource;
+    using System.ComponentModel;
 
 
-                //set the text that describes the filters
-                String filterText = CreateFilterText(deviceFiltes);
-                ShowFilterText(filterText, _deviceReportDocument.Header);
-            }
-            //show or hide charts
-            ShowHideCharts(charts, deviceList);
-
-            _deviceReportDocument.SetDataSource(deviceList);
-            LocalizeCaptions();
-            return _deviceReportDocument;
-        }
-
-        #endregion Protected Methods
-
-        #region Private Methods
-
-        private DeviceFilters ParseFilters(Dictionary<string, string> filters, List<Location> locations)
-        {
-            if (!IsValidDeviceReportFiltering(filters))
-                return null;
-
-            DeviceFilters deviceFiltes = new DeviceFilters();
-
-            _ancestor = ParseLocation(filters, locations, "Ancestor");
-            deviceFiltes.DescendantIds = GetDescendants(_ancestor);
-            deviceFiltes.DeviceTypeIds = ParseIntList(filters, "DeviceType");
-
-            return deviceFiltes;
-        }
+	/// <summary>
+	/// Cached wrapper that creates the strongly-typed device report for the report viewer.
+	/// </summary>
+	[ToolboxBitmap(typeof(ExportOptions), "report.bmp")]
+	public class CachedDeviceReport : Component, ICachedReport {
+		public CachedDeviceReport() {
+		}
 
 
-        /// <summary>
-        /// Creates the query used to get the data.
-        /// </summary>
-        /// <param name="deviceFiltes">The filters</param>
-        /// <param name="context">The query context</param>
-        private IQueryable<Device> CreateQuery(DeviceFilters deviceFiltes, WebEntities context)
-        {
-            IQueryable<Device> query = context.Locations.OfType<Device>().Include("Ports");
 
-            if (deviceFiltes == null)
-                return query.Where(d => d.LocationID == -1); //empty query
+		// ***************** Cache data and server settings ***********************
 
-            query = QueryBy<Device>(query, deviceFiltes.DescendantIds, d => d.LocationID);
+		/// <summary>
+		/// Tells web viewer to cache or not - we can change to always or never cache
+		/// </summary>
+		[Browsable(false), 
+		 DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public virtual bool IsCacheable {
+			get { 
+				return true; 
+			}
+			set { 
+				// do nothing
+			}
+		}
 
-            query = QueryBy<Device>(query, deviceFiltes.DeviceTypeIds, d => d.DeviceType);
+		/// <summary>
+		/// Share db connections or not
+		/// </summary>
+		[Browsable(false), 
+		 DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public virtual bool ShareDBLogonInfo {
+			get { 
+				return false;
+        
+			}
+			set { 
+				// do nothing
+			}
+		}
 
-            return query;
-        }
+		/// <summary>
+		/// Cache timeout setting
+		/// </summary>
+		[Browsable(false), 
+		 DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public virtual TimeSpan CacheTimeOut {
+			get { 
+				return CachedReportConstants.DEFAULT_TIMEOUT; // subclasses can override this to a new default
+			}
+			set { 
+				// do nothing
+			}
+		}
+		
+		// ***************** End cache data and server settings ***********************
 
-        /// <summary>
-        /// Created a string which describes the filters that were applaied
-        /// </summary>
-        /// <param name="deviceFiltes">The filters</param>
-        private string CreateFilterText(DeviceFilters deviceFiltes)
-        {
-            StringBuilder clause = new StringBuilder("");
+		/// <summary>
+		/// Tells the viewer how to create the report on a cache miss
+		/// </summary>
+		/// <returns>
+		/// A filled-in report document
+		/// </returns>
+		public virtual ReportDocument CreateReport() {
+			DeviceReport rpt = new DeviceReport();
 
-            // Create the location filter
-            CreateFilterTextLocation(clause, _ancestor);
+			// set the site - this is required if the design uses a static datatable.
+            rpt.Site = this.Site;
 
-            // Create the devices types filter
-            if (deviceFiltes != null)
-                CreateFilterTextEnum(clause, CaptionsResources.DEVICETYPES, deviceFiltes.DeviceTypeIds, typeof(DeviceType));
+		  	return rpt;
+		}
 
-            return clause.ToString();
-        }
-
-        /// <summary>
-        /// Shows or hides the charts
-        /// </summary>
-        /// <param name="charts">The custmization of graphs</param>
-        /// <param name="deviceList">Data</param>
-        private void ShowHideCharts(Dictionary<string, string> charts, List<DeviceReportEntry> deviceList)
-        {
-            if (!IsValidDeviceReportCharts(charts))
-                charts = new Dictionary<string, string>();
-
-            ShowOrHideDeviceTypeCharts(charts, deviceList);
-
-            ShowOrHideConnectionStatusCharts(charts, deviceList);
-
-            if (!_areGraphsShown)
-                _deviceReportDocument.ReportHeaderStatisticsSection.SectionFormat.EnableSuppress = true;
-        }
-
-        /// <summary>
-        ///  Create the location path from the root to the location node identified by the deviceParent
-        /// </summary>
-        /// <param name="deviceEntry">The DeviceReportEntry to be displayed</param>
-        /// <param name="deviceParent"> The Location entity which defines path end</param>
-        private void SetDeviceLocationPath(DeviceReportEntry deviceEntry, Location deviceParent)
-        {
-            if (deviceParent.Type == (int)LocationType.Room ||
-                deviceParent.Type == (int)LocationType.NetworkRoom ||
-                deviceParent.Type == (int)LocationType.DataCenterRoom)
-            {
-                deviceEntry.RoomName = deviceParent.Name;
-                deviceEntry.FloorName = deviceParent.Parent.Name;
-                deviceEntry.BuildingName = deviceParent.Parent.Parent.Name;
-                deviceEntry.SiteName = deviceParent.Parent.Parent.Parent != null ? deviceParent.Parent.Parent.Parent.Name : "";
-            }
-            else
-            {
-                deviceEntry.RoomName = "";
-                deviceEntry.FloorName = deviceParent.Name;
-                deviceEntry.BuildingName = deviceParent.Parent.Name;
-                deviceEntry.SiteName = deviceParent.Parent.Parent != null ? deviceParent.Parent.Parent.Name : "";
-            }
-            if (_ancestor == null || _ancestor.Type <= (int)LocationType.Company)
-                deviceEntry.BuildingName = deviceEntry.SiteName + " / " + deviceEntry.BuildingName;
-
-            if (_ancestor == null || _ancestor.Type <= (int)LocationType.Site)
-                deviceEntry.FloorName = deviceEntry.BuildingName + " / " + deviceEntry.FloorName;
-
-            if (_ancestor == null || _ancestor.Type <= (int)LocationType.Building)
-                deviceEntry.RoomName = deviceEntry.FloorName + " / " + deviceEntry.RoomName;
-        }
-
-        #region Valitate Parameters
-
-        private static bool IsValidDeviceReportFiltering(Dictionary<string, string> filtering)
-        {
-            foreach (string param in filtering.Keys.ToList())
-                if (!(param.Equals("Ancestor") || param.Equals("DeviceType")))
-                    return false;
-
-            return true;
-        }
-
-        private static bool IsValidDeviceReportCharts(Dictionary<string, string> charts)
-        {
-            foreach (string param in charts.Keys.ToList())
-                if (!(param.Equals("DistributionByLocationsAndDeviceTypeChartDescription") ||
-                    param.Equals("DistributionByLocationsAndDeviceTypeChartType") ||
-                    param.Equals("DistributionByLocationsAndDeviceTypeShowChart") ||
-                    param.Equals("DistributionByLocationsAndConnectionStatusChartDescription") ||
-                    param.Equals("DistributionByLocationsAndConnectionStatusChartType") ||
-                    param.Equals("DistributionByLocationsAndConnectionStatusShowChart")))
-                    return false;
-
-            foreach (string param in charts.Values.ToList())
-                if (param.StartsWith("["))
-                    return false;
-
-            return true;
-        }
-
-        #endregion Valitate Parameters
-
-        #region Show/Hide charts graphs
-
-        /// <summary>
-        /// Shows or hides the device type charts
-        /// </summary>
-        /// <param name="charts">The custmization of graphs</param>
-        /// <param name="deviceList">Data</param>
-        private void ShowOrHideDeviceTypeCharts(Dictionary<string, string> charts, List<DeviceReportEntry> deviceList)
-        {
-            _deviceReportDocument.SectionDeviceByTypesAbsolute.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesRelative.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesAndRoomsAbsolute.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesAndRoomsRelative.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesAndFloorsAbsolute.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesAndFloorsRelative.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesAndBuildingsAbsolute.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesAndBuildingsRelative.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesAndSitesAbsolute.SectionFormat.EnableSuppress = true;
-            _deviceReportDocument.SectionDeviceByTypesAndSitesRelative.SectionFormat.EnableSuppress = true;
-
-            if (!(charts.ContainsKey("DistributionByLocationsAndDeviceTypeChartType") && deviceList.GroupBy(d => d.DeviceType).Count() >= 1))
-                return;
-
-            LocationType locationType = (LocationType)(_ancestor != null ? _ancestor.Type : (int)LocationType.Company);
-            switch (charts["DistributionByLocationsAndDeviceTypeChartType"])
-            {
-                case "Relative":
-                    switch (locationType)
-                    {
-                        case LocationType.Company:
-                            _deviceReportDocument.SectionDeviceByTypesAndSitesRelative.SectionFormat.EnableSuppress = false;
-                            break;
-                        case LocationType.Site:
-                            _deviceReportDocument.SectionDeviceByTypesAndBuildingsRelative.SectionFormat.EnableSuppress = false;
-                            break;
-                        case LocationType.Building:
-                            _deviceReportDocument.SectionDeviceByTypesAndFloorsRelative.SectionFormat.EnableSuppress = false;
-                            break;
-                        case LocationType.Floor:
-                            _deviceReportDocument.SectionDeviceByTypesAndRoomsRelative.SectionFormat.EnableSuppress = false;
-                            break;
-                        default:
-                            _deviceReportDocument.SectionDeviceByTypesRelative.SectionFormat.EnableSuppress = false;
-                            break;
-                    }
-                    break;
-                case "Absolute":
-                    switch (locationType)
-                    {
-                        case LocationType.Company:
-                            _deviceReportDocument.SectionDeviceByTypesAndSitesAbsolute.SectionFormat.EnableSuppress = false;
-                            break;
-                        case LocationType.Site:
-                            _deviceReportDocument.SectionDeviceByTypesAndBuildingsAbsolute.SectionFormat.EnableSuppress = false;
-                            break;
-                        case LocationType.Building:
-                            _deviceReportDocument.SectionDeviceByTypesAndFloorsAbsolute.SectionFormat.EnableSuppress = false;
-                            break;
-                        case LocationType.Floor:
-                            _deviceReportDocument.SectionDeviceByTypesAndRoomsAbsolute.SectionFormat.EnableSuppress = false;
-                            break;
-                        default:
-                            _deviceReportDocument.SectionDeviceByTypesAbsolute.SectionFormat.EnableSuppress = false;
-                            break;
-                    }
-                    break;
-            }
-            _areGraphsShown = true;
-        }
-
-        /// <summary>
-        /// Shows or hides the connection states charts
-        /// </summary>
-        /// <param name="charts">The custmization of graphs</param>
-        /// <param name="deviceList">Data</param>
-        private void ShowOrHideConnectionStatusCharts(Dictionary<string, string> charts, List<DeviceReportEntry> deviceList)
-        {
-            if (!(charts.ContainsKey("DistributionByLocationsAndConnectionStatusChartType") && deviceList.GroupBy(d => d.DeviceType).Count() >= 1))
-            {
-                _deviceReportDocument.SectionDeviceByTypesAndStatusesAbsolute.SectionFormat.EnableSuppress = true;
-                _deviceReportDocument.SectionDeviceByTypesAndStatusesRelative.SectionFormat.EnableSuppress = true;
-                return;
-            }
-
-            switch (charts["DistributionByLocationsAndConnectionStatusChartType"])
-            {
-                case "Relative":
-                    _deviceReportDocument.SectionDeviceByTypesAndStatusesAbsolute.SectionFormat.EnableSuppress = true;
-                    break;
-                case "Absolute":
-                    _deviceReportDocument.SectionDeviceByTypesAndStatusesRelative.SectionFormat.EnableSuppress = true;
-                    break;
-            }
-            _areGraphsShown = true;
-        }
-        #endregion Show/Hide charts graphs
-
-        #endregion Private Methods
-    }
-
-    internal class DeviceFilters
-    {
-        #region Public Fields
-
-        public List<int> DescendantIds;
-        public List<int> DeviceTypeIds;
-
-        #endregion Public Fields
-    }
+		/// <summary>
+		/// No customized cache key is used; the viewer falls back to the standard cache key.
+		/// </summary>
+		/// <param name="request">The data that's incoming to form the request</param>
+		/// <returns>Always null.</returns>
+		public virtual string GetCustomizedCacheKey(RequestContext request) {
+			return null;
+		}
+	}
 }
