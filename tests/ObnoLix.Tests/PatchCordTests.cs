@@ -149,25 +149,11 @@ namespace ObnoLix.Tests
         internal static List<PortToAttach> SwitchToPanel(UICommandService service)
         {
             Port sw = EquipmentPort(service, new Switch { EquipType = (int)EquipmentType.Switch, EquipName = "Switch", Unum = 3, Usize = 1,
-                NumOfPorts = 8, IP = "10.0.0.9", PoeMode = (int)PoeMode.Default });
+                NumOfPorts = 8, IP = "10.0.0.9" });
             Port panel = EquipmentPort(service, new PassivePanel { EquipType = (int)EquipmentType.PassivePanel, EquipName = "Passive",
                 Unum = 5, Usize = 1, NumOfPorts = 24, Architecture = (int)ConnectType.InterConnect });
             return new List<PortToAttach> { new PortToAttach { SourcePortId = sw.PortId, SourcePortSide = Port.Side.Front,
                 TargetPortId = panel.PortId, TargetPortSide = Port.Side.Front, Start = DateTime.Now, End = DateTime.Now.AddDays(1) } };
-        }
-
-        [Fact]
-        public void SwitchPortWithoutPoeIsAttached()
-        {
-            DatabaseFixture.Login("admin", "admin");
-            UICommandService service = new UICommandService();
-            Port sw = EquipmentPort(service, new Switch { EquipType = (int)EquipmentType.Switch, EquipName = "NoPoe", Unum = 3, Usize = 1,
-                NumOfPorts = 8, IP = "10.0.0.19" });
-            Port panel = EquipmentPort(service, new PassivePanel { EquipType = (int)EquipmentType.PassivePanel, EquipName = "Passive",
-                Unum = 5, Usize = 1, NumOfPorts = 24, Architecture = (int)ConnectType.InterConnect });
-            service.AttachPorts(new List<PortToAttach> { new PortToAttach { SourcePortId = sw.PortId, SourcePortSide = Port.Side.Front,
-                TargetPortId = panel.PortId, TargetPortSide = Port.Side.Front, Start = DateTime.Now, End = DateTime.Now.AddDays(1) } }, 1, 1, "", false);
-            Assert.Contains(service.GetPortConnectionsList(), c => c.Port1.PortId == sw.PortId && c.Port2.PortId == panel.PortId);
         }
 
         [Fact]
