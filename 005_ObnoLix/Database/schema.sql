@@ -411,14 +411,14 @@ CREATE TABLE MacIpsToPorts (
     PRIMARY KEY (MacIpID, PortID)
 );
 
--- Data the program needs at first start: the administrator (login admin, password admin) in the administrators'
+-- Data the program needs at first start: the administrator (login admin, password admin, kept hashed) in the administrators'
 -- group, which holds the root of the permission tree, the configuration row and the timed jobs' schedules.
 INSERT INTO PermGroup (GrpID, Name, Description, Type) VALUES (1, 'Administrators', 'Full access', 1);
 INSERT INTO PermGroup (GrpID, Name, Description, Type) VALUES (2, 'ReadOnly', 'View only', 2);
 INSERT INTO PermTree (TreeID, Name, ParentID) VALUES (1, 'All', NULL);
 INSERT INTO PermGroupNodes (PermGroupID, PermTreeID) VALUES (1, 1);
 INSERT INTO [User] (UserID, FirstName, LastName, Login, Password, ShowAlarm, SendEmail, SendSMS, Active, IsActiveDirectoryUser, PermGroupID)
-    VALUES (1, 'Administrator', '', 'admin', 'admin', 1, 0, 0, 1, 0, 1);
+    VALUES (1, 'Administrator', '', 'admin', 'OfKzNS1m/gsX4pH4HLeGhQ==:zGlIXKkXwcd1W0ZU8bcqAXraPzFGPdPUFvCfD3w1KY8=', 1, 0, 0, 1, 0, 1);
 INSERT INTO General (Id, DBVersion) VALUES (1, '4.27.6');
 INSERT INTO ScheduledBackup (Type, Frequency, Hour, JobName) VALUES (0, 1, 0, 'Backup');
 INSERT INTO ScheduledBackup (Type, Frequency, Hour, JobName) VALUES (1, 1, 0, 'ChangeCleanup');

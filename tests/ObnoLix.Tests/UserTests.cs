@@ -26,6 +26,7 @@ namespace ObnoLix.Tests
             Assert.Equal("Technicians", service.GetUser("tom").PermGroup.Name);
             Assert.Contains(service.GetGroup(group.GrpID).Members, u => u.Login == "tom");
             Assert.True(UserManager.ValidateUser("tom", "pw1"));
+            Assert.DoesNotContain("pw1", service.GetUser("tom").Password);
             Assert.True(service.ChangePassword("tom", "pw1", "pw2"));
             Assert.False(service.ChangePassword("tom", "pw1", "pw3"));
             Assert.True(UserManager.ValidateUser("tom", "pw2"));

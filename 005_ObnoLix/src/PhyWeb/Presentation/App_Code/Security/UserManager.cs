@@ -3,13 +3,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.DirectoryServices;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Web;
 using PropertiesHelper.Resources.Exceptions;
 
 namespace ObnoLix.Security
 {
-    // Users, permission groups, permissions and domains; passwords are kept by the PasswordGet/PasswordSet procedures
+    // Users, permission groups, permissions and domains; passwords are kept, salted and hashed, by the PasswordGet/PasswordSet procedures
     public static class UserManager
     {
         public static bool ValidateUser(string login, string password)
@@ -47,7 +48,7 @@ namespace ObnoLix.Security
                         return false;
                     }
                 }
-                return context.PasswordGet(user.UserID).FirstOrDefault() == password;
+                return VerifyPassword(context.PasswordGet(user.UserID).FirstOrDefault(), password);
             }
         }
 
@@ -119,7 +120,7 @@ namespace ObnoLix.Security
                 context.SaveChanges();
                 if (!isActiveDirectory)
                 {
-                    context.PasswordSet(user.UserID, password);
+                    context.PasswordSet(user.UserID, HashPassword(password));
                 }
                 ChangeMonitor.Instance.SetChange(context, user, ChangeStatus.Insert);
                 context.SaveChanges();
@@ -190,11 +191,11 @@ namespace ObnoLix.Security
             {
                 WebEntities context = wrapper.Context;
                 User user = context.Users.FirstOrDefault(u => u.Login == login);
-                if (user == null || context.PasswordGet(user.UserID).FirstOrDefault() != oldPassword)
+                if (user == null || !VerifyPassword(context.PasswordGet(user.UserID).FirstOrDefault(), oldPassword))
                 {
                     return false;
                 }
-                context.PasswordSet(user.UserID, newPassword);
+                context.PasswordSet(user.UserID, HashPassword(newPassword));
                 User current = GetCurrentUser(context);
                 LogManager.AddLog(Category.User, LogCategory.User, String.Format(Resources.LogsResources.Log_UserChangedPassword,
                     current == null ? "" : current.Login, login), current, TraceEventType.Information);
@@ -212,11 +213,36 @@ namespace ObnoLix.Security
                 {
                     throw new InvalidOperationException(String.Format(ExceptionsResources.User_NotExists, login));
                 }
-                context.PasswordSet(user.UserID, password);
+                context.PasswordSet(user.UserID, HashPassword(password));
                 User current = GetCurrentUser(context);
                 LogManager.AddLog(Category.User, LogCategory.User, String.Format(Resources.LogsResources.Log_UserChangedPassword,
                     current == null ? "" : current.Login, login), current, TraceEventType.Information);
             }
+        }
+
+        // a password is stored as "salt:hash" (base64), the hash a PBKDF2 of the password with its own random salt
+        private static string HashPassword(string password)
+        {
+            byte[] salt = new byte[16];
+            using (RandomNumberGenerator random = RandomNumberGenerator.Create())
+            {
+                random.GetBytes(salt);
+            }
+            return Convert.ToBase64String(salt) + ":" + HashPassword(password, salt);
+        }
+
+        private static string HashPassword(string password, byte[] salt)
+        {
+            using (Rfc2898DeriveBytes pbkdf2 = new Rfc2898DeriveBytes(password ?? "", salt, 10000))
+            {
+                return Convert.ToBase64String(pbkdf2.GetBytes(32));
+            }
+        }
+
+        private static bool VerifyPassword(string stored, string password)
+        {
+            string[] parts = (stored ?? "").Split(':');
+            return parts.Length == 2 && HashPassword(password, Convert.FromBase64String(parts[0])) == parts[1];
         }
 
         internal static PermGroup AddPermissionGroup(PermGroup permGroup)
