@@ -177,6 +177,8 @@ namespace ObnoLix.Tests
                 TerminalEquipmentData stored = db.Context.TerminalEquipmentDatas.Single(t => t.Id == device.Id);
                 Assert.Equal(new[] { "Floor 2", "noc@example.com", "48-port managed Ethernet switch" }, new[] { stored.SnmpLocation, stored.SnmpContact, stored.SnmpDesc });
             }
+            System.Threading.Thread.CurrentPrincipal = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity(""), new string[0]);
+            Assert.Throws<System.Security.SecurityException>(() => service.GetSnmpDetails("10.20.0.3"));
         }
 
         // an address that no longer answers the ping ages out: its MacIp goes once the aging time is due

@@ -2260,6 +2260,7 @@ namespace ObnoLix.WebServices
         [OperationContract, FaultContract(typeof(Exception))]
         public void GetSnmpDetails(string ip)
         {
+            Authentication.CheckUserAuthentication();
             DiscoveryManager.Instance.SnmpGet(ip);
         }
 
