@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using ObnoLix.Utility;
 using ObnoLix.WebServices;
 using Xunit;
 using static ObnoLix.Tests.DiscoveryTests;
@@ -40,7 +41,8 @@ namespace ObnoLix.Tests
 
             service.UpdateSnmpAgent(agent);
             Assert.Equal("Server room 7", service.GetSnmpAgent().SysLocation);
-            string get = "<Request><MessageType>SNMP_GET</MessageType><IP>127.0.0.1</IP><Timeout>100</Timeout><ReadCommunity>public</ReadCommunity>"
+            string get = "<Request><MessageType>SNMP_GET</MessageType><IP>127.0.0.1</IP><Timeout>100</Timeout>"
+                + "<ReadCommunity>" + ConfigWrapper.Instance.Read("SnmpReadCommunity") + "</ReadCommunity>"
                 + "<OidList><ListSize>1</ListSize><Oid>1.3.6.1.2.1.1.6.0</Oid></OidList><IsTable>False</IsTable><RequestId>1</RequestId></Request>";
             WaitFor(() => Ask("SnmpProxyPort", get).Contains("<VarValue>" + Encode("Server room 7") + "</VarValue>"));
         }
@@ -51,10 +53,12 @@ namespace ObnoLix.Tests
             DatabaseFixture.Login("admin", "admin");
             UICommandService service = new UICommandService();
             service.GetSnmpAgent();
-            string set = "<Request><MessageType>SNMP_SET</MessageType><IP>127.0.0.1</IP><ReadCommunity>private</ReadCommunity><Timeout>100</Timeout>"
+            string set = "<Request><MessageType>SNMP_SET</MessageType><IP>127.0.0.1</IP>"
+                + "<ReadCommunity>" + ConfigWrapper.Instance.Read("SnmpWriteCommunity") + "</ReadCommunity><Timeout>100</Timeout>"
                 + "<Retries>0</Retries><VarBindList><ListSize>1</ListSize><VarBind><Oid>1.3.6.1.2.1.1.4.0</Oid><VarType>STRING</VarType><VarValue>"
                 + Encode("Night desk") + "</VarValue></VarBind></VarBindList><RequestId>3</RequestId></Request>";
-            Ask("SnmpProxyPort", set);
+            // the agent answers with this site's communities once GetSnmpAgent's opening of it has reached the proxy
+            WaitFor(() => Ask("SnmpProxyPort", set).Contains("<SnmpErrorCode>0</SnmpErrorCode>"));
             WaitFor(() => service.GetSnmpAgent().SysContact == "Night desk");
         }
 

@@ -365,14 +365,14 @@ namespace ObnoLix
 
         internal void OpenSnmpAgent(SnmpVarBind[] varBinds)
         {
-            m_snmp.OpenSnmpAgent("0.0.0.0", 161, "public", "private", varBinds);
+            m_snmp.OpenSnmpAgent("0.0.0.0", 161, ConfigWrapper.Instance.Read("SnmpReadCommunity"), ConfigWrapper.Instance.Read("SnmpWriteCommunity"), varBinds);
         }
 
         internal void SnmpSet(string ip, SnmpVarBind[] varBinds)
         {
             if (ip == "")
                 return;
-            m_snmp.SendSnmpCommand(ip, "private", TIMEOUT, RETRIES, varBinds, 0);
+            m_snmp.SendSnmpCommand(ip, ConfigWrapper.Instance.Read("SnmpWriteCommunity"), TIMEOUT, RETRIES, varBinds, 0);
         }
 
         internal void SnmpGet(string ip)
