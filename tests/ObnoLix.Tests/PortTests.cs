@@ -111,7 +111,11 @@ namespace ObnoLix.Tests
             service.UpdateDevicePort(devicePort);
             using (new WebEntityWrapper())
             {
-                Assert.Equal("pc-1", service.GetDevicePort(devicePort.PortId).SnmpName);
+                DevicePort stored = service.GetDevicePort(devicePort.PortId);
+                Assert.Equal("pc-1", stored.SnmpName);
+                stored.SnmpContact = "it@example.com";
+                stored.SnmpDesc = "Office PC";
+                Assert.Equal(new[] { "it@example.com", "Office PC" }, new[] { stored.SnmpContact, stored.SnmpDesc });
             }
         }
     }

@@ -161,14 +161,14 @@ namespace ObnoLix
                 if (TerminalEquipmentDataReference.EntityKey != null)
                 {
                     WebEntities.LoadReference(TerminalEquipmentDataReference);
-                    return TerminalEquipmentData.SnmpContact;
+                    return TerminalEquipmentData.SnmpDesc;
                 }
                 return "";
             }
             set
             {
                 InitTerminalEquipmentData();               
-                TerminalEquipmentData.SnmpContact = value;
+                TerminalEquipmentData.SnmpDesc = value;
             }
         }
         public string SnmpLocation
