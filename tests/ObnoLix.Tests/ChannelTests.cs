@@ -47,5 +47,19 @@ namespace ObnoLix.Tests
             service.RescanChanneState((CopperPort)panels[0][3]);
             Assert.Contains("RescanOutletCommand", PatchCordTests.WaitingCommands(scanner.EquipID));
         }
+
+        // a B channel whose smartless port (its second) has no front connection: the first port counts as the one on its
+        // back, so the incompatible first port raises the channel state
+        [Fact]
+        public void BChannelWithoutFrontConnectionAtItsSmartlessPortIsCalculated()
+        {
+            SwitchPort first = SwitchPort.CreateSwitchPort(1, 0, 0, 1, 0, false);
+            ChannelData data = new ChannelData(new List<Port> { first }, new List<PortConnection>());
+            Channel channel = new Channel();
+            channel.Ports.AddRange(new[] { new ChannelPort(first), new ChannelPort(new BasePanelPort { PortId = 2 }),
+                new ChannelPort(SwitchPort.CreateSwitchPort(0, 0, 0, 2, 0, true)) });
+            ChannelManager.CalculateB_Spartial_Ufull(data, channel, null);
+            Assert.Equal(OutletServerStatus.Partial, channel.ChannelState);
+        }
     }
 }

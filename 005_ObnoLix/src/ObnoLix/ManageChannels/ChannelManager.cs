@@ -637,7 +637,7 @@ namespace ObnoLix
             ChannelPort smartlessChannelPort = channel.Ports[1];
             ChannelPort bVirtualBack = channel.Ports[2];
             var frontPortConnection = channelData.FindFrontConnection(smartlessChannelPort.Port);
-            bool areConnectionsNetural = (smartChannelPort.Port.PortId == frontPortConnection.Port1.PortId || smartChannelPort.Port.PortId == frontPortConnection.Port2.PortId);
+            bool areConnectionsNetural = frontPortConnection != null && (smartChannelPort.Port.PortId == frontPortConnection.Port1.PortId || smartChannelPort.Port.PortId == frontPortConnection.Port2.PortId);
             ChannelPort activeSmartChPort = areConnectionsNetural ? smartChannelPort : bVirtualBack;
             ChannelPort pasiveSmartChPort = areConnectionsNetural ? bVirtualBack : smartChannelPort;
 
@@ -718,7 +718,7 @@ namespace ObnoLix
             ChannelPort bVirtualBack = channel.Ports[2];
 
             var frontPortConnection = channelData.FindFrontConnection(smartlessChannelPort.Port);
-            if (smartChannelPort.Port.PortId == frontPortConnection.Port1.PortId || smartChannelPort.Port.PortId == frontPortConnection.Port2.PortId)
+            if (frontPortConnection != null && (smartChannelPort.Port.PortId == frontPortConnection.Port1.PortId || smartChannelPort.Port.PortId == frontPortConnection.Port2.PortId))
             {
                 MarkMissingFFConnection(ref smartChannelPort, ref smartlessChannelPort, ref channel);
                 MarkMissingFBConnection(ref bVirtualBack, ref smartlessChannelPort, ref channel);
